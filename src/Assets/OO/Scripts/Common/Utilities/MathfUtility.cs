@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Assets.OO.Scripts.Common.Utilities
+{
+    public class MathfUtility
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
+{
+    public class ProgressLogReqHandler : Handler
+    {
+        
+    }
+}

@@ -1,0 +1,31 @@
+using Assets.OO.Scripts.Network.VirtualServer.Services;
+using Assets.OO.Scripts.Network.VirtualServer.Utilities;
+
+namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
+{
+    public class StartBonusStageHandler : Handler
+    {
+        private Packet.StartBonusStage request;
+        private Packet.StartBonusStageRes response;
+
+        private void Initial(byte[] _data)
+        {
+            request = ProtoUtility.Decode<Packet.StartBonusStage>(_data);
+
+            response = new Packet.StartBonusStageRes();
+        }
+
+        private void Process()
+        {
+            response.status_code = 1;
+            response.bonus_stage_id = 2;
+            MonoSingleton<TableService>.Instance.GetBonusStageRewards();
+            response.stage_info = new Packet.BonusStageInfo();
+            response.bonus_stage_opening_info = new Packet.BonusStageOpeningInfo();
+        }
+
+        private void Response()
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TeldatiaUIObjList : MonoBehaviour {
+	public string[] titleList = null;
+	public GameObject[] gameObjectList = null;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public static class GameObjectExtension
+{
+	public static void SetLayerRecursively(this GameObject go, int layer)
+	{
+		go.layer = layer;
+
+		foreach (Transform child in go.transform)
+		{
+			child.gameObject.SetLayerRecursively(layer);
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using ProtoBuf;
+using ProtoBuf.Meta;
+
+namespace Packet {
+        [Serializable, ProtoContract(Name=@"ClientErrorMessage")]
+  public class ClientErrorMessage : IExtensible
+  {
+        private int _error_code;
+    [ProtoMember(1, IsRequired = true, Name=@"error_code", DataFormat = DataFormat.TwosComplement)]
+    public int error_code
+    {
+      get { return _error_code; }
+      set { _error_code = value; }
+    }
+    private IExtension extensionObject;
+    IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+      { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+}

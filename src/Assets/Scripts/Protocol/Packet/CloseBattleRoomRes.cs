@@ -1,0 +1,20 @@
+using System;
+using ProtoBuf;
+using ProtoBuf.Meta;
+
+namespace Packet {
+        [Serializable, ProtoContract(Name=@"CloseBattleRoomRes")]
+  public class CloseBattleRoomRes : IExtensible
+  {
+        private int _status_code;
+    [ProtoMember(1, IsRequired = true, Name=@"status_code", DataFormat = DataFormat.TwosComplement)]
+    public int status_code
+    {
+      get { return _status_code; }
+      set { _status_code = value; }
+    }
+    private IExtension extensionObject;
+    IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+      { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+}

@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+public class TriggerOnPlayerAttack : SkillTriggerBase
+{
+    public SkillBase m_Skill;
+
+    private void Start()
+    {
+
+    }
+
+    private void EventRcv(object sender, EventArgs e)
+    {
+        ActiveSkill();
+    }
+
+    private void ActiveSkill()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SceneLobbyShopPanel : MonoBehaviour
+{
+    public Animator m_PanelAnimator;
+}

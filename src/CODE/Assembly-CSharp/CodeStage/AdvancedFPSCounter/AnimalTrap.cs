@@ -1,0 +1,2 @@
+public class AnimalTrap : Landmine {
+}

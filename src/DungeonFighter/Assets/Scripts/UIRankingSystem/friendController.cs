@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class friendController : rankTypeController
+{
+    private dataSourceFactory dataSource;
+    private UIIconRank prefabItem;
+    public override Dictionary<long, DataCenter.RankingData> getDataSource()
+    {
+        return dataSource.getDataSource();
+    }
+
+    public override void setFactory(dataSourceFactory dataSourceFactory)
+    {
+        dataSource = dataSourceFactory;
+    }
+
+    public override void setPrefabItem(UIIconRank prefabItem)
+    {
+        this.prefabItem = prefabItem;
+    }
+
+    public override UIIconRank getPrefabItem()
+    {
+        return prefabItem;
+    }
+    void Awake()
+    {
+        dataSource = new friendRangeDataSourceFactory();
+    }
+    public override long getFirstPlace()
+    {
+        return getPlace(0);
+    }
+    public override long getPlace(int UIIndex)
+    {
+        return dataSource.getPlace(UIIndex);
+    }
+    public override long getUserPlace()
+    {
+        return dataSource.getPlace(getUserIndex());
+    }
+
+    public override int getUserIndex()
+    {
+        return dataSource.getUserIndex();
+    }
+}

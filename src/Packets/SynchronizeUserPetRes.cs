@@ -1,0 +1,25 @@
+namespace Packet
+{
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"SynchronizeUserPetRes")]
+  public class SynchronizeUserPetRes : global::ProtoBuf.IExtensible
+  {
+    private int _status_code;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name=@"status_code", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int status_code
+    {
+      get { return _status_code; }
+      set { _status_code = value; }
+    }
+    private readonly global::System.Collections.Generic.List<UserPet> _user_pet = new global::System.Collections.Generic.List<UserPet>();
+    [global::ProtoBuf.ProtoMember(2, Name=@"user_pet", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    public global::System.Collections.Generic.List<UserPet> user_pet
+    {
+      get { return _user_pet; }
+    }
+  
+    private global::ProtoBuf.IExtension extensionObject;
+    global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+      { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+  
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SceneLobbyVersusPanel : MonoBehaviour
+{
+	public Animator m_PanelAnimator;
+}

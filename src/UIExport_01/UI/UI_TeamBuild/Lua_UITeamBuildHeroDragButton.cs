@@ -1,0 +1,83 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UITeamBuildHeroDragButton : MonoBehaviour
+{
+    //
+    // Runtime Ref
+    //
+
+    [Header("Runtime Ref.")]
+    public UIHeroButton             m_BelongingButton;
+    public ScrollRect               m_BelongingScrollRect;
+    public Camera                   m_UICamera;
+    public UITeamPanel              m_UITeamPanel;
+
+    //
+    // Editor Ref
+    //
+
+    [Header("Editor Ref.")]
+    public Image                    m_CharacterImageComponent;
+    public RectTransform            m_RectTransform;
+
+    void Awake()
+    {
+        //
+        // Runtime Ref
+        //
+
+        this.m_UITeamPanel = MonoSingleton<UIManager>.Instance.m_UILobby.m_UITeamPanel;
+
+        this.m_UICamera = MonoSingleton<UIManager>.Instance.m_UILobby.m_UICamera;
+    }
+
+    void Start()
+    {
+        this.m_CharacterImageComponent.sprite = m_BelongingButton.m_CharacterImageComponent.sprite;
+    }
+
+    void Update()
+    {
+        // Drag
+        if( Input.GetMouseButton( 0 ) )
+        {
+            Vector3 mousePosition = this.m_UICamera.ScreenToWorldPoint( Input.mousePosition );
+
+            this.transform.position = new Vector3(
+                mousePosition.x,
+                mousePosition.y,
+                this.m_RectTransform.position.z
+                );
+        }
+        // Release
+        else 
+        {
+            this.m_BelongingScrollRect.enabled = true;
+
+            // Check is in Range
+            if ( CheckRange() )
+            {
+                this.m_UITeamPanel.ChangeCharacter( -1, m_BelongingButton.m_CharacterID );
+                Destroy( this.gameObject );
+            }
+            else
+            {
+                this.m_BelongingButton.m_ButtonComponent.interactable = true;
+                Destroy( this.gameObject );
+            }
+        }
+    }
+
+    private bool CheckRange()
+    {
+        Rect checkRect =  new Rect(-320f, -70f, 180f, 400f);
+
+        if ( checkRect.Contains( m_RectTransform.anchoredPosition ) )
+        {
+            return true;
+        }
+
+        return false;
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DailyRewardPanelController : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
