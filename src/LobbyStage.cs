@@ -1,22 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.OO.FTUE.Scripts;
-using DefaultNamespace.ArcadeMode;
 using Firebase.Analytics;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Firebase;
 using Firebase.RemoteConfig;
-using Tapjoy;
 using Assets.OO.Scripts.Common;
 using Assets.OO.Scripts.FirstPaymentNoticeWindow;
-using Assets.OO.Scripts.Modal;
-using Assets.OO.Scripts.ProfileWindow;
-using Assets.OO.Scripts.ProfileWindow.PlayerData;
 using Assets.OO.Scripts.QuickGuide;
 using Assets.OO.Scripts.Subscription;
-using P31RestKit;
 using UnityEngine.UI;
 
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Packet;
 using UnityEngine;
 using UnityEngine.UI;
-using DataCenter;
+using static DataCenter;
 using Assets.OO.Scripts.Analytics.Models.Enumerations;
 using Assets.OO.Scripts.Analytics;
 using Event = Assets.OO.Scripts.Analytics.Models.Enumerations.Event;
@@ -427,8 +427,8 @@ public class UIProductButton : MonoBehaviour
     {
         if (res.status_code != 1)
             return;
-        DataCenter.DataCenter.Instance.m_Data.m_FarmData.UnlockTree((global::UICoinTree.TreeID)res.tree_number);
-        DataCenter.DataCenter.Instance.m_Data.m_FarmData.UpdateTreeData((global::UICoinTree.TreeID)res.tree_number, new DateTime((long)res.target_date), (global::UICoinTree.TreeType)res.tree_type);
+        DataCenter.Instance.m_Data.m_FarmData.UnlockTree((global::UICoinTree.TreeID)res.tree_number);
+        DataCenter.Instance.m_Data.m_FarmData.UpdateTreeData((global::UICoinTree.TreeID)res.tree_number, new DateTime((long)res.target_date), (global::UICoinTree.TreeType)res.tree_type);
     }
 
     // 通用型檢查是否讀取資料
@@ -476,7 +476,7 @@ public class UIProductButton : MonoBehaviour
                     System.Action showGachaResultCallback = () =>
                     {
                         this.m_UILoading.HideCheckMsg();
-                        MonoSingleton<DataCenter.DataCenter>.Instance.lastGachaResultList = this.waitShowGachaResult;
+                        MonoSingleton<DataCenter>.Instance.lastGachaResultList = this.waitShowGachaResult;
                         this.GachaShowSequence();
                     };
                     MonoSingleton<UIManager>.Instance.m_UILoading.ShowCheckMsg(LanguageParser.GetText("BuySuccess"), false, null, null, showGachaResultCallback, showGachaResultCallback, false, "Yes", "No");
@@ -657,7 +657,7 @@ public class UIProductButton : MonoBehaviour
         LobbyStage lobbyStage = MonoSingleton<StageManager>.Instance.m_LobbyStage;
         LobbySceneRoot lobbySceneRoot = MonoSingleton<SceneManager>.Instance.m_LobbySceneRoot;
         UILobby uILobby = MonoSingleton<UIManager>.Instance.m_UILobby;
-        DataCenter.DataCenter dataCenter = MonoSingleton<DataCenter.DataCenter>.Instance;
+        DataCenter dataCenter = MonoSingleton<DataCenter>.Instance;
         lobbyStage.m_GachaData = null;
         lobbyStage.m_GachaCount = 0;
         lobbySceneRoot.m_GachaShowPanel.m_LastGachaType = UIGacha.GachaTypeList.Emerald;

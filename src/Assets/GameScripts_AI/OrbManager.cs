@@ -106,7 +106,7 @@ public class OrbManager : MonoBehaviour
         int tempStageNo = int.Parse(Player.Instance.m_CurrentPlayingStage) % 100;
         StageData tempStage = StageManager.Instance.m_StageData;
         var tempSetting = tempStage.GetStageSetting();
-        int tempPlayBonus = tempSetting.StageList[tempStageNo - 1].PlayBonus;
+        StageBonus tempPlayBonus = tempSetting.StageList[tempStageNo - 1].PlayBonus;
 
         for (int i = 0; i < tempStage.m_GetBonusInfo.Length; i++)
         {
@@ -379,7 +379,7 @@ public class OrbManager : MonoBehaviour
         {
 
             CBonusStageInfo tempStage = StageManager.Instance.m_StageData.m_GetBonusInfo[i];
-            if (tempStage.type == BonusType.Gold)
+            if (tempStage.type == BonusType.MoneyBig)
             {
 
 

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using EnumCollection;
 
 public class OrbSE : MonoBehaviour {
 	public Transform								m_CaseTransForm;

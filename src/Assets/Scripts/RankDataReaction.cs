@@ -1,4 +1,3 @@
-using PathologicalGames;
 using Packet;
 using System.Collections.Generic;
 using UnityEngine;

@@ -440,7 +440,7 @@ public class EffectProcess : MonoBehaviour {
     }
 
     // 播放道具提示
-    public void PlayItemMsgWithTag(string tag, PlayerCharacter player, float time)
+    public void PlayItemMsgWithTag(string tag, PlayerCharacter player, float time = 1f)
     {
         string str = LanguageParser.GetText(tag);
         if(str == "NULL")
@@ -448,7 +448,7 @@ public class EffectProcess : MonoBehaviour {
 
         PlayItemMessage(str, player, time);
     }
-    public void PlayItemMessage(string strMsg, PlayerCharacter player, float time)
+    public void PlayItemMessage(string strMsg, PlayerCharacter player, float time = 1f)
     {
         StopItemMessage(player);
         if (player == MonoSingleton<StageManager>.Instance.m_StageData.GetPlayer())

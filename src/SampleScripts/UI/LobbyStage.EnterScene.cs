@@ -1,17 +1,12 @@
-using OutGame.Utility;
 using UnityEngine;
 using Assets.OO.Scripts.Common;
 using Prime31;
 using UnityEngine.SceneManagement;
 using System.Collections;
 using System.Collections.Generic;
-using ServiceUtility;
 using UnityEngine.UI;
-using OutGame.Application;
 using Assets.OO.Scripts.Analytics;
 using Assets.OO.Scripts.Analytics.Models.Enumerations;
-using Assets.OO.Scripts.Common.model;
-using Assets.OO.Scripts.Utility;
 
 public partial class LobbyStage : MonoBehaviour
 {

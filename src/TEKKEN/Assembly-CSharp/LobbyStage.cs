@@ -521,7 +521,7 @@ public partial class LobbyStage : MonoBehaviour
 		}
 	}
 
-	private IEnumerator WaitShowKeyManAction(string action, float _DelayTime)
+	private IEnumerator WaitShowKeyManAction(string action, float _DelayTime = 0.1f)
 	{
 		yield return new WaitForSeconds(_DelayTime);
 		this.m_UILobby.m_UITeachPanel.m_KeyManAnimator.SetTrigger(action);

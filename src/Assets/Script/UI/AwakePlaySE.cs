@@ -23,6 +23,11 @@ public class AwakePlaySE : MonoBehaviour {
 		}
 	}
 
+	void DelayPlaySE()
+	{
+		MonoSingleton<AudioManager>.Instance.PlayFlowSE((int)System.Enum.Parse(typeof(FlowSEList), SE_Name));
+	}
+
 	void OnDisable()
 	{
 		CancelInvoke();

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using TABINFOLIST;
-using MasterBannerList;
 
 public class UINoticeWindow : MonoBehaviour
 {

@@ -4,7 +4,7 @@ using System.IO;
 using Packet;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
-using PlayerData;
+using static PlayerData;
 
 public class Player : MonoSingleton<Player>
 {

@@ -790,10 +790,10 @@ public class UILoading : MonoBehaviour
     {
         switch (checkType)
         {
-            case UICheckWindow.CheckType.Gold:
+            case UICheckWindow.CheckType.Purchase_Coin:
                 ShowPurchaseMsg(msg, false, null, price, -1, confirm, null, null);
                 break;
-            case UICheckWindow.CheckType.Gold | UICheckWindow.CheckType.Emerald:
+            case UICheckWindow.CheckType.Purchase_Diamond:
                 ShowPurchaseMsg(msg, false, null, -1, price, null, confirm, null);
                 break;
         }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameBase;
+using EnumCollection;
 
 public class MarkOrb : BuffBase
 {

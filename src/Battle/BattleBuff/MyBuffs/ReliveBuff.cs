@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameBase;
 
 public class ReliveBuff : BuffBase
 {

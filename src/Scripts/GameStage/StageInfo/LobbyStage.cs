@@ -4,13 +4,10 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.OO.Scripts.Analytics;
 using Assets.OO.Scripts.Analytics.Models.Enumerations;
-using Assets.OO.Scripts.Components;
 using Event = Assets.OO.Scripts.Analytics.Models.Enumerations.Event;
 
 public partial class LobbyStage : MonoBehaviour
 {
-    public LobbyStage.PhaseList m_NextPhase {get;set;}
-    private bool IsFirstTime {get;set;}
 
     // --- プライベート関数 ---
     /// <summary>
@@ -22,7 +19,7 @@ public partial class LobbyStage : MonoBehaviour
         //Firebase計測 
         MonoSingleton<AnalyticsService>.Instance.SendEvent(Event.Tutorial, 14);
 
-        ReturnButton returnButton = m_UILobby.m_UITeamEditPanel.m_UISelectItemWindow.m_CloseButtonComponent;
+        Button returnButton = m_UILobby.m_UITeamEditPanel.m_UISelectItemWindow.m_CloseButtonComponent;
         returnButton.gameObject.SetActive(true);
 
         m_UILobby.m_UITeachPanel.m_CoverTransparentObject.SetActive(true);

@@ -218,7 +218,7 @@ public class FarmStage : MonoBehaviour
 
 		_UIFarmInstance.PlayBreakEgg();
 		yield return new WaitForSeconds(0.5f);
-		_UIFarmInstance.TriggerRewardUI();
+		_UIFarmInstance.TriggerRewardUI(null);
 		yield return new WaitForSeconds(1f);
 
 		_currentCoroutine = null;	

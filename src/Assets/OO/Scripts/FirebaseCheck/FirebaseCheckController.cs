@@ -28,7 +28,7 @@ namespace Assets.OO.Scripts.FirebaseCheck
         public void ChangeScene()
         {
             TapjoyPlacementService.Instance.RequestPlacement(Placement.MainMenu);
-            SceneManager.LoadScene("GameInitializer");
+            UnityEngine.SceneManagement.SceneManager.LoadScene("GameInitializer");
         }
     }
 }

@@ -72,7 +72,7 @@ public class Character : MonoBehaviour
 
 
     #region Hero資料
-    public CharacterType CharacterType;     // 人物種類
+    public UIRoleData.CharacterType CharacterType;     // 人物種類
     
     public HeroList m_MonsterForHero;       // 怪物對照Hero
     #endregion

@@ -8,7 +8,6 @@ using Assets.OO.Scripts.Common;
 using Assets.OO.Scripts.Tool;
 using UnityEngine.Events;
 using System.Threading.Tasks;
-using Assets.OO.Scripts.Common.Event;
 using Assets.OO.Scripts.Enumerations;
 using Assets.OO.Scripts.Common.Utilities;
 using Assets.OO.Scripts.Analytics;

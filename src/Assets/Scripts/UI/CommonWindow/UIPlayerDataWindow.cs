@@ -1,4 +1,3 @@
-using OO.AssetBundles;
 using UnityEngine;
 using UnityEngine.UI;
 using System;

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Packet;
 using UnityEngine.SceneManagement;
-using Tapjoy;
 using UnityEngine.EventSystems;
 
 /// <summary>

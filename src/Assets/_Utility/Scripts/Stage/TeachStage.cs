@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Event = Assets.OO.Scripts.Analytics.Models.Enumerations.Event;
 using System;
+using EnumCollection;
 
 //--------------------------------
 // 教學關卡
@@ -1715,7 +1716,7 @@ public class TeachStage : MonoBehaviour
                             m_EnemyCharacter.CheckTeachOrb();
                             m_BattleEventProc.RequestDiscoverOrb(m_TurnOrbID);
                             m_TurnOrbID = -1;
-                            m_UIManager.m_UIBattle.SetThinkingMessage("", true);
+                            m_UIManager.m_UIBattle.SetThinkingMessage("", true, false);
                         }
                     }
 
@@ -1912,7 +1913,7 @@ public class TeachStage : MonoBehaviour
             // 通知server教學戰鬥進度
             m_isReturnStartPage = false;
             m_isEndTeachBattle = false;
-            MonoSingleton<SocketNetManager>.Instance.RequestTutorialProgress(Packet.TutorialProgress.TutorialProgressBattle, RequestTutorialProgressReaction);
+            MonoSingleton<SocketNetManager>.Instance.RequestTutorialProgress(TutorialProgress.TutorialProgressBattle, RequestTutorialProgressReaction);
             Invoke("RequestTutorialProgressTimeoutAction", MonoSingleton<DataTable>.Instance.GetOZGameSetting().timeoutSetting);
             MonoSingleton<UIManager>.Instance.m_UILoading.ShowSmallLoading(LanguageParser.GetText("SmallLoading01"));
             MonoSingleton<UIManager>.Instance.m_UILoading.ShowCoverMask();
@@ -1981,7 +1982,7 @@ public class TeachStage : MonoBehaviour
             // 進行新進度修改
             if (_RespPak.status_code == 1 && _RespPak.new_tutorial_phase >= 0 && _RespPak.new_tutorial_phase <= 5)
             {
-                MonoSingleton<Player>.Instance.m_TutorialProgress = (Packet.TutorialProgress)_RespPak.new_tutorial_phase;
+                MonoSingleton<Player>.Instance.m_TutorialProgress = (TutorialProgress)_RespPak.new_tutorial_phase;
                 m_isEndTeachBattle = true;
                 m_isReturnStartPage = false;
                 m_isEndTeachBattle = true;
@@ -2008,7 +2009,7 @@ public class TeachStage : MonoBehaviour
         MonoSingleton<UIManager>.Instance.m_UILoading.HideCheckMsg();
         m_isReturnStartPage = false;
         m_isEndTeachBattle = false;
-        MonoSingleton<SocketNetManager>.Instance.RequestTutorialProgress(Packet.TutorialProgress.TutorialProgressBattle, RequestTutorialProgressReaction);
+        MonoSingleton<SocketNetManager>.Instance.RequestTutorialProgress(TutorialProgress.TutorialProgressBattle, RequestTutorialProgressReaction);
         Invoke("RequestTutorialProgressTimeoutAction", MonoSingleton<DataTable>.Instance.GetOZGameSetting().timeoutSetting);
         MonoSingleton<UIManager>.Instance.m_UILoading.ShowSmallLoading(LanguageParser.GetText("SmallLoading01"));
         MonoSingleton<UIManager>.Instance.m_UILoading.ShowCoverMask();

@@ -8,7 +8,7 @@ public class SleepDebuff : BuffBase, Character.ISealState {
     private Dictionary<SkillBase.Setting, Data> _sleepingActors = new Dictionary<SkillBase.Setting, Data>();
 
     public Character.SealState sealState() {
-        return Character.SealState.Sleep;
+        return Character.SealState.Action;
     }
 
     public List<Character> listTarget() {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using static Quest;
 
 /// <summary>
 /// normal 原始名稱 ,目前原始  "前後N位區間" 表示

@@ -275,7 +275,7 @@ public partial class LobbyStage : MonoBehaviour
         if (m_isFormEditor)
         {
             MonoSingleton<StageManager>.Instance.m_LobbyStage.ChangePhaseToStageDetailFromBrowseMap(
-                MonoSingleton<Player>.Instance.m_CurrentPlayingStage.GetNumericID());
+                IDConverter.GetNumericID(MonoSingleton<Player>.Instance.m_CurrentPlayingStage));
         }
 
         

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Hasder_TrumCatController;
 
 /// <summary>
 /// UI角色介紹的資訊，包含角色icon、星數、所需要點數、體力、攻擊力、主動技能名稱跟說明、被動技能名稱跟說明

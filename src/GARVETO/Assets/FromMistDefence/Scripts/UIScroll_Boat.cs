@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Hasder_TrumCatController;
 
 public class UIScroll_Boat : MonoBehaviour, IBeginDragHandler, IEndDragHandler {
     #region Editor Ref.

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using DataStatic;
 
 public class StageManager : MonoSingleton<StageManager>
 {
@@ -132,7 +131,7 @@ public class StageManager : MonoSingleton<StageManager>
 
         if (m_CurrentStage != StageList.None)
         {
-            SceneManager.UnloadScene(m_CurrentStage.ToString());
+            UnityEngine.SceneManagement.SceneManager.UnloadScene(m_CurrentStage.ToString());
         }
 
         m_CurrentStage = stage;
@@ -223,7 +222,7 @@ public class StageManager : MonoSingleton<StageManager>
 
         if (m_CurrentStage != StageList.None)
         {
-            SceneManager.UnloadScene(m_CurrentStage.ToString());
+            UnityEngine.SceneManagement.SceneManager.UnloadScene(m_CurrentStage.ToString());
         }
 
         m_CurrentStage = StageList.LobbyStage;
@@ -274,7 +273,7 @@ public class StageManager : MonoSingleton<StageManager>
 
         if (m_CurrentStage != StageList.None)
         {
-            SceneManager.UnloadScene(m_CurrentStage.ToString());
+            UnityEngine.SceneManagement.SceneManager.UnloadScene(m_CurrentStage.ToString());
         }
 
         m_CurrentStage = StageList.LobbyStage;

@@ -4,9 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using System;
-using Hasder_TrumCatController;
 using Packet;
-using Skill;
 
 public class UIRoleData : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {

@@ -28,7 +28,7 @@ public class SkillSetting : SkillBase
         SkillActive(ref m_AvailableRound, ref m_CountInRound, ref m_WaitActiveRound, ref m_ActiveRound, m_isApplied);
         m_isApplied = true;
 
-        if (m_AffectSide == AffectSide.OwnSide)
+        if (m_AffectSide == SideID.MySide)
         {
             _targetPlayer = m_ActivePlayer;
         }

@@ -1,5 +1,4 @@
 using Assets.OO.Scripts.RemoteConfig;
-using TalvaTra.Common.Generics;
 using System;
 using System.Collections;
 using System.Collections.Generic;

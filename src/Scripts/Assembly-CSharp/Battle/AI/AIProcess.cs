@@ -1,4 +1,4 @@
-using OO.Defines;
+using EnumCollection;
 using System;
 using System.Collections.Generic;
 using System.Linq;

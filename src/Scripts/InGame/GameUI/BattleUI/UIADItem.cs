@@ -95,7 +95,7 @@ public class UIADItem : UIItem {
 			MonoSingleton<Service>.Instance.WatchAdvertisemant (UsageFlow.GainItemInBattle, (_result) => {
 				MonoSingleton<UIManager>.Instance.HideConnectSmallLoading();
 				MonoSingleton<StageManager>.Instance.m_StageData.isInADPause = false;
-				if (_result != Assets.OO.Scripts.Advertisement.Models.Enumerations.Result.Success) {
+				if (_result != Assets.OO.Scripts.Advertisement.Models.Enumerations.Result.Finished) {
 					return;
 				}
 				m_isActived++;

@@ -248,7 +248,7 @@ public class UIBattle : MonoBehaviour
         BonusType gitfType = MonoSingleton<StageManager>.Instance.m_StageData.m_GetBonusInfo[id].type;
         UIBonusGet obj = m_BonusGetObjList[id];
 
-        if (gitfType == BonusType.Money)
+        if (gitfType == BonusType.MoneyBig)
             obj.m_BonusGetImage.sprite = m_GiftMoneyBigSprite;
         if (gitfType == BonusType.Diamond)
             obj.m_BonusGetImage.sprite = m_GiftDiamondSprite;

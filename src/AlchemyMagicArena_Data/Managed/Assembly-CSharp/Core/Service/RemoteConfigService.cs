@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using UnityEngine;
-using Utilities;
 
 //NOTE: RemoteConfig
 using Firebase;
@@ -11,9 +10,7 @@ using Firebase.RemoteConfig;
 //NOTE: DataTable
 using Assets.OO.Scripts.Advertisement.Models.Tables;
 using Assets.OO.Scripts.GameData;
-using Assets.OO.Scripts.GameplayData;
 
-using Assets.OO.Scripts.Network.Protocols.Common;
 
 namespace Assets.OO.Scripts.RemoteConfig
 {

@@ -9,12 +9,12 @@ namespace Assets.OO.Scripts.Analytics.Handlers
         #region Runtime Value.
         [Header("Runtime Value.")]
         [SerializeField]
-        private FirstPageEnumLList label;
+        private UIShopPanel.FirstPageEnumLList label;
         #endregion
 
         public override void Initial(params object[] _params)
         {
-            label = (FirstPageEnumLList)_params[0];
+            label = (UIShopPanel.FirstPageEnumLList)_params[0];
         }
 
         protected override void LogEvent()

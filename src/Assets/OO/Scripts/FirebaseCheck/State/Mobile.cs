@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Firebase;
 using UnityEngine;
 using Assets.OO.Scripts.Analytics;
@@ -24,7 +25,7 @@ namespace Assets.OO.Scripts.FirebaseCheck.State
                 {
                     Debug.LogError("Could not resolve all Firebase dependencies: " + task.Result);
                 }
-            });
+            }, TaskContinuationOptions.ExecuteSynchronously);
         }
     }
 }

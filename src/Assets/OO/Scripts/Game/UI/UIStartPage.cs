@@ -9,7 +9,7 @@ using Assets.OO.Scripts.Analytics.Models.Enumerations;
 using Assets.OO.Scripts.RemoteConfig;
 using UnityEngine;
 using UnityEngine.UI;
-using TordaRixUpdatesData;
+using static TordaRixUpdatesData;
 
 public class UIStartPage : MonoBehaviour {
 	[SerializeField] private Animator _pageAnimator = null;
@@ -519,7 +519,7 @@ public class UIStartPage : MonoBehaviour {
             MonoSingleton<UIManager>.Instance.m_UILoading.LoadingScreenFadeIn();
             MonoSingleton<AudioManager>.Instance.Initial();
 
-            if (MonoSingleton<Player>.Instance.m_TutorialProgress == Player.TutorialList.STORY_BEFORE_BATTLE1)
+            if (MonoSingleton<Player>.Instance.m_TutorialProgress == TutorialProgress.TutorialProgressBattle)
             {
                 MonoSingleton<StageManager>.Instance.ChangeStage(StageManager.StageList.TeachStage, false);
             }

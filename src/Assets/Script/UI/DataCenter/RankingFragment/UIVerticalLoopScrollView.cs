@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using DataCenter;
+using static DataCenter;
 
 public class VerticalInfiniteScroll : infiniteScrollview {
     private float moveOffset;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Google2u;
 using Packet;
 
 public class UIMatchRoom : MonoBehaviour

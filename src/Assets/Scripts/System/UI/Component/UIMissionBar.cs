@@ -416,25 +416,25 @@ public class UIMissionBar : MonoBehaviour
         {
             case REWARDTYPE.Role:
                 rewardEffectCache.SetTrigger("Add_CapsuleBall-1");
-                MonoSingleton<SocketNetManager>.Instance.RequestSyncPlayerHeroData(data => { waiting = false; }, failTime: 10, timeOut: timeOut);
+                MonoSingleton<SocketNetManager>.Instance.RequestSyncPlayerHeroData(data => { waiting = false; }, timeout: 10, eventTimeout: timeOut);
                 break;
             case REWARDTYPE.Monster:
                 rewardEffectCache.SetTrigger("Add_CapsuleBall-2");
-                MonoSingleton<SocketNetManager>.Instance.RequestSyncPlayerMonsterData(data => { waiting = false; }, failTime: 10, timeOut: timeOut);
+                MonoSingleton<SocketNetManager>.Instance.RequestSyncPlayerMonsterData(data => { waiting = false; }, timeout: 10, eventTimeout: timeOut);
                 break;
             case REWARDTYPE.Dice:
             case REWARDTYPE.Item:
             case REWARDTYPE.Orb:
                 rewardEffectCache.SetTrigger("Add_CapsuleBall-2");
-                MonoSingleton<SocketNetManager>.Instance.RequestSyncPlayerPropData(data => { waiting = false; }, failTime: 10, timeOut: timeOut);
+                MonoSingleton<SocketNetManager>.Instance.RequestSyncPlayerPropData(data => { waiting = false; }, timeout: 10, eventTimeout: timeOut);
                 break;
             case REWARDTYPE.Gold:
                 rewardEffectCache.SetTrigger("Add_Coin");
-                MonoSingleton<SocketNetManager>.Instance.RequestSyncPlayerPropData(data => { waiting = false; }, failTime: 10, timeOut: timeOut);
+                MonoSingleton<SocketNetManager>.Instance.RequestSyncPlayerPropData(data => { waiting = false; }, timeout: 10, eventTimeout: timeOut);
                 break;
             case REWARDTYPE.Emerald:
                 rewardEffectCache.SetTrigger("Add_Diamond");
-                MonoSingleton<SocketNetManager>.Instance.RequestSyncPlayerPropData(data => { waiting = false; }, failTime: 10, timeOut: timeOut);
+                MonoSingleton<SocketNetManager>.Instance.RequestSyncPlayerPropData(data => { waiting = false; }, timeout: 10, eventTimeout: timeOut);
                 break;
             default:
                 waiting = false;

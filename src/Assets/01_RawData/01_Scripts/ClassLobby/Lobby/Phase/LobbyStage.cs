@@ -2,13 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.OO.Runtimes.Api.SocketNet.Model;
 using Assets.OO.Scripts.Advertisement;
 using Assets.OO.Scripts.Advertisement.Models.Enumerations;
 using Assets.OO.Scripts.Analytics;
 using Assets.OO.Scripts.Analytics.Models.Enumerations;
-using Assets.OO.Scripts.Facebook;
-using Assets.OO.Scripts.Premium;
 using Assets.OO.Scripts.RemoteConfig;
 using Assets.OO.Scripts.Subscription;
 using UnityEngine;
@@ -16,8 +13,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Assets.OO.Scripts.Tool;
 using Packet;
-using Assets.OO.Scripts.Firbase.RemoteConfig.RemoteData;
-using Assets.OO.Scripts.RemoteConfig.Model;
 
 public partial class LobbyStage : MonoBehaviour
 {
@@ -331,7 +326,7 @@ public partial class LobbyStage : MonoBehaviour
         {
             return;
         }
-        if (this.m_Player.m_TutorialProgress == Player.TutorialList.Battle)
+        if (this.m_Player.m_TutorialProgress == TutorialProgress.TutorialProgressBattle)
         {
             this.ChangeStageToTeachStage();
             return;

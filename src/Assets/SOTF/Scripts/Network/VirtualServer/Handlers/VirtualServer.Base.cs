@@ -5,6 +5,6 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
     public class Handler
     {
         protected VirtualServer virtualServer;
-        protected PlayerData playerData;
+        protected Models.PlayerData playerData;
     }
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
-using Assets.OO.Scripts.Common.Utilities;
 
 public class UITeam : MonoBehaviour {
 	[Header("Editor Ref")]

@@ -11,7 +11,7 @@ public class AudioMusic
 	public int id;
 }
 
-public class AudioManager : MonoSingleton<AudioManager>
+public partial class AudioManager : MonoSingleton<AudioManager>
 {
 	private bool m_IsLoadBattleMusicComplete = true;
 

@@ -1,12 +1,10 @@
 using UnityEngine;
 using Assets.OO.Scripts.Network.VirtualServer.Models;
-using Assets.OO.Scripts.Network.VirtualServer.Providers;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
 using Assets.OO.Scripts.Network.VirtualServer.Handlers;
 using Assets.OO.Scripts.Network.VirtualServer.Tables;
 
 using System;
-using ProtodefLoader;
 using Assets.OO.Scripts.Network.VirtualServer.Utilities;
 using System.Reflection;
 
@@ -17,7 +15,7 @@ namespace Assets.OO.Scripts.Network.VirtualServer
         private const string settingPath = "Tables/VirtualServer/VirtualServerResponseSettings";
 
         [SerializeField] private SocketNetManager socketNetManager;
-        [SerializeField] private PlayerData playerData;
+        [SerializeField] private Models.PlayerData playerData;
 
         [Space(10f)]
 
@@ -28,7 +26,7 @@ namespace Assets.OO.Scripts.Network.VirtualServer
 
         private void Awake()
         {
-            playerData = gameObject.AddComponent<PlayerData>();
+            playerData = gameObject.AddComponent<Models.PlayerData>();
         }
 
         public VirtualServer Initial(

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.OO.Scripts.Network.VirtualServer.Models;
 using ProtoBuf;
-using ProtodefLoader;
 using UnityEngine;
 using Assets.OO.Scripts.Enumerations;
 

@@ -1,5 +1,4 @@
 using System;
-using ProtodefLoader;
 
 namespace Assets.OO.Scripts.Network.VirtualServer.Utilities
 {

@@ -1,0 +1,23 @@
+// The start: plays Unity's part for the game's scripts. It loads the first scene, runs frames and
+// answers the typed commands of README.md from standard input.
+using System;
+using System.IO;
+
+namespace Host
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			Loader loader = new Loader(Console.Out);
+			loader.Boot();
+			string line;
+			while ((line = Console.In.ReadLine()) != null)
+			{
+				if (!loader.Execute(line))
+					break;
+			}
+			return 0;
+		}
+	}
+}

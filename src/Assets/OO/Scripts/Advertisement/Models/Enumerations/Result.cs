@@ -1,0 +1,7 @@
+namespace Assets.OO.Scripts.Advertisement.Models.Enumerations
+{
+    public enum Result
+    {
+        Finished,
+    }
+}

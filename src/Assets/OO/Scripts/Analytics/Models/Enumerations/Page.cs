@@ -1,0 +1,12 @@
+namespace Assets.OO.Scripts.Analytics.Models.Enumerations
+{
+    public enum Page
+    {
+        Story,
+        Team,
+        Gacha,
+        Shop,
+        AddEmerald,
+        Subscription,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.OO.Scripts.TapjoyPlacement.Enumerations
+{
+    public enum Placement
+    {
+        MainMenu,
+        StoreOpen,
+    }
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class AIChanegeRound
+{
+	public uint RemainOrb;
+	public uint[] Rate;
+}

@@ -1,0 +1,3 @@
+public class OnPlayerInputArgs : System.EventArgs
+{
+}

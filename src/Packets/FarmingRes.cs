@@ -1,0 +1,31 @@
+namespace Packet
+{
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"FarmingRes")]
+  public class FarmingRes : global::ProtoBuf.IExtensible
+  {
+    private int _status_code;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name=@"status_code", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int status_code
+    {
+      get { return _status_code; }
+      set { _status_code = value; }
+    }
+    private long _next_end_date;
+    [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name=@"next_end_date", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public long next_end_date
+    {
+      get { return _next_end_date; }
+      set { _next_end_date = value; }
+    }
+    private AttributeUnit _attribute_data;
+    [global::ProtoBuf.ProtoMember(3, IsRequired = true, Name=@"attribute_data", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    public AttributeUnit attribute_data
+    {
+      get { return _attribute_data; }
+      set { _attribute_data = value; }
+    }
+    private global::ProtoBuf.IExtension extensionObject;
+    global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+      { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+}

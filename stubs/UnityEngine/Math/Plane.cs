@@ -1,0 +1,7 @@
+// Stands in for the Unity engine's Plane.
+namespace UnityEngine
+{
+	public struct Plane
+	{
+	}
+}

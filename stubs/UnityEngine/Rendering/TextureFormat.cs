@@ -1,0 +1,7 @@
+// Stands in for the Unity engine's TextureFormat.
+namespace UnityEngine
+{
+	public enum TextureFormat
+	{
+	}
+}
