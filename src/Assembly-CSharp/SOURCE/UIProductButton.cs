@@ -682,7 +682,7 @@ public class UIProductButton : MonoBehaviour
 
     private bool CheckPlayerBackpackCapacity()
     {
-        Product.ProductItemType item_type = this.m_ProductData.m_MainProduct.item_type;
+        int item_type = this.m_ProductData.m_MainProduct.item_type;
         switch (item_type)
         {
             case Product.ProductItemType.ITupo:

@@ -68,6 +68,17 @@ public class DataCenter : MonoSingleton<DataCenter>
 		public string m_Name;
 		public string m_ImageURL;
 	}
+	// product.product_type: the shop tab of a product
+	public enum dsProductType
+	{
+		pdtCash = 1,
+		pdtEmerald = 2,
+		pdtDice = 3,
+		pdtItem = 4,
+		pdHot = 5,
+		pdtOrb = 6,
+		pdtMember = 7
+	}
 	[Serializable]
 	public class ProductData
 	{

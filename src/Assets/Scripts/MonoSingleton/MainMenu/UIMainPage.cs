@@ -651,7 +651,7 @@ public class UIMainPage : MonoBehaviour
             MonoSingleton<AnalyticsService>.Instance.SendEvent(Event.OnProductPurchased, _isSuccess, _iAndroidOriginalJson, (int)(_flowModel.priceAmountMicrosDic[_productData] * 0.0001), _flowModel.currencyDic[_productData], _productData.m_MainProduct.item_amount);
             if (_isSuccess)
             {
-                if (_productData.m_MainProduct.product_type == (int)ProductType.JuniorSaving)
+                if (_productData.m_MainProduct.product_type == (int)Product.ProductType.LimitationProduct)
                 {
                     MonoSingleton<AnalyticsService>.Instance.SendEvent(Event.BuyJuniorPackage, _productData.m_MainProduct.identifier.ToString(), _flowModel.priceDic[_productData], _productData.m_MainProduct.price);
                 }
@@ -709,7 +709,7 @@ public class UIMainPage : MonoBehaviour
     private void SyncPlayerData(DataCenter.ProductData _productData)
     {
         int productType = _productData.m_MainProduct.item_type;
-        if (productType == (int)ItemType.Fragment)
+        if (productType == (int)Packet.ItemType.Fragment)
         {
             SyncPlayerPropAndCharacterData();
             return;

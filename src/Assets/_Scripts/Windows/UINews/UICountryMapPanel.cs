@@ -287,7 +287,7 @@ public class UICommunityPanel : MonoBehaviour
                 _message.reciver_access_id = item.m_SNSID;
                 _message.content = m_SendGoldAmount + "Gold";
                 _message.item_type = MailContentType.MONEY.floatValue();
-                _message.item_sid = (long)MoneyType.GOLD;
+                _message.item_sid = (long)MoneyType.GOLDEN;
                 _message.item_amount = m_SendGoldAmount;
                 _message.status = MailStatusType.UNREAD.floatValue();
                 _message.create_date = System.DateTime.UtcNow.ToFileTime();

@@ -1,0 +1,7 @@
+/// <summary>
+/// product.status
+/// </summary>
+public enum ShopStatus
+{
+    ReadyToSell = 1
+}
