@@ -6,6 +6,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Abs(float f) => Math.Abs(f);
+		public static int Abs(int value) => Math.Abs(value);
 		public static int Max(int a, int b) => Math.Max(a, b);
 		public static int Min(int a, int b) => Math.Min(a, b);
 

@@ -9,6 +9,8 @@ namespace UnityEngine.UI
 		public bool interactable = true;
 
 		public Animator animator => GetComponent<Animator>();
+		public Image image { get => m_Image ?? (m_Image = GetComponent<Image>()); set => m_Image = value; }
+		Image m_Image;
 
 		internal bool IsInteractable() => interactable && isActiveAndEnabled;
 	}
