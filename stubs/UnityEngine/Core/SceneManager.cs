@@ -26,6 +26,7 @@ namespace UnityEngine.SceneManagement
 		// each root given as { object name, type name, type name, ... } (type names are the game's short class names).
 		static readonly Dictionary<string, string[][]> s_SceneTable = new Dictionary<string, string[][]>
 		{
+			{ "StartPage", new[] { new[] { "StartPage", "UIStartPage" } } },
 		};
 
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
