@@ -16,6 +16,7 @@ namespace UnityEngine
 		internal Func<bool> m_Ready;
 		internal bool m_EndOfFrame;
 		internal bool m_Done;
+		internal object m_WaitFor;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{

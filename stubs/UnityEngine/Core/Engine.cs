@@ -103,6 +103,7 @@ namespace UnityEngine
 				}
 				s_AsyncOperations.Remove(op);
 				Guard(op.Complete);
+				ResumeWaiting(op);
 			}
 
 			InputSimulation.EndFrame();
@@ -403,6 +404,15 @@ namespace UnityEngine
 		{
 			c.m_Done = true;
 			s_Coroutines.Remove(c);
+			ResumeWaiting(c);
+		}
+
+		// As in Unity, a coroutine waiting on another coroutine or an async operation resumes as soon as that is done.
+		static void ResumeWaiting(object done)
+		{
+			foreach (Coroutine w in s_Coroutines.ToArray())
+				if (!w.m_Done && w.m_WaitFor == done)
+					Step(w);
 		}
 
 		static void ResumeCoroutines(bool endOfFrame)
@@ -440,6 +450,7 @@ namespace UnityEngine
 				object y = top.Current;
 				int frame = Time.frameCount;
 				c.m_EndOfFrame = false;
+				c.m_WaitFor = y;
 				if (y is IEnumerator nested)
 				{
 					c.m_Stack.Push(nested);

@@ -57,6 +57,8 @@ namespace UnityEngine
 			s_Cache.Clear();
 		}
 
+		internal static bool HasFile(string path) { return FindFile(path) != null; }
+
 		static string FindFile(string path)
 		{
 			string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");

@@ -1,4 +1,5 @@
-// Stands in for the Unity engine: UnityEngine.SceneManagement (a scene is made from its name; see the scene table below).
+// Stands in for the Unity engine: UnityEngine.SceneManagement (a scene is made from its name; see the scene table below;
+// a root's serialized values, where they matter, come from prefab data under Resources/Scenes/<scene>/<root>).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -82,13 +83,16 @@ namespace UnityEngine.SceneManagement
 			List<GameObject> made = new List<GameObject>();
 			foreach (string[] root in roots)
 			{
-				GameObject go = new GameObject(root[0]);
+				// A root whose serialized values matter is kept as prefab data under Resources/Scenes/<scene>/<root>.
+				string data = "Scenes/" + name + "/" + root[0];
+				GameObject go = Resources.HasFile(data) ? (GameObject)Object.Instantiate(Resources.Load(data, typeof(GameObject))) : new GameObject(root[0]);
+				go.name = root[0];
 				go.m_ActiveSelf = false;
 				go.m_Scene = name;
 				foreach (string typeName in root.Skip(1))
 				{
 					System.Type type = Engine.FindType(typeName, typeof(Component));
-					if (type != null)
+					if (type != null && go.GetComponent(type) == null)
 						go.AddComponent(type);
 				}
 				Wiring.Wire(go);

@@ -6,6 +6,7 @@ namespace Packet
 	[Serializable, ProtoContract(Name = @"message")]
 	public class message : IExtensible
 	{
+		[UnityEngine.SerializeField]
 		private long _message_sid;
 		[ProtoMember(1, IsRequired = true, Name = @"message_sid", DataFormat = DataFormat.TwosComplement)]
 		public long message_sid
@@ -14,6 +15,7 @@ namespace Packet
 			set { _message_sid = value; }
 		}
 
+		[UnityEngine.SerializeField]
 		private int _message_type;
 		[ProtoMember(2, IsRequired = true, Name = @"message_type", DataFormat = DataFormat.TwosComplement)]
 		public int message_type
@@ -22,6 +24,7 @@ namespace Packet
 			set { _message_type = value; }
 		}
 
+		[UnityEngine.SerializeField]
 		private string _sender_access_id;
 		[ProtoMember(3, IsRequired = true, Name = @"sender_access_id", DataFormat = DataFormat.Default)]
 		public string sender_access_id
@@ -30,6 +33,7 @@ namespace Packet
 			set { _sender_access_id = value; }
 		}
 
+		[UnityEngine.SerializeField]
 		private string _reciver_access_id;
 		[ProtoMember(4, IsRequired = true, Name = @"reciver_access_id", DataFormat = DataFormat.Default)]
 		public string reciver_access_id
@@ -38,6 +42,7 @@ namespace Packet
 			set { _reciver_access_id = value; }
 		}
 
+		[UnityEngine.SerializeField]
 		private string _content;
 		[ProtoMember(5, IsRequired = true, Name = @"content", DataFormat = DataFormat.Default)]
 		public string content
@@ -46,6 +51,7 @@ namespace Packet
 			set { _content = value; }
 		}
 
+		[UnityEngine.SerializeField]
 		private int _item_type;
 		[ProtoMember(6, IsRequired = true, Name = @"item_type", DataFormat = DataFormat.TwosComplement)]
 		public int item_type
@@ -54,6 +60,7 @@ namespace Packet
 			set { _item_type = value; }
 		}
 
+		[UnityEngine.SerializeField]
 		private long _item_sid;
 		[ProtoMember(7, IsRequired = true, Name = @"item_sid", DataFormat = DataFormat.TwosComplement)]
 		public long item_sid
@@ -62,6 +69,7 @@ namespace Packet
 			set { _item_sid = value; }
 		}
 
+		[UnityEngine.SerializeField]
 		private int _item_amount;
 		[ProtoMember(8, IsRequired = true, Name = @"item_amount", DataFormat = DataFormat.TwosComplement)]
 		public int item_amount
@@ -70,6 +78,7 @@ namespace Packet
 			set { _item_amount = value; }
 		}
 
+		[UnityEngine.SerializeField]
 		private int _status;
 		[ProtoMember(9, IsRequired = true, Name = @"status", DataFormat = DataFormat.TwosComplement)]
 		public int status
@@ -78,6 +87,7 @@ namespace Packet
 			set { _status = value; }
 		}
 
+		[UnityEngine.SerializeField]
 		private long _create_date;
 		[ProtoMember(10, IsRequired = true, Name = @"create_date", DataFormat = DataFormat.TwosComplement)]
 		public long create_date

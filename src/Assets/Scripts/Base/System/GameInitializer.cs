@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using Assets.OO.Scripts.Network.VirtualServer;
 
@@ -37,13 +38,19 @@ public class GameInitializer : MonoBehaviour
         m_DeviceOriginalResolution = new Rect(0f, 0f, Screen.width, Screen.height);
     }
 
-    void Start()
+    IEnumerator Start()
     {
         MonoSingleton<VirtualServer>.Instance.Initial(
             MonoSingleton<DataCenter>.Instance,
             MonoSingleton<DataTable>.Instance,
             MonoSingleton<SocketNetManager>.Instance,
             MonoSingleton<ResourceManager>.Instance);
+
+        // 標題畫面一開始就要用玩家存檔 (Player.Start 讀入)
+        while (MonoSingleton<Player>.Instance.m_LocalData == null)
+        {
+            yield return null;
+        }
 
         MonoSingleton<ResourceManager>.Instance.LoadLevelAsync("StartPage", false);
     }

@@ -17,6 +17,9 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
         {
             switch (request.ask_type.ToAskDataType())
             {
+                case AskDataType.Role:
+                    RespUserRoleData();
+                    break;
                 case AskDataType.Pet:
                     RespUserPetData();
                     break;
@@ -26,10 +29,23 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
                 case AskDataType.MapStage:
                     RespUserMapStageData();
                     break;
+                case AskDataType.Friend:
+                    RespUserFriendData();
+                    break;
                 case AskDataType.AttributeUnit:
                     RespUserAttributeUnit();
                     break;
             }
+        }
+
+        private void RespUserRoleData()
+        {
+            var response = new Packet.ReplyUserRoleData();
+            response.header_base = new Packet.HeaderBase() { status_code = 1 };
+            response.user_role.AddRange(playerData.GetLastRemoteData().user_role);
+            response.attribute_data = playerData.GetLastRemoteAttData();
+            
+            virtualServer.SendPacket(response);
         }
 
         private void RespUserPetData()
@@ -57,6 +73,18 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
             var response = new Packet.ReplyUserMapStageData();
             response.header_base = new Packet.HeaderBase() { status_code = 1 };
             response.map_stage.AddRange(playerData.GetLastRemoteData().map_stage);
+            response.attribute_data = playerData.GetLastRemoteAttData();
+            
+            virtualServer.SendPacket(response);
+        }
+
+        /// <summary>
+        /// 離線伺服器沒有好友
+        /// </summary>
+        private void RespUserFriendData()
+        {
+            var response = new Packet.ReplyUserFriendData();
+            response.header_base = new Packet.HeaderBase() { status_code = 1 };
             response.attribute_data = playerData.GetLastRemoteAttData();
             
             virtualServer.SendPacket(response);

@@ -39,6 +39,20 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Services
             ProtoLoader.saveObjectToPath(Application.persistentDataPath, GetFileName("RemoteAttData"), _remoteAttData);
         }
 
+        /// <summary>
+        /// Server data the profile does not hold (mailbox, finished missions, invite reward), kept as its packet.
+        /// </summary>
+        /// <returns>null when the player has none saved yet.</returns>
+        public T LoadServerData<T>(string _dataName)
+        {
+            return ProtoLoader.loadObjectFromPath<T>(Application.persistentDataPath + GetFileName(_dataName));
+        }
+
+        public void SaveServerData<T>(string _dataName, T _data)
+        {
+            ProtoLoader.saveObjectToPath(Application.persistentDataPath, GetFileName(_dataName), _data);
+        }
+
         private string GetFileName(string _dataName)
         {
             return "/VirtualServer" + _dataName + (int)socketNetManager.m_CurrentSelectServer + socketNetManager.m_CurrentSelectID + ".data";

@@ -1,0 +1,75 @@
+using Assets.OO.Scripts.Network.VirtualServer.Models.Enumerations;
+using Assets.OO.Scripts.Network.VirtualServer.Services;
+using Assets.OO.Scripts.Network.VirtualServer.Services.Resources.Modifiers;
+using Assets.OO.Scripts.Network.VirtualServer.Utilities;
+
+namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
+{
+    /// <summary>
+    /// Pays a finished mission's reward; the mission then leaves the list (a daily one until the next day).
+    /// </summary>
+    public class MissionExecutionHandler : Handler
+    {
+        private Packet.MissionExecution request;
+
+        private Packet.UserData remoteData;
+        private Packet.AttributeUnit remoteAttData;
+        private Packet.MissionListRes finishedMissions;
+        private Packet.mission mission;
+
+        private void Initial(byte[] _data)
+        {
+            request = ProtoUtility.Decode<Packet.MissionExecution>(_data);
+
+            remoteData = playerData.GetLastRemoteData();
+            remoteAttData = playerData.GetLastRemoteAttData();
+            finishedMissions = MonoSingleton<StorageService>.Instance.LoadServerData<Packet.MissionListRes>("FinishedMissions") ?? new Packet.MissionListRes();
+            mission = MissionListHandler.GetMissions(remoteData)
+                .Find(_mission => _mission.mission_id == request.mission_id && _mission.reach_times >= _mission.mission_times);
+        }
+
+        private void Process()
+        {
+            if (mission == null) return;
+
+            var reward = mission.mission_reward;
+            switch ((CodeType)reward.reward_type)
+            {
+                case CodeType.Gold:
+                    remoteAttData.account_gold += reward.reward_amount;
+                    break;
+                case CodeType.Emerald:
+                    var emeraldModifier = new EmeraldModifier(remoteAttData);
+                    emeraldModifier.SetAmount(reward.reward_amount);
+                    MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(emeraldModifier);
+                    break;
+                case CodeType.Dice:
+                case CodeType.Prop:
+                case CodeType.Orb:
+                    var itemModifier = new ItemModifier(remoteData);
+                    itemModifier.SetCode(reward.reward_code);
+                    itemModifier.SetAmount(reward.reward_amount);
+                    MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(itemModifier);
+                    break;
+            }
+
+            finishedMissions.mission.Add(mission);
+        }
+
+        private void SaveData()
+        {
+            MonoSingleton<StorageService>.Instance.SaveServerData("FinishedMissions", finishedMissions);
+            MonoSingleton<StorageService>.Instance.SaveRemoteData(remoteData);
+            MonoSingleton<StorageService>.Instance.SaveRemoteAttData(remoteAttData);
+        }
+
+        private void Response()
+        {
+            var response = new Packet.MissionExecutionRes();
+            response.status_code = mission != null ? 1 : 0;
+            response.mission_id = request.mission_id;
+
+            virtualServer.SendPacket(response);
+        }
+    }
+}
