@@ -16,7 +16,9 @@
 //       "next": "Idle",                   state entered once length has passed (default: stay)
 //       "events": [ { "time": 0.3, "method": "SetAddAction", "argument": 1 } ],
 //                                         time in seconds from entering; the method is sent to the MonoBehaviours
-//                                         on the Animator's GameObject (argument optional: number or string)
+//                                         on the Animator's GameObject, or, when none there has it, on the nearest
+//                                         parent that has it (wiring puts Animators on child objects)
+//                                         (argument optional: number or string)
 //       "behaviours": [ "StateMachineCallback" ]
 //                                         StateMachineBehaviour classes on the state (GetBehaviour finds them):
 //                                         OnStateEnter/OnStateMachineEnter on entering, OnStateExit/OnStateMachineExit on leaving
@@ -246,11 +248,16 @@ namespace UnityEngine
 		void Fire(EventData e)
 		{
 			object arg = null;
+			GameObject receiver = gameObject;
+			while (receiver.transform.parent != null && !HasMethod(receiver, e.Method))
+				receiver = receiver.transform.parent.gameObject;
+			if (!HasMethod(receiver, e.Method))
+				receiver = gameObject;
 			if (e.Argument.HasValue)
 			{
 				JsonElement a = e.Argument.Value;
 				Type type = typeof(string);
-				foreach (MonoBehaviour mb in gameObject.GetComponents<MonoBehaviour>())
+				foreach (MonoBehaviour mb in receiver.GetComponents<MonoBehaviour>())
 				{
 					System.Reflection.MethodInfo m = Engine.FindMethod(mb.GetType(), e.Method);
 					if (m != null && m.GetParameters().Length == 1)
@@ -266,7 +273,15 @@ namespace UnityEngine
 				else
 					arg = a.ValueKind == JsonValueKind.String ? a.GetString() : a.GetRawText();
 			}
-			Engine.SendMessage(gameObject, e.Method, arg);
+			Engine.SendMessage(receiver, e.Method, arg);
+		}
+
+		static bool HasMethod(GameObject go, string method)
+		{
+			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+				if (Engine.FindMethod(mb.GetType(), method) != null)
+					return true;
+			return false;
 		}
 
 		// Reads the controller data the first time it is needed (and again after the controller changes).

@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: Resources, served from the Resources folder beside the program.
-// ScriptableObject JSON names its class in "m_Script"; prefab JSON has "components"/"children"; other files are TextAssets;
+// ScriptableObject JSON names its class in "m_Script"; prefab JSON has "components"/"children" (and optional "tag",
+// "localPosition": [x, y, z] per object); other files are TextAssets;
 // a missing asset is a blank placeholder named after the path.
 using System;
 using System.Collections.Generic;
@@ -108,6 +109,10 @@ namespace UnityEngine
 			GameObject go = parent == null ? new GameObject(name, true) : new GameObject(name);
 			if (parent != null)
 				go.transform.SetParent(parent, false);
+			if (json.TryGetProperty("tag", out JsonElement tag))
+				go.tag = tag.GetString();
+			if (json.TryGetProperty("localPosition", out JsonElement p) && p.GetArrayLength() == 3)
+				go.transform.localPosition = new Vector3(p[0].GetSingle(), p[1].GetSingle(), p[2].GetSingle());
 			if (json.TryGetProperty("components", out JsonElement components))
 				foreach (JsonElement c in components.EnumerateArray())
 				{

@@ -1,0 +1,70 @@
+using Assets.OO.Scripts.Network.VirtualServer.Services;
+using Firebase.Analytics;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Jobs 1 and 2: start to title, then the Start button logs in through the offline server.
+	public class LoginTests : GameTest
+	{
+		[Fact]
+		public void NewPlayerSeesTitleLogsInAndGoesToTutorial()
+		{
+			Type("wait 2", "screen");
+			Assert.Contains("startBtn [button]", Output.ToString());
+			FirebaseAnalytics.LoggedEvents.Clear();
+
+			// The Start button's call, without the host's extra frames: checked the frame the stage is reached.
+			Find<UITitlePanel>().StartEvent();
+
+			Assert.True(RunUntil(() => StageManager.Instance.m_CurrentStage == StageManager.StageList.TeachStage));
+			Assert.Empty(Engine.Exceptions);
+			Assert.True(SocketNetManager.Instance.m_IsLoggedIn);
+			Assert.True(RunUntil(() => FirebaseAnalytics.LoggedEvents.Contains("login"), 1f));
+			Assert.Contains("OnStartClicked", FirebaseAnalytics.LoggedEvents);
+		}
+
+		[Fact]
+		public void SecondStartLogsTheSavedPlayerIntoTheLobby()
+		{
+			Type("wait 2", "call UITitlePanel.StartEvent");
+			Assert.True(RunUntil(() => StageManager.Instance.m_CurrentStage == StageManager.StageList.TeachStage));
+			Packet.UserData saved = StorageService.Instance.LoadRemoteData();
+			saved.tutorial_progress = (int)TutorialProgress.TutorialProgressComplete;
+			StorageService.Instance.SaveRemoteData(saved);
+
+			Engine.Reset();
+			new Loader(Output).Boot();
+			Type("wait 2", "call UITitlePanel.StartEvent");
+
+			Assert.True(RunUntil(() => StageManager.Instance.m_CurrentStage == StageManager.StageList.LobbyStage));
+			Assert.Equal(TutorialProgress.TutorialProgressComplete, Player.Instance.m_TutorialProgress);
+		}
+
+		[Fact]
+		public void MaintenanceShowsTheMaintenanceMessage()
+		{
+			Type("wait 2");
+			TableService.Instance.GetVirtualServerResponseSettings().maintenance = true;
+
+			Type("call UITitlePanel.StartEvent", "wait 2", "screen");
+
+			Assert.Contains(LanguageParser.GetText("StatusCode-4"), Output.ToString());
+			Assert.Equal(StageManager.StageList.None, StageManager.Instance.m_CurrentStage);
+		}
+
+		[Fact]
+		public void NewerServerVersionAsksForTheUpdate()
+		{
+			Type("wait 2");
+			TableService.Instance.GetVirtualServerResponseSettings().serverVersion = 2000000000000;
+
+			Type("call UITitlePanel.StartEvent", "wait 2", "screen");
+
+			Assert.Contains(LanguageParser.GetText("ConnectFail03"), Output.ToString());
+			Assert.Equal(StageManager.StageList.None, StageManager.Instance.m_CurrentStage);
+		}
+	}
+}
