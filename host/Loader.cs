@@ -79,7 +79,7 @@ namespace Host
 				return;
 			Text text = t.GetComponent<Text>();
 			Button button = t.GetComponent<Button>();
-			if (text != null || button != null)
+			if (button != null || text != null && !string.IsNullOrEmpty(text.text))
 			{
 				string line = new string(' ', depth * 2) + t.name;
 				if (button != null)
@@ -158,9 +158,13 @@ namespace Host
 				.Select(t => t.gameObject).Where(go => go.activeInHierarchy);
 		}
 
-		// Active objects whose name (or path ending) is the given one.
+		// Active objects whose name (or path ending) is the given one; "name#n" is the n-th of them (objects of one name,
+		// such as orbs made from one prefab).
 		static IEnumerable<GameObject> Active(string name)
 		{
+			int mark = name.LastIndexOf('#');
+			if (mark > 0 && int.TryParse(name.Substring(mark + 1), out int n) && n > 0)
+				return Active(name.Substring(0, mark)).Skip(n - 1).Take(1);
 			return AllActive().Where(go => go.name == name || PathOf(go.transform).EndsWith("/" + name));
 		}
 

@@ -19,6 +19,8 @@
 //                                         on the Animator's GameObject, or, when none there has it, on the nearest
 //                                         parent that has it (wiring puts Animators on child objects)
 //                                         (argument optional: number or string)
+//       "active": { "Page/Shop": true },  objects (paths from the Animator's GameObject) the state's clip shows or
+//                                         hides (an m_IsActive curve), set on entering
 //       "behaviours": [ "StateMachineCallback" ]
 //                                         StateMachineBehaviour classes on the state (GetBehaviour finds them):
 //                                         OnStateEnter/OnStateMachineEnter on entering, OnStateExit/OnStateMachineExit on leaving
@@ -70,6 +72,7 @@ namespace UnityEngine
 			public string Next;
 			public List<EventData> Events = new List<EventData>();
 			public List<StateMachineBehaviour> Behaviours = new List<StateMachineBehaviour>();
+			public Dictionary<string, bool> Active = new Dictionary<string, bool>();
 		}
 
 		class Layer
@@ -235,6 +238,8 @@ namespace UnityEngine
 			}
 			l.State = s;
 			l.Time = 0f;
+			foreach (KeyValuePair<string, bool> a in s.Active)
+				transform.Find(a.Key)?.gameObject.SetActive(a.Value);
 			foreach (StateMachineBehaviour b in s.Behaviours)
 			{
 				b.OnStateEnter(this, GetCurrentAnimatorStateInfo(s.Layer), s.Layer);
@@ -322,6 +327,9 @@ namespace UnityEngine
 								Method = je.GetProperty("method").GetString(),
 								Argument = je.TryGetProperty("argument", out JsonElement arg) ? arg.Clone() : (JsonElement?)null
 							});
+					if (js.TryGetProperty("active", out JsonElement active))
+						foreach (JsonProperty ja in active.EnumerateObject())
+							s.Active[ja.Name] = ja.Value.GetBoolean();
 					if (js.TryGetProperty("behaviours", out JsonElement behaviours))
 						foreach (JsonElement jb in behaviours.EnumerateArray())
 						{

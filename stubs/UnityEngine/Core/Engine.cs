@@ -56,6 +56,10 @@ namespace UnityEngine
 					CallMagic(mb, "Start");
 				}
 			ForStarted(behaviours, "FixedUpdate");
+			foreach (GameObject go in AllGameObjects())
+				foreach (Component c in go.m_Components.ToArray())
+					if (c is Rigidbody body)
+						Guard(body.Fall);
 			ForStarted(behaviours, "Update");
 
 			float now = Time.time;
@@ -120,8 +124,10 @@ namespace UnityEngine
 		// Destroys everything and resets time, so a test can boot again in the same process.
 		public static void Reset()
 		{
-			foreach (GameObject go in RootObjects)
-				DestroyNow(go);
+			// OnDestroy may make a singleton anew; destroy those too, so none outlives the reset.
+			for (int pass = 0; pass < 3 && s_Roots.Count > 0; pass++)
+				foreach (GameObject go in RootObjects)
+					DestroyNow(go);
 			Resources.Reset();
 			s_Roots.Clear();
 			s_Coroutines.Clear();

@@ -92,7 +92,11 @@ namespace UnityEngine
 				o.name = n.GetString();
 			foreach (FieldInfo f in Serialized.Fields(target.GetType(), false))
 				if (json.TryGetProperty(f.Name, out JsonElement value))
+				{
+					if (value.ValueKind == JsonValueKind.Null && typeof(Object).IsAssignableFrom(f.FieldType))
+						Wiring.KeptNull.GetOrCreateValue(target).Add(f.Name);
 					f.SetValue(target, ReadValue(value, f.FieldType, f.GetValue(target)));
+				}
 		}
 
 		static object ReadValue(JsonElement json, Type type, object existing)

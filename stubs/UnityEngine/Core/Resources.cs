@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: Resources, served from the Resources folder beside the program.
 // ScriptableObject JSON names its class in "m_Script"; prefab JSON has "components"/"children" (and optional "tag",
-// "localPosition": [x, y, z] per object); other files are TextAssets;
+// "localPosition": [x, y, z], "active": false per object; a reference field given as null stays null, wiring leaves it);
+// other files are TextAssets;
 // a missing asset is a blank placeholder named after the path.
 using System;
 using System.Collections.Generic;
@@ -113,6 +114,8 @@ namespace UnityEngine
 				go.tag = tag.GetString();
 			if (json.TryGetProperty("localPosition", out JsonElement p) && p.GetArrayLength() == 3)
 				go.transform.localPosition = new Vector3(p[0].GetSingle(), p[1].GetSingle(), p[2].GetSingle());
+			if (json.TryGetProperty("active", out JsonElement active))
+				go.m_ActiveSelf = active.GetBoolean();
 			if (json.TryGetProperty("components", out JsonElement components))
 				foreach (JsonElement c in components.EnumerateArray())
 				{

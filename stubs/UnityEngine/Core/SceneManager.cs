@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: UnityEngine.SceneManagement (a scene is made from its name; see the scene table below;
-// a root's serialized values, where they matter, come from prefab data under Resources/Scenes/<scene>/<root>).
+// a root's serialized values, where they matter, come from prefab data under Resources/Scenes/<scene>/<root>
+// or Resources/Scenes/<root>).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -28,6 +29,12 @@ namespace UnityEngine.SceneManagement
 		static readonly Dictionary<string, string[][]> s_SceneTable = new Dictionary<string, string[][]>
 		{
 			{ "StartPage", new[] { new[] { "StartPage", "UIStartPage" } } },
+			{ "UIRank", new[] { new[] { "UILobby", "UILobby" } } },
+			{ "UIFriends", new[] { new[] { "UILobby", "UILobby" } } },
+			{ "UISingleAndVersus", new[] { new[] { "UILobby", "UILobby" } } },
+			{ "UICapsule", new[] { new[] { "UILobby", "UILobby" } } },
+			{ "UITeamEdit", new[] { new[] { "UILobby", "UILobby" } } },
+			{ "Battle", new[] { new[] { "DiceThrowThing", "UIDiceShake" } } },
 		};
 
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
@@ -83,8 +90,11 @@ namespace UnityEngine.SceneManagement
 			List<GameObject> made = new List<GameObject>();
 			foreach (string[] root in roots)
 			{
-				// A root whose serialized values matter is kept as prefab data under Resources/Scenes/<scene>/<root>.
+				// A root whose serialized values matter is kept as prefab data under Resources/Scenes/<scene>/<root>,
+				// or Resources/Scenes/<root> for a root that several scenes carry alike.
 				string data = "Scenes/" + name + "/" + root[0];
+				if (!Resources.HasFile(data))
+					data = "Scenes/" + root[0];
 				GameObject go = Resources.HasFile(data) ? (GameObject)Object.Instantiate(Resources.Load(data, typeof(GameObject))) : new GameObject(root[0]);
 				go.name = root[0];
 				go.m_ActiveSelf = false;

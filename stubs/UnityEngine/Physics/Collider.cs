@@ -37,11 +37,30 @@ namespace UnityEngine
 		FreezeAll = 126
 	}
 
-	// Nothing moves a body: a velocity set by code lasts for the frame it was set in, then the body is at rest.
+	// A velocity set by code lasts for the frame it was set in, then the body is at rest. The one motion simulated is
+	// gravity: a body using it, with its height not frozen, falls straight down onto the scene's "Ground" (its height).
 	public sealed class Rigidbody : Component
 	{
 		Vector3 m_Velocity;
 		int m_VelocityFrame;
+		float m_FallSpeed;
+
+		internal void Fall()
+		{
+			GameObject ground = useGravity && (constraints & RigidbodyConstraints.FreezePositionY) == 0 && gameObject.activeInHierarchy ? GameObject.Find("Ground") : null;
+			float floor = ground != null ? ground.transform.position.y : 0f;
+			Vector3 p = transform.position;
+			if (ground == null || p.y <= floor)
+			{
+				m_FallSpeed = 0f;
+				return;
+			}
+			m_FallSpeed += 9.81f * Time.deltaTime;
+			p.y = Math.Max(floor, p.y - m_FallSpeed * Time.deltaTime);
+			transform.position = p;
+			if (p.y > floor)
+				velocity = Vector3.down * m_FallSpeed;
+		}
 
 		public Vector3 velocity
 		{

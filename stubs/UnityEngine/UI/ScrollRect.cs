@@ -12,7 +12,7 @@ namespace UnityEngine.UI
 		// The editor's scroll view comes with a content object: where none was set, a child "Content" serves.
 		public RectTransform content
 		{
-			get { return m_Content != null ? m_Content : (m_Content = UIChild.Make("Content", transform)); }
+			get { return m_Content != null ? m_Content : (m_Content = (RectTransform)transform.Find("Content") ?? UIChild.Make("Content", transform)); }
 			set { m_Content = value; }
 		}
 

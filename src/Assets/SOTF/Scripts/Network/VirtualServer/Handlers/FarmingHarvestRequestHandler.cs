@@ -67,16 +67,18 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
             //未解鎖或尚未成熟
             if (_fruitStatus == 0 || remoteData.farming_data.field_status < _fruitStatus || _endDate > now) return false;
 
+            Modifier modifier;
             if ((UICoinTree.TreeType)_fruitStatus == UICoinTree.TreeType.Coin)
             {
-                remoteAttData.account_gold += settings.farmingGold;
+                modifier = new GoldModifier(remoteAttData);
+                modifier.SetAmount(settings.farmingGold);
             }
             else
             {
-                var emeraldModifier = new EmeraldModifier(remoteAttData);
-                emeraldModifier.SetAmount(settings.farmingEmerald);
-                MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(emeraldModifier);
+                modifier = new EmeraldModifier(remoteAttData);
+                modifier.SetAmount(settings.farmingEmerald);
             }
+            MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(modifier);
 
             return true;
         }

@@ -35,7 +35,9 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
                 switch ((Packet.ETransferType)mail.item_type)
                 {
                     case Packet.ETransferType.gold:
-                        remoteAttData.account_gold += mail.item_amount;
+                        var goldModifier = new GoldModifier(remoteAttData);
+                        goldModifier.SetAmount(mail.item_amount);
+                        MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(goldModifier);
                         break;
                     case Packet.ETransferType.emerald:
                         var emeraldModifier = new EmeraldModifier(remoteAttData);

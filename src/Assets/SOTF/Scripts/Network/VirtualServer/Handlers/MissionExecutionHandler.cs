@@ -36,7 +36,9 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
             switch ((CodeType)reward.reward_type)
             {
                 case CodeType.Gold:
-                    remoteAttData.account_gold += reward.reward_amount;
+                    var goldModifier = new GoldModifier(remoteAttData);
+                    goldModifier.SetAmount(reward.reward_amount);
+                    MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(goldModifier);
                     break;
                 case CodeType.Emerald:
                     var emeraldModifier = new EmeraldModifier(remoteAttData);

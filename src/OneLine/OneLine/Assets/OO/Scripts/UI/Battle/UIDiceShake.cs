@@ -287,6 +287,11 @@ public class UIDiceShake : MonoBehaviour
         m_isAddActionOK = true;
     }
 
+    public void SetItemShowOK()
+    {
+        MonoSingleton<StageManager>.Instance.m_StageData.SetItemStatus(false);
+    }
+
     public void SetOnlyShakeDice(bool isShake)
     {
         m_isOnlyShakeDice = isShake;
