@@ -107,8 +107,9 @@ namespace Host
 			string[] parts = words[0].Split('.');
 			if (parts.Length != 2)
 				throw new ArgumentException("call <Component>.<Method> [args]");
+			// The one on an object named after its class (a scene's root) comes first.
 			MonoBehaviour target = AllActive().SelectMany(go => go.GetComponents<MonoBehaviour>())
-				.FirstOrDefault(c => c != null && c.GetType().Name == parts[0]);
+				.Where(c => c != null && c.GetType().Name == parts[0]).OrderBy(c => c.name == parts[0] ? 0 : 1).FirstOrDefault();
 			if (target == null)
 				throw new ArgumentException("no active " + parts[0]);
 			string[] args = words.Skip(1).ToArray();

@@ -195,6 +195,7 @@ public class UIMailWindow : MonoBehaviour
 		MonoSingleton<UIManager>.Instance.m_UILoading.HideSmallLoading();
 		if (_RespPak.status_code == 1)
 		{
+			MonoSingleton<Player>.Instance.m_RemoteAttData = _RespPak.user_attribute;
 			if ((bool)MonoSingleton<UIManager>.Instance.m_UILobby)
 			{
 				MonoSingleton<UIManager>.Instance.m_UILobby.m_UIMainPanel.SetGold(_RespPak.user_attribute.account_gold);

@@ -1,6 +1,14 @@
 // Stands in for the Unity engine's legacy Animation. Nothing moves: a clip plays for its length (one second
 // for a clip without data) on scaled time, then the next queued clip plays.
+//
+// Clip data (optional), a file under Resources: AnimatorEvents/<GameObject name>.json
+// { "clips": [ { "name": "SetCover",        clip name ("" for the default clip)
+//                "length": 0.4,             seconds (default 1)
+//                "localEulerAngles": [0, 0, 0],   the object's local rotation once the clip has played (optional)
+//                "events": [ { "time": 0.4, "method": "UpdateOrbState" } ] } ] }
+//                                           sent as the Animator's events are (the object, else the nearest parent with it)
 using System.Collections.Generic;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -27,6 +35,14 @@ namespace UnityEngine
 			public readonly Dictionary<string, AnimationState> States = new Dictionary<string, AnimationState>();
 			public readonly Queue<string> Queue = new Queue<string>();
 			public AnimationState Playing;
+			public Dictionary<string, ClipData> Clips;
+		}
+
+		class ClipData
+		{
+			public float Length = 1f;
+			public Vector3? Pose;
+			public readonly List<(float time, string method)> Events = new List<(float, string)>();
 		}
 
 		Runtime m_Run = new Runtime();
@@ -42,6 +58,8 @@ namespace UnityEngine
 				if (!m_Run.States.TryGetValue(name, out AnimationState s))
 				{
 					s = new AnimationState { m_Clip = clip != null && clip.name == name ? clip : new AnimationClip { name = name } };
+					if (Data().TryGetValue(name ?? "", out ClipData d))
+						s.m_Clip.length = d.Length;
 					m_Run.States[name] = s;
 				}
 				return s;
@@ -73,11 +91,50 @@ namespace UnityEngine
 		{
 			if (m_Run.Playing == null)
 				return;
-			m_Run.Playing.time += Time.deltaTime * m_Run.Playing.speed;
-			if (m_Run.Playing.time >= 0f && m_Run.Playing.time < m_Run.Playing.m_Clip.length)
+			AnimationState playing = m_Run.Playing;
+			float before = playing.time;
+			playing.time += Time.deltaTime * playing.speed;
+			if (Data().TryGetValue(playing.m_Clip.name ?? "", out ClipData d))
+			{
+				if (playing.time >= playing.m_Clip.length && d.Pose.HasValue)
+					transform.localEulerAngles = d.Pose.Value;
+				foreach ((float time, string method) e in d.Events)
+					if (e.time > before && e.time <= System.Math.Min(playing.time, playing.m_Clip.length))
+						Engine.SendMessage(Animator.Receiver(gameObject, e.method), e.method, null);
+			}
+			if (m_Run.Playing != playing || playing.time >= 0f && playing.time < playing.m_Clip.length)
 				return;
 			m_Run.Playing.time = 0f;
 			m_Run.Playing = m_Run.Queue.Count > 0 ? this[m_Run.Queue.Dequeue()] : null;
+		}
+
+		// Reads the clip data the first time it is needed.
+		Dictionary<string, ClipData> Data()
+		{
+			if (m_Run.Clips != null)
+				return m_Run.Clips;
+			m_Run.Clips = new Dictionary<string, ClipData>();
+			TextAsset file = Resources.Load<TextAsset>("AnimatorEvents/" + gameObject.name.Replace("(Clone)", ""));
+			if (file == null)
+				return m_Run.Clips;
+			using (JsonDocument doc = JsonDocument.Parse(file.text))
+			{
+				if (!doc.RootElement.TryGetProperty("clips", out JsonElement clips))
+					return m_Run.Clips;
+				foreach (JsonElement jc in clips.EnumerateArray())
+				{
+					ClipData d = new ClipData();
+					if (jc.TryGetProperty("length", out JsonElement length))
+						d.Length = length.GetSingle();
+					if (jc.TryGetProperty("localEulerAngles", out JsonElement p))
+						d.Pose = new Vector3(p[0].GetSingle(), p[1].GetSingle(), p[2].GetSingle());
+					if (jc.TryGetProperty("events", out JsonElement events))
+						foreach (JsonElement je in events.EnumerateArray())
+							d.Events.Add((je.GetProperty("time").GetSingle(), je.GetProperty("method").GetString()));
+					m_Run.Clips[jc.GetProperty("name").GetString()] = d;
+				}
+			}
+			return m_Run.Clips;
 		}
 	}
 }

@@ -253,11 +253,7 @@ namespace UnityEngine
 		void Fire(EventData e)
 		{
 			object arg = null;
-			GameObject receiver = gameObject;
-			while (receiver.transform.parent != null && !HasMethod(receiver, e.Method))
-				receiver = receiver.transform.parent.gameObject;
-			if (!HasMethod(receiver, e.Method))
-				receiver = gameObject;
+			GameObject receiver = Receiver(gameObject, e.Method);
 			if (e.Argument.HasValue)
 			{
 				JsonElement a = e.Argument.Value;
@@ -279,6 +275,15 @@ namespace UnityEngine
 					arg = a.ValueKind == JsonValueKind.String ? a.GetString() : a.GetRawText();
 			}
 			Engine.SendMessage(receiver, e.Method, arg);
+		}
+
+		// The object an animation event goes to: the animated object, or the nearest parent with a script that has the method.
+		internal static GameObject Receiver(GameObject go, string method)
+		{
+			GameObject receiver = go;
+			while (receiver.transform.parent != null && !HasMethod(receiver, method))
+				receiver = receiver.transform.parent.gameObject;
+			return HasMethod(receiver, method) ? receiver : go;
 		}
 
 		static bool HasMethod(GameObject go, string method)

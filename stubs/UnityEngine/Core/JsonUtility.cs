@@ -84,6 +84,10 @@ namespace UnityEngine
 				WriteObject(writer, v ?? Serialized.New(type), depth + 1);
 		}
 
+		// References to objects inside the prefab that Resources is building (null when it builds none).
+		[ThreadStatic]
+		internal static System.Collections.Generic.List<(object target, FieldInfo field, string path)> PrefabRefs;
+
 		internal static void ReadObject(JsonElement json, object target)
 		{
 			if (json.ValueKind != JsonValueKind.Object)
@@ -95,6 +99,12 @@ namespace UnityEngine
 				{
 					if (value.ValueKind == JsonValueKind.Null && typeof(Object).IsAssignableFrom(f.FieldType))
 						Wiring.KeptNull.GetOrCreateValue(target).Add(f.Name);
+					// "#path": an object inside the prefab being built ("#" its root), resolved once the prefab is whole.
+					if (value.ValueKind == JsonValueKind.String && value.GetString().StartsWith("#") && typeof(Object).IsAssignableFrom(f.FieldType) && PrefabRefs != null)
+					{
+						PrefabRefs.Add((target, f, value.GetString().Substring(1)));
+						continue;
+					}
 					f.SetValue(target, ReadValue(value, f.FieldType, f.GetValue(target)));
 				}
 		}

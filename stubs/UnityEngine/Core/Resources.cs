@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: Resources, served from the Resources folder beside the program.
 // ScriptableObject JSON names its class in "m_Script"; prefab JSON has "components"/"children" (and optional "tag",
-// "localPosition": [x, y, z], "active": false per object; a reference field given as null stays null, wiring leaves it);
+// "localPosition": [x, y, z], "active": false per object; a reference field given as null stays null, wiring leaves it;
+// a reference given as "#path" is the object at that path inside the prefab, "#" its root);
 // other files are TextAssets;
 // a missing asset is a blank placeholder named after the path.
 using System;
@@ -82,7 +83,16 @@ namespace UnityEngine
 					JsonElement root = doc.RootElement;
 					if (root.TryGetProperty("components", out _) || root.TryGetProperty("children", out _))
 					{
+						List<(object, System.Reflection.FieldInfo, string)> outer = JsonUtility.PrefabRefs;
+						JsonUtility.PrefabRefs = new List<(object, System.Reflection.FieldInfo, string)>();
 						GameObject go = BuildPrefab(root, name, null);
+						foreach ((object target, System.Reflection.FieldInfo field, string path) in JsonUtility.PrefabRefs)
+						{
+							Transform t = path == "" ? go.transform : go.transform.Find(path);
+							if (t != null)
+								field.SetValue(target, field.FieldType == typeof(GameObject) ? t.gameObject : (object)t.GetComponent(field.FieldType));
+						}
+						JsonUtility.PrefabRefs = outer;
 						Wiring.Wire(go);
 						return go;
 					}

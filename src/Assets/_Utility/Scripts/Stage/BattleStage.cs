@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.OO.Scripts.Enumerations;
 using EnumCollection;
 using UnityEngine;
 
@@ -165,19 +164,15 @@ public class BattleStage : MonoBehaviour
         if (IsFirstTime)
         {
             m_StageData.LoadPlayerData();
-            if (m_StageData.GetStagePlayKind() == StagePlayKind.Bonus2)
-            {
-                SetBonusInfo();
-            }
             m_StageData.RequestScene();
             m_isLoadScene = false;
         }
 
-        if (!m_StageData.IsReceiveScene() || !m_StageData.m_isLoadPlayerDataComplete)
-            return;
-
         if (!m_isLoadScene)
         {
+            if (!m_StageData.IsReceiveScene() || !m_StageData.m_isLoadPlayerDataComplete)
+                return;
+
             m_isLoadScene = true;
             m_StageData.LoadEffect();
             m_StageData.LoadScene();
@@ -187,18 +182,6 @@ public class BattleStage : MonoBehaviour
         else if (m_UIManager.IsUILoadComplete() && m_SceneManager.IsSceneLoadComplate() && m_ModelManager.IsModelLoadComplate() && m_AudioManager.IsLoadBattleComplete())
         {
             ChangePhase(StagePhaseList.Initial);
-        }
-    }
-
-    // 獎勵關卡: 蛋的內容為伺服器給的獎勵, 其餘為骷髏蛋
-    void SetBonusInfo()
-    {
-        List<Packet.UserReward> rewards = MonoSingleton<DataCenter>.Instance.m_BonusStageRewardList;
-        for (int i = 0; i < rewards.Count && i < m_StageData.m_GetBonusInfo.Length; i++)
-        {
-            RewardType type = (RewardType)rewards[i].reward_type;
-            m_StageData.m_GetBonusInfo[i].type = type == RewardType.Gold ? BonusType.MoneyBig : (type == RewardType.Emerald ? BonusType.Diamond : BonusType.Item);
-            m_StageData.m_GetBonusInfo[i].content = IDConverter.GetStringID(rewards[i].reward_code);
         }
     }
 
