@@ -150,6 +150,11 @@ namespace Host
 		{
 			if (type.IsEnum)
 				return Enum.Parse(type, value, true);
+			if (type == typeof(Vector2))
+			{
+				string[] xy = value.Split(',');
+				return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+			}
 			return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 		}
 
