@@ -79,11 +79,14 @@ namespace Host
 				return;
 			Text text = t.GetComponent<Text>();
 			Button button = t.GetComponent<Button>();
-			if (button != null || text != null && !string.IsNullOrEmpty(text.text))
+			Toggle toggle = t.GetComponent<Toggle>();
+			if (button != null || toggle != null || text != null && !string.IsNullOrEmpty(text.text))
 			{
 				string line = new string(' ', depth * 2) + t.name;
 				if (button != null)
 					line += button.interactable ? " [button]" : " [button, off]";
+				if (toggle != null)
+					line += toggle.isOn ? " [toggle, on]" : " [toggle, off]";
 				if (text != null && !string.IsNullOrEmpty(text.text))
 					line += ": " + text.text.Replace("\n", " ");
 				m_Out.WriteLine(line);
@@ -106,9 +109,13 @@ namespace Host
 		{
 			string[] parts = words[0].Split('.');
 			if (parts.Length != 2)
-				throw new ArgumentException("call <Component>.<Method> [args]");
+				throw new ArgumentException("call [<object>/]<Component>.<Method> [args]");
+			// "<object>/<Component>": the one on that object.
+			int slash = parts[0].LastIndexOf('/');
+			IEnumerable<GameObject> objects = slash < 0 ? AllActive() : Active(parts[0].Substring(0, slash));
+			parts[0] = parts[0].Substring(slash + 1);
 			// The one on an object named after its class (a scene's root) comes first.
-			MonoBehaviour target = AllActive().SelectMany(go => go.GetComponents<MonoBehaviour>())
+			MonoBehaviour target = objects.SelectMany(go => go.GetComponents<MonoBehaviour>())
 				.Where(c => c != null && c.GetType().Name == parts[0]).OrderBy(c => c.name == parts[0] ? 0 : 1).FirstOrDefault();
 			if (target == null)
 				throw new ArgumentException("no active " + parts[0]);
