@@ -197,7 +197,8 @@ namespace UnityEngine
 
 		internal override void EngineTick()
 		{
-			Load();
+			// The base layer plays its state from the start, whether or not anything has asked about it yet.
+			GetLayer(0);
 			for (int i = 0; i < m_Run.Layers.Count; i++)
 			{
 				Layer l = m_Run.Layers[i];

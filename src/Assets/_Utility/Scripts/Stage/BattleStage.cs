@@ -821,7 +821,8 @@ public class BattleStage : MonoBehaviour
         }
         else if (m_StageData.IsStageRestart())
         {
-            // 舊的戰鬥場景已無物件, 先卸載再重新讀取同名場景
+            // 舊的戰鬥場景已無物件, 先卸載再重新讀取同名場景; 舊的AI在銷毀前不再更新
+            m_StageManager.m_AIProcess.enabled = false;
             UnityEngine.SceneManagement.SceneManager.UnloadScene(StageManager.StageList.BattleStage.ToString());
             m_StageManager.m_CurrentStage = StageManager.StageList.None;
             m_StageManager.ChangeStage(StageManager.StageList.SingleStage, true);

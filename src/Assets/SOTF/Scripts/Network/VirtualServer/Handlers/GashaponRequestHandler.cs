@@ -38,6 +38,8 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
         {
             ConsumeResources();
             ProcessGashaponResult();
+            //回應的教學進度也記進存檔
+            remoteData.tutorial_progress = (int)TutorialProgress.TutorialProgressComplete;
         }
 
         private void ConsumeResources()
