@@ -236,7 +236,7 @@ public class UILobbyOption : MonoBehaviour
 				m_UILoading.ShowMsg(LanguageParser.GetText("FBConnectSuccess"), false, null);
 				MonoSingleton<UIManager>.Instance.m_UILobby.m_UIMainPanel.m_PlayerName.text = m_Player.m_RemoteAttData.account_nickname;
 				MonoSingleton<UIManager>.Instance.m_UILobby.m_UIMainPanel.m_GoldTextComponent.text = m_Player.m_RemoteAttData.account_gold.ToString();
-				MonoSingleton<UIManager>.Instance.m_UILobby.m_UIMainPanel.m_EmeraldTextComponent.text = (m_Player.m_RemoteAttData.account_emerald + m_Player.m_RemoteAttData.account_emerald).ToString();
+				MonoSingleton<UIManager>.Instance.m_UILobby.m_UIMainPanel.m_EmeraldTextComponent.text = (m_Player.m_RemoteAttData.account_emerald + m_Player.m_RemoteAttData.official_emerald).ToString();
 				MonoSingleton<UIManager>.Instance.m_UILobby.m_UIMainPanel.m_PlayerRankTextComponent.text = MonoSingleton<Player>.Instance.m_RemoteAttData.battle_rank.ToString();
 			}
 			else

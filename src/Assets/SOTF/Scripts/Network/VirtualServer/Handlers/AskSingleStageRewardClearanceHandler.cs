@@ -2,7 +2,6 @@ using System.Linq;
 using Assets.OO.Scripts.Enumerations;
 using Assets.OO.Scripts.Network.VirtualServer.Models.Enumerations;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
-using Assets.OO.Scripts.Network.VirtualServer.Services.Resources.Modifiers;
 using Assets.OO.Scripts.Network.VirtualServer.Utilities;
 using UnityEngine;
 
@@ -37,7 +36,7 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
 
         private void Process()
         {
-            ConsumeUsedItems();
+            MonoSingleton<UserResourcesService>.Instance.ConsumeUsedItems(remoteData, request.use_item_data);
 
             if (request.stage_score <= 0) return;
 
@@ -45,20 +44,6 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
 
             SaveMapStage();
             ProcessPassBonus(stageSetting.GetMergedPassBonus());
-        }
-
-        private void ConsumeUsedItems()
-        {
-            foreach (var _useItem in request.use_item_data)
-            {
-                //普通骰子 (D00xxx) 可以一直用
-                if (_useItem.item_code.ToCodeType() == CodeType.Dice && _useItem.item_code % 100000 / 1000 == 0) continue;
-
-                var itemModifier = new ItemModifier(remoteData);
-                itemModifier.SetCode(_useItem.item_code);
-                itemModifier.SetAmount(-_useItem.item_amount);
-                MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(itemModifier);
-            }
         }
 
         private void SaveMapStage()
@@ -71,37 +56,14 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
 
         private void ProcessPassBonus(StageBonus _passBonus)
         {
-            if (_passBonus.Money > 0)
-            {
-                var goldModifier = new GoldModifier(remoteAttData);
-                goldModifier.SetAmount(_passBonus.Money);
-                MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(goldModifier);
-
-                AddReward(RewardType.Gold, goldModifier.GetResultSnapShotCode(), _passBonus.Money);
-            }
-
-            if (_passBonus.Diamond > 0)
-            {
-                var emeraldModifier = new EmeraldModifier(remoteAttData);
-                emeraldModifier.SetAmount(_passBonus.Diamond);
-                MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(emeraldModifier);
-
-                AddReward(RewardType.Emerald, emeraldModifier.GetResultSnapShotCode(), _passBonus.Diamond);
-            }
-
-            if (!string.IsNullOrEmpty(_passBonus.Item))
-            {
-                var itemModifier = new ItemModifier(remoteData);
-                itemModifier.SetCode(IDConverter.GetNumericID(_passBonus.Item));
-                itemModifier.SetAmount(1);
-                MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(itemModifier);
-
-                AddReward(RewardType.Item, itemModifier.GetResultSnapShotCode(), 1);
-            }
+            if (_passBonus.Money > 0) GiveReward(RewardType.Gold, (int)CodeType.Gold * 100000, _passBonus.Money);
+            if (_passBonus.Diamond > 0) GiveReward(RewardType.Emerald, (int)CodeType.Emerald * 100000, _passBonus.Diamond);
+            if (!string.IsNullOrEmpty(_passBonus.Item)) GiveReward(RewardType.Item, IDConverter.GetNumericID(_passBonus.Item), 1);
         }
 
-        private void AddReward(RewardType _rewardType, int _code, int _amount)
+        private void GiveReward(RewardType _rewardType, int _code, int _amount)
         {
+            MonoSingleton<UserResourcesService>.Instance.GiveReward(remoteData, remoteAttData, _code, _amount);
             response.stage_reward.Add(new Packet.UserReward { reward_type = (int)_rewardType, reward_code = _code, reward_amount = _amount });
         }
 

@@ -1,6 +1,4 @@
-using Assets.OO.Scripts.Network.VirtualServer.Models.Enumerations;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
-using Assets.OO.Scripts.Network.VirtualServer.Services.Resources.Modifiers;
 using Assets.OO.Scripts.Network.VirtualServer.Utilities;
 
 namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
@@ -30,30 +28,10 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
         {
             foreach (var _reward in request.rewards_list)
             {
-                Modifier modifier;
-
-                switch ((CodeType)(_reward.reward_code / 100000))
+                if (MonoSingleton<UserResourcesService>.Instance.GiveReward(remoteData, remoteAttData, _reward.reward_code, _reward.reward_amount))
                 {
-                    case CodeType.Gold:
-                        modifier = new GoldModifier(remoteAttData);
-                        break;
-                    case CodeType.Emerald:
-                        modifier = new EmeraldModifier(remoteAttData);
-                        break;
-                    case CodeType.Dice:
-                    case CodeType.Prop:
-                    case CodeType.Orb:
-                        modifier = new ItemModifier(remoteData);
-                        modifier.SetCode(_reward.reward_code);
-                        break;
-                    default:
-                        continue;
+                    response.rewards_list.Add(_reward);
                 }
-
-                modifier.SetAmount(_reward.reward_amount);
-                MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(modifier);
-
-                response.rewards_list.Add(_reward);
             }
 
             response.status_code = 1;

@@ -23,8 +23,7 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
             request = ProtoUtility.Decode<Packet.FriendInvitedClaimRewardRequest>(_data);
 
             remoteAttData = playerData.GetLastRemoteAttData();
-            claimReward = MonoSingleton<StorageService>.Instance.LoadServerData<Packet.TakeFriendClaimRewardResponses>("FriendClaimReward")
-                ?? new Packet.TakeFriendClaimRewardResponses { invited_limit = MonoSingleton<TableService>.Instance.GetVirtualServerResponseSettings().invitedLimit };
+            claimReward = TakeFriendClaimRewardRequestHandler.LoadClaimReward();
             newFriends = request.friend_data
                 .Where(_friend => !claimReward.friend_data.Exists(_paid => _paid.friend_access_id == _friend.friend_access_id))
                 .ToList();

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.OO.Scripts.Network.VirtualServer.Models.Enumerations;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
-using Assets.OO.Scripts.Network.VirtualServer.Services.Resources.Modifiers;
 using Assets.OO.Scripts.Network.VirtualServer.Utilities;
 
 namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
@@ -32,27 +32,24 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
         {
             foreach (var mail in receivedMails)
             {
-                switch ((Packet.ETransferType)mail.item_type)
-                {
-                    case Packet.ETransferType.gold:
-                        var goldModifier = new GoldModifier(remoteAttData);
-                        goldModifier.SetAmount(mail.item_amount);
-                        MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(goldModifier);
-                        break;
-                    case Packet.ETransferType.emerald:
-                        var emeraldModifier = new EmeraldModifier(remoteAttData);
-                        emeraldModifier.SetAmount(mail.item_amount);
-                        MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(emeraldModifier);
-                        break;
-                    case Packet.ETransferType.item:
-                        var itemModifier = new ItemModifier(remoteData);
-                        itemModifier.SetCode((int)mail.item_sid);
-                        itemModifier.SetAmount(mail.item_amount);
-                        MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(itemModifier);
-                        break;
-                }
+                MonoSingleton<UserResourcesService>.Instance.GiveReward(remoteData, remoteAttData, GetRewardCode(mail), mail.item_amount);
 
                 mailBox.message.Remove(mail);
+            }
+        }
+
+        private static int GetRewardCode(Packet.message _mail)
+        {
+            switch ((Packet.ETransferType)_mail.item_type)
+            {
+                case Packet.ETransferType.gold:
+                    return (int)CodeType.Gold * 100000;
+                case Packet.ETransferType.emerald:
+                    return (int)CodeType.Emerald * 100000;
+                case Packet.ETransferType.item:
+                    return (int)_mail.item_sid;
+                default:
+                    return 0;
             }
         }
 

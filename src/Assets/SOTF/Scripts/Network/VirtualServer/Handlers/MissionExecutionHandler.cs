@@ -1,6 +1,4 @@
-using Assets.OO.Scripts.Network.VirtualServer.Models.Enumerations;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
-using Assets.OO.Scripts.Network.VirtualServer.Services.Resources.Modifiers;
 using Assets.OO.Scripts.Network.VirtualServer.Utilities;
 
 namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
@@ -23,8 +21,8 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
 
             remoteData = playerData.GetLastRemoteData();
             remoteAttData = playerData.GetLastRemoteAttData();
-            finishedMissions = MonoSingleton<StorageService>.Instance.LoadServerData<Packet.MissionListRes>("FinishedMissions") ?? new Packet.MissionListRes();
-            mission = MissionListHandler.GetMissions(remoteData)
+            finishedMissions = MissionListHandler.LoadFinishedMissions();
+            mission = MissionListHandler.GetMissions(remoteData, finishedMissions)
                 .Find(_mission => _mission.mission_id == request.mission_id && _mission.reach_times >= _mission.mission_times);
         }
 
@@ -33,27 +31,7 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
             if (mission == null) return;
 
             var reward = mission.mission_reward;
-            switch ((CodeType)reward.reward_type)
-            {
-                case CodeType.Gold:
-                    var goldModifier = new GoldModifier(remoteAttData);
-                    goldModifier.SetAmount(reward.reward_amount);
-                    MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(goldModifier);
-                    break;
-                case CodeType.Emerald:
-                    var emeraldModifier = new EmeraldModifier(remoteAttData);
-                    emeraldModifier.SetAmount(reward.reward_amount);
-                    MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(emeraldModifier);
-                    break;
-                case CodeType.Dice:
-                case CodeType.Prop:
-                case CodeType.Orb:
-                    var itemModifier = new ItemModifier(remoteData);
-                    itemModifier.SetCode(reward.reward_code);
-                    itemModifier.SetAmount(reward.reward_amount);
-                    MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(itemModifier);
-                    break;
-            }
+            MonoSingleton<UserResourcesService>.Instance.GiveReward(remoteData, remoteAttData, reward.reward_code, reward.reward_amount);
 
             finishedMissions.mission.Add(mission);
         }

@@ -11,7 +11,7 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
         {
             var response = new Packet.MissionListRes();
             response.status_code = 1;
-            response.mission.AddRange(GetMissions(playerData.GetLastRemoteData()));
+            response.mission.AddRange(GetMissions(playerData.GetLastRemoteData(), LoadFinishedMissions()));
 
             virtualServer.SendPacket(response);
         }
@@ -20,16 +20,15 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
         /// The player's missions not yet taken, reach_times counting what mission_code names.
         /// A daily mission (mission_type 1) ends with the day (termination_time, yyyyMMddHHmmss at UTC+8) and comes back the next day.
         /// </summary>
-        public static List<Packet.mission> GetMissions(Packet.UserData _remoteData)
+        public static List<Packet.mission> GetMissions(Packet.UserData _remoteData, Packet.MissionListRes _finishedMissions)
         {
             DateTime serverNow = DateTime.UtcNow.AddHours(8);
             long now = long.Parse(serverNow.ToString("yyyyMMddHHmmss"));
-            var finishedMissions = MonoSingleton<StorageService>.Instance.LoadServerData<Packet.MissionListRes>("FinishedMissions") ?? new Packet.MissionListRes();
 
             var missions = new List<Packet.mission>();
             foreach (var setting in MonoSingleton<TableService>.Instance.GetVirtualServerResponseSettings().missions)
             {
-                if (finishedMissions.mission.Exists(_finished => _finished.mission_id == setting.mission_id && (_finished.termination_time == 0 || _finished.termination_time > now)))
+                if (_finishedMissions.mission.Exists(_finished => _finished.mission_id == setting.mission_id && (_finished.termination_time == 0 || _finished.termination_time > now)))
                 {
                     continue;
                 }
@@ -44,6 +43,14 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
             }
 
             return missions;
+        }
+
+        /// <summary>
+        /// The missions whose reward was taken, or none yet.
+        /// </summary>
+        public static Packet.MissionListRes LoadFinishedMissions()
+        {
+            return MonoSingleton<StorageService>.Instance.LoadServerData<Packet.MissionListRes>("FinishedMissions") ?? new Packet.MissionListRes();
         }
 
         private static int CountReachTimes(string _missionCode, Packet.UserData _remoteData)

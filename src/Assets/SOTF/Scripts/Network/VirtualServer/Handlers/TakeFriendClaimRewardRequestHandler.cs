@@ -9,11 +9,19 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
     {
         private void Response()
         {
-            var response = MonoSingleton<StorageService>.Instance.LoadServerData<Packet.TakeFriendClaimRewardResponses>("FriendClaimReward")
-                ?? new Packet.TakeFriendClaimRewardResponses { invited_limit = MonoSingleton<TableService>.Instance.GetVirtualServerResponseSettings().invitedLimit };
+            var response = LoadClaimReward();
             response.status_code = 1;
 
             virtualServer.SendPacket(response);
+        }
+
+        /// <summary>
+        /// The saved invite reward, or none taken yet.
+        /// </summary>
+        public static Packet.TakeFriendClaimRewardResponses LoadClaimReward()
+        {
+            return MonoSingleton<StorageService>.Instance.LoadServerData<Packet.TakeFriendClaimRewardResponses>("FriendClaimReward")
+                ?? new Packet.TakeFriendClaimRewardResponses { invited_limit = MonoSingleton<TableService>.Instance.GetVirtualServerResponseSettings().invitedLimit };
         }
     }
 }

@@ -1,4 +1,3 @@
-using Assets.OO.Scripts.Network.VirtualServer.Models.Enumerations;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
 using Assets.OO.Scripts.Network.VirtualServer.Services.Resources.Modifiers;
 using Assets.OO.Scripts.Network.VirtualServer.Tables;
@@ -32,7 +31,7 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
 
         private void Process()
         {
-            ConsumeUsedItems();
+            MonoSingleton<UserResourcesService>.Instance.ConsumeUsedItems(remoteData, request.use_item_data);
 
             remoteData.standing_data.total_timers++;
 
@@ -42,20 +41,6 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
             }
 
             response.status_code = 1;
-        }
-
-        private void ConsumeUsedItems()
-        {
-            foreach (var _useItem in request.use_item_data)
-            {
-                //普通骰子 (D00xxx) 可以一直用
-                if (_useItem.item_code.ToCodeType() == CodeType.Dice && _useItem.item_code % 100000 / 1000 == 0) continue;
-
-                var itemModifier = new ItemModifier(remoteData);
-                itemModifier.SetCode(_useItem.item_code);
-                itemModifier.SetAmount(-_useItem.item_amount);
-                MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(itemModifier);
-            }
         }
 
         private void ProcessWin()
