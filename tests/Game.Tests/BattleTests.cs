@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.OO.Scripts.Network.VirtualServer;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
 using Packet;
 using UnityEngine;
@@ -17,15 +15,13 @@ namespace Game.Tests
 		public BattleTests()
 		{
 			Type("wait 2");
-			Ask<UserLoginRes>(PacketType.UserLogin, new UserLogin { user_access_token = "", user_access_id = "", user_sns_nickname = "" });
-			UserData saved = StorageService.Instance.LoadRemoteData();
-			saved.tutorial_progress = (int)TutorialProgress.TutorialProgressComplete;
-			StorageService.Instance.SaveRemoteData(saved);
+			NewPlayer();
+			SkipTutorial();
 			AttributeUnit attribute = StorageService.Instance.LoadRemoteAttData();
 			attribute.battle_experience = 50;
 			StorageService.Instance.SaveRemoteAttData(attribute);
-			Type("call UITitlePanel.StartEvent");
-			Assert.True(RunUntil(() => Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu && Find<UIMainPage>().isActiveAndEnabled));
+			EnterLobby();
+			Assert.True(RunUntil(() => Find<UIMainPage>().isActiveAndEnabled));
 		}
 
 		static LobbyStage Lobby { get { return StageManager.Instance.m_LobbyStage; } }
@@ -264,18 +260,6 @@ namespace Game.Tests
 			Assert.Equal(2, player.m_CurrentActionPoint);
 			Assert.Equal(OrbSE.OrbStateList.Disabled, twin.CurrentState);
 			Assert.True(enemy.m_CurrentHealthPoint - enemy.m_NeedSubHealth < health);
-		}
-
-		static T Ask<T>(PacketType type, object request)
-		{
-			byte[] id = BitConverter.GetBytes((int)type);
-			Array.Reverse(id);
-			byte[] data = id.Concat(ProtoLoader.serializeProtoObject(request)).ToArray();
-			byte[] size = BitConverter.GetBytes((short)data.Length);
-			Array.Reverse(size);
-			VirtualServer.Instance.ReceivePacket(size.Concat(data).ToArray());
-			byte[] reply = SocketNetManager.Instance.m_PacketByteQueue.Dequeue();
-			return ProtoLoader.deserializeProtoObject<T>(reply.Skip(6).ToArray());
 		}
 	}
 }

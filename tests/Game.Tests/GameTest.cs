@@ -1,8 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using Assets.OO.Scripts.Network.VirtualServer;
+using Assets.OO.Scripts.Network.VirtualServer.Services;
 using Host;
+using Packet;
 using UnityEngine;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -45,6 +49,51 @@ namespace Game.Tests
 		protected static T Find<T>() where T : Component
 		{
 			return Engine.RootObjects.SelectMany(root => root.GetComponentsInChildren<T>(true)).FirstOrDefault();
+		}
+
+		// Starts the game again on the same save folder and waits at the title.
+		protected void Restart()
+		{
+			Engine.Reset();
+			new Loader(Output).Boot();
+			Type("wait 2");
+		}
+
+		// The title's Start button logs the player in; the lobby's main menu is reached.
+		protected void EnterLobby()
+		{
+			Type("call UITitlePanel.StartEvent");
+			Assert.True(RunUntil(() => StageManager.Instance.m_LobbyStage != null && StageManager.Instance.m_LobbyStage.m_CurrentPhase == LobbyStage.PhaseList.MainMenu));
+		}
+
+		// The server makes a new player's profile, as the first login does.
+		protected static UserLoginRes NewPlayer()
+		{
+			return Ask<UserLoginRes>(PacketType.UserLogin, new UserLogin { user_access_token = "", user_access_id = "", user_sns_nickname = "" });
+		}
+
+		// Marks the tutorial done on the server's copy of the player's profile.
+		protected static void SkipTutorial()
+		{
+			UserData saved = StorageService.Instance.LoadRemoteData();
+			saved.tutorial_progress = (int)TutorialProgress.TutorialProgressComplete;
+			StorageService.Instance.SaveRemoteData(saved);
+		}
+
+		// Frames a request as SocketNetManager does; reads the answer as TeldatiaAPIDecode.SetupPacket does.
+		protected static T Ask<T>(PacketType type, object request)
+		{
+			byte[] id = BitConverter.GetBytes((int)type);
+			Array.Reverse(id);
+			byte[] data = id.Concat(ProtoLoader.serializeProtoObject(request)).ToArray();
+			byte[] size = BitConverter.GetBytes((short)data.Length);
+			Array.Reverse(size);
+			VirtualServer.Instance.ReceivePacket(size.Concat(data).ToArray());
+
+			byte[] reply = SocketNetManager.Instance.m_PacketByteQueue.Dequeue();
+			Assert.Equal(reply.Length - 2, (reply[0] << 8) | reply[1]);
+			Assert.Equal(typeof(T).Name, ((PacketType)((reply[2] << 24) | (reply[3] << 16) | (reply[4] << 8) | reply[5])).ToString());
+			return ProtoLoader.deserializeProtoObject<T>(reply.Skip(6).ToArray());
 		}
 
 		public void Dispose()

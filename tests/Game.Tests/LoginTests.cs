@@ -1,6 +1,5 @@
 using Assets.OO.Scripts.Network.VirtualServer.Services;
 using Firebase.Analytics;
-using Host;
 using UnityEngine;
 using Xunit;
 
@@ -31,13 +30,10 @@ namespace Game.Tests
 		{
 			Type("wait 2", "call UITitlePanel.StartEvent");
 			Assert.True(RunUntil(() => StageManager.Instance.m_CurrentStage == StageManager.StageList.TeachStage));
-			Packet.UserData saved = StorageService.Instance.LoadRemoteData();
-			saved.tutorial_progress = (int)TutorialProgress.TutorialProgressComplete;
-			StorageService.Instance.SaveRemoteData(saved);
+			SkipTutorial();
 
-			Engine.Reset();
-			new Loader(Output).Boot();
-			Type("wait 2", "call UITitlePanel.StartEvent");
+			Restart();
+			Type("call UITitlePanel.StartEvent");
 
 			Assert.True(RunUntil(() => StageManager.Instance.m_CurrentStage == StageManager.StageList.LobbyStage));
 			Assert.Equal(TutorialProgress.TutorialProgressComplete, Player.Instance.m_TutorialProgress);

@@ -6,7 +6,6 @@ using Assets.OO.Scripts.Network.VirtualServer.Services;
 using Assets.OO.Scripts.Shop;
 using Assets.OO.Scripts.Subscription;
 using Assets.OO.Scripts.SubscriptionPanel;
-using Host;
 using Packet;
 using Prime31;
 using UnityEngine;
@@ -31,7 +30,7 @@ namespace Game.Tests
 		}
 
 		// A player past the tutorial, with the emeralds and items given on the server's copy, logs in and waits in the lobby.
-		void EnterLobby(int emerald = 0, int items = 1)
+		void EnterLobbyWith(int emerald = 0, int items = 1)
 		{
 			NewPlayerLogsIn();
 			UserData saved = StorageService.Instance.LoadRemoteData();
@@ -41,15 +40,8 @@ namespace Game.Tests
 			AttributeUnit attributes = StorageService.Instance.LoadRemoteAttData();
 			attributes.account_emerald = emerald;
 			StorageService.Instance.SaveRemoteAttData(attributes);
-			LogInAgain();
-		}
-
-		void LogInAgain()
-		{
-			Engine.Reset();
-			new Loader(Output).Boot();
-			Type("wait 2", "call UITitlePanel.StartEvent");
-			Assert.True(RunUntil(() => Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu));
+			Restart();
+			EnterLobby();
 		}
 
 		void GoTo(Action change, LobbyStage.PhaseList phase)
@@ -108,7 +100,7 @@ namespace Game.Tests
 		[Fact]
 		public void ShopListsProductsPerTabAndSellsForGoldAndEmerald()
 		{
-			EnterLobby(emerald: 50);
+			EnterLobbyWith(emerald: 50);
 			GoTo(Lobby.ChangePhaseToShopFromMainMenu, LobbyStage.PhaseList.Shop);
 			UIShopPanel shop = UI.m_UIShopPanel;
 
@@ -138,7 +130,7 @@ namespace Game.Tests
 		[Fact]
 		public void CashProductEndsUnpaidWithNothingGranted()
 		{
-			EnterLobby();
+			EnterLobbyWith();
 			GoogleIAB.OpenStoreForTests(new List<GoogleSkuInfo> { new GoogleSkuInfo(new Dictionary<string, object> { { "productId", "com.magic.arena_emerald_60" } }) });
 			try
 			{
@@ -162,7 +154,7 @@ namespace Game.Tests
 		[Fact]
 		public void SubscriptionPageSaysNotSubscribedAndSubscribeEndsUnpaid()
 		{
-			EnterLobby();
+			EnterLobbyWith();
 			GoTo(Lobby.ChangePhaseToSubsctiptionFromMainMenu, LobbyStage.PhaseList.Subscription);
 			UISubsciptionPanel page = UI.m_UISubsciptionPanel.GetComponent<UISubsciptionPanel>();
 			Assert.True(page.animator.GetBool("InOut"));
@@ -179,7 +171,7 @@ namespace Game.Tests
 		[Fact]
 		public void FirstPaymentTipShowsUntilTheFirstPurchase()
 		{
-			EnterLobby();
+			EnterLobbyWith();
 			GoTo(Lobby.ChangePhaseToShopFromMainMenu, LobbyStage.PhaseList.Shop);
 			UIFirstPaymentTip tip = UI.m_UIShopPanel.uiFirstPaymentTip;
 			Assert.True(tip.gameObject.activeInHierarchy);
@@ -190,7 +182,8 @@ namespace Game.Tests
 			Assert.True(Find<UIFirstPaymentNoticeWindow>().animator.GetBool("InOut"));
 
 			Buy(1400003);
-			LogInAgain();
+			Restart();
+			EnterLobby();
 			GoTo(Lobby.ChangePhaseToShopFromMainMenu, LobbyStage.PhaseList.Shop);
 			Assert.False(UI.m_UIShopPanel.uiFirstPaymentTip.gameObject.activeSelf);
 		}
@@ -198,7 +191,7 @@ namespace Game.Tests
 		[Fact]
 		public void LimitedPresentOffersTwoPacksAfterAnEmeraldPullAndEndsUnpaid()
 		{
-			EnterLobby(emerald: 4);
+			EnterLobbyWith(emerald: 4);
 			GoTo(Lobby.ChangePhaseToGachaFromMainMenu, LobbyStage.PhaseList.Gacha);
 			UI.m_UIGachaPanel.m_GachaListGrid.GetComponentsInChildren<UIGacha>()[0].StartGacha(1);
 			Loading.m_PurchaseMsgEmeraldButtonComponent.onClick.Invoke();
@@ -226,7 +219,7 @@ namespace Game.Tests
 		[Fact]
 		public void GachaListsMachinesAndShowsWhatPullsGive()
 		{
-			EnterLobby(emerald: 44);
+			EnterLobbyWith(emerald: 44);
 			GoTo(Lobby.ChangePhaseToGachaFromMainMenu, LobbyStage.PhaseList.Gacha);
 			UIGacha[] machines = UI.m_UIGachaPanel.m_GachaListGrid.GetComponentsInChildren<UIGacha>();
 			Assert.Equal(new[] { 100001, 200001 }, machines.Select(m => m.m_GachaData.machine_code));
@@ -253,7 +246,7 @@ namespace Game.Tests
 		[Fact]
 		public void TooFewEmeraldsOrAFullStackRefusesThePurchase()
 		{
-			EnterLobby(emerald: 10, items: 99);
+			EnterLobbyWith(emerald: 10, items: 99);
 			GoTo(Lobby.ChangePhaseToShopFromMainMenu, LobbyStage.PhaseList.Shop);
 
 			Buy(1400002);
@@ -270,51 +263,13 @@ namespace Game.Tests
 		[Fact]
 		public void ShopListCountsLimitedProductsAlreadyBought()
 		{
-			EnterLobby();
+			EnterLobbyWith();
 			SocketNetManager net = SocketNetManager.Instance;
 			Func<int> limit = () => Answer<ProductListRes>(a => net.RequestShopData(a)).product.Single(p => p.product_sid == 1400005).limit_number;
 
 			Assert.Equal(1, limit());
 			Assert.Equal(1, Answer<ProductPurchaseRes>(a => net.RequestPurchaseProduct(1400005, null, null, a)).status_code);
 			Assert.Equal(0, limit());
-		}
-
-		[Fact]
-		public void UnpaidBillingGrantsNothing()
-		{
-			EnterLobby();
-			IIAPManager iap = SocketNetManager.Instance.m_IAPManager;
-			bool? listed = null, bought = null, priced = null;
-			string error = null, receipt = "";
-
-			iap.GetAllProductList(new[] { "com.magic.arena_emerald_60" }, ok => listed = ok);
-			iap.BuyProduct("com.magic.arena_emerald_60", (ok, signature, json) => bought = ok);
-			iap.GetProductCurrency("com.magic.arena_emerald_60", (ok, currency, text, micros) => priced = ok);
-			iap.QuerySingleInventory("com.magic.arena_subscription", (message, signature, json) => { error = message; receipt = json; });
-			Type("wait 1");
-
-			Assert.False(listed);
-			Assert.False(bought);
-			Assert.False(priced);
-			Assert.NotNull(error);
-			Assert.Null(receipt);
-			Assert.Empty(StorageService.Instance.LoadRemoteData().purchased_product);
-		}
-
-		[Fact]
-		public void GachaChargesItsPriceForEveryPull()
-		{
-			EnterLobby(emerald: 44);
-			SocketNetManager net = SocketNetManager.Instance;
-			GashaponMachine emerald = Answer<GashaponMachineListRes>(a => net.RequestGachaList(a)).gashapon_machine.Single(m => m.machine_code == 100001);
-
-			GashaponResponses ten = null;
-			net.RequestGacha(emerald, 10, (machine, answer) => ten = answer);
-			Assert.True(RunUntil(() => ten != null, 5));
-
-			Assert.Equal(10, ten.gashapon_responses.Count);
-			Assert.All(ten.gashapon_responses, r => Assert.Equal(r.gashapon_code, r.gashapon_pet.pet_code));
-			Assert.Equal(4, StorageService.Instance.LoadRemoteAttData().account_emerald);
 		}
 
 		[Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.OO.Scripts.Network.VirtualServer;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
 using UnityEngine;
 using Packet;
@@ -15,21 +14,11 @@ namespace Game.Tests
 		public SocialTests()
 		{
 			Type("wait 2");
-			// The server makes the new player's profile, as the first login does.
-			Ask<UserLoginRes>(PacketType.UserLogin, new UserLogin { user_access_token = "", user_access_id = "", user_sns_nickname = "" });
+			NewPlayer();
+			SkipTutorial();
 		}
 
 		static LobbyStage Lobby { get { return StageManager.Instance.m_LobbyStage; } }
-
-		// A player past the tutorial logs in and waits in the lobby's main menu.
-		void EnterLobby()
-		{
-			UserData saved = StorageService.Instance.LoadRemoteData();
-			saved.tutorial_progress = (int)TutorialProgress.TutorialProgressComplete;
-			StorageService.Instance.SaveRemoteData(saved);
-			Type("call UITitlePanel.StartEvent");
-			Assert.True(RunUntil(() => Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu));
-		}
 
 		static UIMail[] GiftRows(UIMailWindow window)
 		{
@@ -94,8 +83,8 @@ namespace Game.Tests
 			Assert.True(Player.Instance.m_LocalData.m_IsBind);
 			Type("click CheckOKButtonComponent");
 			Assert.True(RunUntil(() => Find<UITitlePanel>() != null));
-			Type("wait 1", "call UITitlePanel.StartEvent");
-			Assert.True(RunUntil(() => Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu));
+			Type("wait 1");
+			EnterLobby();
 
 			Lobby.ChangePhaseToCommunityFromMainMenu();
 
@@ -247,19 +236,6 @@ namespace Game.Tests
 		static AttributeUnit Attributes()
 		{
 			return Ask<ReplyUserAttributeUnit>(PacketType.UserAskGameData, new UserAskGameData { ask_type = (int)PlayerDataType.Attribute, header_base = new HeaderBase() }).user_attribute;
-		}
-
-		// Frames a request as SocketNetManager does and takes the server's answer off its queue.
-		static T Ask<T>(PacketType type, object request)
-		{
-			byte[] id = BitConverter.GetBytes((int)type);
-			Array.Reverse(id);
-			byte[] data = id.Concat(ProtoLoader.serializeProtoObject(request)).ToArray();
-			byte[] size = BitConverter.GetBytes((short)data.Length);
-			Array.Reverse(size);
-			VirtualServer.Instance.ReceivePacket(size.Concat(data).ToArray());
-			byte[] reply = SocketNetManager.Instance.m_PacketByteQueue.Dequeue();
-			return ProtoLoader.deserializeProtoObject<T>(reply.Skip(6).ToArray());
 		}
 	}
 }

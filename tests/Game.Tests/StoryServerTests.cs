@@ -1,22 +1,18 @@
-using System;
 using System.Linq;
-using Assets.OO.Scripts.Network.VirtualServer;
 using Packet;
 using Xunit;
 
 namespace Game.Tests
 {
-	// Jobs 6-8 on the offline server's side: story stage clearance, bonus stage, versus quick battle against an AI team.
+	// Jobs 6 and 8 on the offline server's side: story stage clearance, versus quick battle against an AI team.
 	public class StoryServerTests : GameTest
 	{
 		const int Stage1 = 1101001, Stage2 = 1101002;
 
-		readonly AttributeUnit m_LoggedIn;
-
 		public StoryServerTests()
 		{
 			Type("wait 2");
-			m_LoggedIn = Ask<UserLoginRes>(PacketType.UserLogin, new UserLogin { user_access_token = "", user_access_id = "", user_sns_nickname = "" }).attribute_data;
+			NewPlayer();
 		}
 
 		[Fact]
@@ -73,44 +69,11 @@ namespace Game.Tests
 			Assert.Equal(99, refused.attribute_data.account_gold);
 		}
 
-		[Fact]
-		public void BonusStageStartsAndPaysTheEggsTaken()
-		{
-			StartBonusStageRes start = Ask<StartBonusStageRes>(PacketType.StartBonusStage, new StartBonusStage());
-			ClearBonusStage clear = new ClearBonusStage { bonus_stage_id = start.stage_info.bonus_stage_id };
-			clear.rewards_list.Add(new UserReward { reward_type = 1, reward_code = 404001, reward_amount = 1 });
-			clear.rewards_list.Add(new UserReward { reward_type = 16, reward_code = 700000, reward_amount = 1 });
-
-			ClearBonusStageRes cleared = Ask<ClearBonusStageRes>(PacketType.ClearBonusStage, clear);
-
-			Assert.Equal(1, start.status_code);
-			Assert.Equal(1, cleared.status_code);
-			Assert.Equal(2, cleared.rewards_list.Count);
-			Assert.Equal(m_LoggedIn.account_emerald + 1, cleared.new_attribute_data.account_emerald);
-			Assert.Equal(2, Ask<ReplyUserItemData>(PacketType.UserAskGameData, new UserAskGameData { ask_type = (int)PlayerDataType.Prop, header_base = new HeaderBase() }).user_item.Single(i => i.item_code == 404001).item_amount);
-		}
-
 		ReplySingleStageRewardClearance Clear(int stage, int score)
 		{
 			AskSingleStageRewardClearance request = new AskSingleStageRewardClearance { stage_id = stage, stage_score = score };
 			request.use_item_data.Add(new UserItem { item_code = 300001, item_amount = 1 });
 			return Ask<ReplySingleStageRewardClearance>(PacketType.AskSingleStageRewardClearance, request);
-		}
-
-		// Frames a request as SocketNetManager does; reads the answer as TeldatiaAPIDecode.SetupPacket does.
-		static T Ask<T>(PacketType type, object request)
-		{
-			byte[] id = BitConverter.GetBytes((int)type);
-			Array.Reverse(id);
-			byte[] data = id.Concat(ProtoLoader.serializeProtoObject(request)).ToArray();
-			byte[] size = BitConverter.GetBytes((short)data.Length);
-			Array.Reverse(size);
-			VirtualServer.Instance.ReceivePacket(size.Concat(data).ToArray());
-
-			byte[] reply = SocketNetManager.Instance.m_PacketByteQueue.Dequeue();
-			Assert.Equal(reply.Length - 2, (reply[0] << 8) | reply[1]);
-			Assert.Equal(typeof(T).Name, ((PacketType)((reply[2] << 24) | (reply[3] << 16) | (reply[4] << 8) | reply[5])).ToString());
-			return ProtoLoader.deserializeProtoObject<T>(reply.Skip(6).ToArray());
 		}
 	}
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
-using Assets.OO.Scripts.Network.VirtualServer;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
-using Host;
 using Packet;
 using UnityEngine;
 using Xunit;
@@ -17,7 +15,7 @@ namespace Game.Tests
 		public TeamTests()
 		{
 			Type("wait 2");
-			Ask<UserLoginRes>(PacketType.UserLogin, new UserLogin { user_access_token = "", user_access_id = "", user_sns_nickname = "" });
+			NewPlayer();
 			UserData saved = StorageService.Instance.LoadRemoteData();
 			saved.tutorial_progress = (int)TutorialProgress.TutorialProgressComplete;
 			saved.user_role.Add(new UserRole { role_code = 100201 });
@@ -30,20 +28,6 @@ namespace Game.Tests
 		static LobbyStage Lobby { get { return StageManager.Instance.m_LobbyStage; } }
 		static UITeamEditPanel Panel { get { return UIManager.Instance.m_UILobby.m_UITeamEditPanel; } }
 		static team Current { get { return Player.Instance.m_LocalData.m_CurrentTeam; } }
-
-		void EnterLobby()
-		{
-			Type("call UITitlePanel.StartEvent");
-			Assert.True(RunUntil(() => Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu));
-		}
-
-		void NewLogin()
-		{
-			Engine.Reset();
-			new Loader(Output).Boot();
-			Type("wait 2");
-			EnterLobby();
-		}
 
 		void EnterTeamEdit()
 		{
@@ -91,7 +75,8 @@ namespace Game.Tests
 			Panel.QuitEdit();
 			Assert.True(RunUntil(() => Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu));
 
-			NewLogin();
+			Restart();
+			EnterLobby();
 			Assert.Equal(new[] { 200271, 200221, 200231, 200241 }, Pets(Current));
 			Assert.Equal(UIFilterWindow.SortTypeEnumList.HP, Player.Instance.m_LocalData.m_SortType);
 			Assert.Empty(Engine.Exceptions);
@@ -140,7 +125,8 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu));
 			Assert.Null(GameObject.Find("WD_HowToPlay(Clone)"));
 
-			NewLogin();
+			Restart();
+			EnterLobby();
 			Type("wait 1");
 			Assert.Null(GameObject.Find("WD_HowToPlay(Clone)"));
 		}
@@ -227,19 +213,6 @@ namespace Game.Tests
 
 			Assert.Equal(100602, Current.captain);
 			Assert.True(RunUntil(() => SceneManager.Instance.m_LobbySceneRoot.m_TeamEditPanel.m_CaptainTranform.Find("H00061002(Clone)") != null, 2f));
-		}
-
-		// Frames a request as SocketNetManager does and takes the server's answer off its queue.
-		static T Ask<T>(PacketType type, object request)
-		{
-			byte[] id = BitConverter.GetBytes((int)type);
-			Array.Reverse(id);
-			byte[] data = id.Concat(ProtoLoader.serializeProtoObject(request)).ToArray();
-			byte[] size = BitConverter.GetBytes((short)data.Length);
-			Array.Reverse(size);
-			VirtualServer.Instance.ReceivePacket(size.Concat(data).ToArray());
-			byte[] reply = SocketNetManager.Instance.m_PacketByteQueue.Dequeue();
-			return ProtoLoader.deserializeProtoObject<T>(reply.Skip(6).ToArray());
 		}
 	}
 }

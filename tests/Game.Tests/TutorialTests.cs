@@ -1,6 +1,5 @@
 using System.Linq;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
-using Host;
 using UnityEngine;
 using Xunit;
 
@@ -62,9 +61,8 @@ namespace Game.Tests
 			Assert.Equal(TutorialProgress.TutorialProgressGachaStart, Player.Instance.m_TutorialProgress);
 			Assert.Equal((int)TutorialProgress.TutorialProgressGachaStart, StorageService.Instance.LoadRemoteData().tutorial_progress);
 
-			Engine.Reset();
-			new Loader(Output).Boot();
-			Type("wait 2", "call UITitlePanel.StartEvent");
+			Restart();
+			Type("call UITitlePanel.StartEvent");
 			Assert.True(RunUntil(() => StageManager.Instance.m_CurrentStage == StageManager.StageList.LobbyStage));
 			Assert.Null(StageManager.Instance.m_TeachStage);
 		}

@@ -1,5 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using System;
+using Assets.OO.Scripts.Common.Utilities;
+using Assets.OO.Scripts.Enumerations;
+using Assets.OO.Scripts.Network.VirtualServer.Models.Enumerations;
 using Assets.OO.Scripts.Network.VirtualServer.Services.Resources.Modifiers;
 using Assets.OO.Scripts.Network.VirtualServer.Utilities;
 using Packet;
@@ -41,6 +45,16 @@ namespace Game.Tests
 			Assert.Equal(2, data.user_pet.Count);
 			Assert.Equal(1, data.user_pet.Single(p => p.pet_code == 200211).cumulative_number);
 			Assert.Equal(200211, attributes.first_gashapon_pet);
+		}
+
+		[Fact]
+		public void CodesConvertToTheirKindsAndUnknownOnesAreRefused()
+		{
+			Assert.Equal(CodeType.Prop, 404001.ToCodeType());
+			Assert.Equal(CodeType.Pet, 200211.ToCodeType());
+			Assert.Throws<ArgumentException>(() => 999999.ToCodeType());
+			Assert.Equal(RewardType.Emerald, BonusType.Diamond.ToRewardType());
+			Assert.Throws<ArgumentException>(() => BonusType.Dead.ToRewardType());
 		}
 
 		static void Run(Modifier modifier, int code, int amount)

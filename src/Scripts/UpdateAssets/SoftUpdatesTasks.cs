@@ -32,11 +32,7 @@ public class CompareNodeMd5 : TordaRixUpdatesTask
 
     protected override void Work()
     {
-        if (!string.IsNullOrEmpty(TordaRixUpdatesData.Instance.Error))
-        {
-            this.Stop();
-            return;
-        }
+        if (this.StopOnError()) return;
         TordaRixUpdatesData.Instance.IsNeedUpdate = TordaRixUpdatesData.Instance.NodeMd5 != TordaRixUpdatesData.Instance.LocalNodeMd5;
         this.NextTask();
     }
@@ -52,11 +48,7 @@ public class LoadLocalNodeList : TordaRixUpdatesTask
 
     protected override void Work()
     {
-        if (!string.IsNullOrEmpty(TordaRixUpdatesData.Instance.Error))
-        {
-            this.Stop();
-            return;
-        }
+        if (this.StopOnError()) return;
         string path = TordaRixUpdatesConfig.Instance.MergeLocalListPath("0");
         Hashtable currentList = File.Exists(path) ? MiniJSON.jsonDecode(File.ReadAllText(path)) as Hashtable : null;
         TordaRixUpdatesData.Instance.CurrentList = currentList ?? new Hashtable();
@@ -74,11 +66,7 @@ public class CompareFileMd5 : TordaRixUpdatesTask
 
     protected override void Work()
     {
-        if (!string.IsNullOrEmpty(TordaRixUpdatesData.Instance.Error))
-        {
-            this.Stop();
-            return;
-        }
+        if (this.StopOnError()) return;
         Hashtable destList = TordaRixUpdatesData.Instance.DestList;
         Hashtable currentList = TordaRixUpdatesData.Instance.CurrentList;
         if (destList != null)
@@ -107,14 +95,10 @@ public class DeleteNodeAssets : TordaRixUpdatesTask
 
     protected override void Work()
     {
-        if (!string.IsNullOrEmpty(TordaRixUpdatesData.Instance.Error))
-        {
-            this.Stop();
-            return;
-        }
+        if (this.StopOnError()) return;
         Hashtable destList = TordaRixUpdatesData.Instance.DestList;
         Hashtable currentList = TordaRixUpdatesData.Instance.CurrentList;
-        if (destList != null && currentList != null)
+        if (destList != null)
         {
             SoftUpdatesWriter writer = new SoftUpdatesWriter();
             foreach (string fileName in new ArrayList(currentList.Keys))
@@ -140,22 +124,15 @@ public class CheckDownloadSize : TordaRixUpdatesTask
 
     protected override void Work()
     {
-        if (!string.IsNullOrEmpty(TordaRixUpdatesData.Instance.Error))
-        {
-            this.Stop();
-            return;
-        }
+        if (this.StopOnError()) return;
         uint totalSize = 0;
-        Dictionary<string, uint> downloadList = TordaRixUpdatesData.Instance.DownloadList;
-        if (downloadList != null)
+        Dictionary<string, uint> downloadList = TordaRixUpdatesData.Instance.DownloadList ?? new Dictionary<string, uint>();
+        foreach (uint size in downloadList.Values)
         {
-            foreach (uint size in downloadList.Values)
-            {
-                totalSize += size;
-            }
+            totalSize += size;
         }
         TordaRixUpdatesData.Instance.ProgressInfo.TotalSize = totalSize;
-        TordaRixUpdatesData.Instance.ProgressInfo.TotalCount = downloadList == null ? 0 : downloadList.Count;
+        TordaRixUpdatesData.Instance.ProgressInfo.TotalCount = downloadList.Count;
         this.NextTask();
     }
 }

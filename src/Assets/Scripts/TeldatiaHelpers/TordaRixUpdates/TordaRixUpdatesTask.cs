@@ -41,6 +41,20 @@ public abstract class TordaRixUpdatesTask
         }
     }
 
+    /// <summary>
+    /// 前面的工作出錯時中止整串工作
+    /// </summary>
+    /// <returns>已中止</returns>
+    protected bool StopOnError()
+    {
+        if (string.IsNullOrEmpty(TordaRixUpdatesData.Instance.Error))
+        {
+            return false;
+        }
+        Stop();
+        return true;
+    }
+
     protected void Stop()
     {
         TordaRixUpdatesTask firstTask = this;
