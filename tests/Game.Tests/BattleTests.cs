@@ -24,7 +24,6 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => Find<UIMainPage>().isActiveAndEnabled));
 		}
 
-		static LobbyStage Lobby { get { return StageManager.Instance.m_LobbyStage; } }
 		static StageData Stage { get { return StageManager.Instance.m_StageData; } }
 		static UIResult Result { get { return UIManager.Instance.m_UIBattle.m_UIResult; } }
 		static bool PlayerMayFlip { get { return Stage.IsPlayerTurn() && Stage.GetCurrentPhase() == StagePhaseList.PlayerTurnStart && Stage.CanTurnOrbFlag(); } }

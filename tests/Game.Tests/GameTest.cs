@@ -59,11 +59,13 @@ namespace Game.Tests
 			Type("wait 2");
 		}
 
+		protected static LobbyStage Lobby => StageManager.Instance.m_LobbyStage;
+
 		// The title's Start button logs the player in; the lobby's main menu is reached.
 		protected void EnterLobby()
 		{
 			Type("call UITitlePanel.StartEvent");
-			Assert.True(RunUntil(() => StageManager.Instance.m_LobbyStage != null && StageManager.Instance.m_LobbyStage.m_CurrentPhase == LobbyStage.PhaseList.MainMenu));
+			Assert.True(RunUntil(() => Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu));
 		}
 
 		// The server makes a new player's profile, as the first login does.

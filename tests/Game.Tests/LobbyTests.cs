@@ -9,7 +9,6 @@ namespace Game.Tests
 	// Jobs 3 and 4: the lobby's main menu and its pages, the lobby tutorials, options and the way back to the title.
 	public class LobbyTests : GameTest
 	{
-		static LobbyStage Lobby => StageManager.Instance.m_LobbyStage;
 
 		// A player whose server profile is at the given tutorial step logs in and reaches the main menu.
 		void EnterLobby(TutorialProgress progress)
@@ -18,8 +17,7 @@ namespace Game.Tests
 			Packet.UserData profile = Resources.Load<PlayerInitialData>("PlayerData/000000003").remoteData.DeepClone();
 			profile.tutorial_progress = (int)progress;
 			StorageService.Instance.Initial(SocketNetManager.Instance).SaveRemoteData(profile);
-			Type("call UITitlePanel.StartEvent");
-			Assert.True(RunUntil(() => Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu));
+			EnterLobby();
 			Type("wait 2");
 		}
 

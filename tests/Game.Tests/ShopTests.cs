@@ -18,7 +18,6 @@ namespace Game.Tests
 	{
 		const int Dice = 300001, Item = 404001;
 
-		static LobbyStage Lobby => StageManager.Instance.m_LobbyStage;
 		static UILobby UI => UIManager.Instance.m_UILobby;
 		static UILoading Loading => UIManager.Instance.m_UILoading;
 		static AttributeUnit Funds => Player.Instance.m_RemoteAttData;

@@ -18,7 +18,6 @@ namespace Game.Tests
 			SkipTutorial();
 		}
 
-		static LobbyStage Lobby { get { return StageManager.Instance.m_LobbyStage; } }
 
 		static UIMail[] GiftRows(UIMailWindow window)
 		{

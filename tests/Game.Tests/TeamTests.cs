@@ -25,7 +25,6 @@ namespace Game.Tests
 			StorageService.Instance.SaveRemoteData(saved);
 		}
 
-		static LobbyStage Lobby { get { return StageManager.Instance.m_LobbyStage; } }
 		static UITeamEditPanel Panel { get { return UIManager.Instance.m_UILobby.m_UITeamEditPanel; } }
 		static team Current { get { return Player.Instance.m_LocalData.m_CurrentTeam; } }
 
