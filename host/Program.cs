@@ -11,6 +11,8 @@ namespace Host
 		{
 			Loader loader = new Loader(Console.Out);
 			loader.Boot();
+			// A second of frames, so the title is up when the first command is read.
+			UnityEngine.Engine.Run(1f);
 			string line;
 			while ((line = Console.In.ReadLine()) != null)
 			{
