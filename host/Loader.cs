@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -134,16 +133,9 @@ namespace Host
 			GameObject go = Active(name).FirstOrDefault();
 			if (go == null)
 				throw new ArgumentException("no active object " + name);
-			PointerEventData data = new PointerEventData();
 			InputSimulation.PointerDown(go);
-			foreach (IPointerDownHandler handler in go.GetComponents<IPointerDownHandler>())
-				handler.OnPointerDown(data);
 			Engine.Frame();
 			InputSimulation.PointerUp();
-			foreach (IPointerUpHandler handler in go.GetComponents<IPointerUpHandler>())
-				handler.OnPointerUp(data);
-			foreach (IPointerClickHandler handler in go.GetComponents<IPointerClickHandler>())
-				handler.OnPointerClick(data);
 			Engine.Run(CommandSeconds);
 		}
 
