@@ -14,7 +14,8 @@ namespace Host
 			// A second of frames, so the title is up when the first command is read.
 			UnityEngine.Engine.Run(1f);
 			string line;
-			while ((line = Console.In.ReadLine()) != null)
+			// The program ends with the game: on "quit", at the end of the input, or when the game quits.
+			while (!UnityEngine.Engine.QuitRequested && (line = Console.In.ReadLine()) != null)
 			{
 				if (!loader.Execute(line))
 					break;

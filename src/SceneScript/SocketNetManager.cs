@@ -48,6 +48,12 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
     {
         get
         {
+            // 每台伺服器都由本機的離線伺服器回應: GAME_SERVER_HOST (預設 localhost) 指向本機
+            if (m_CurrentSelectServer != ServerEnum.Local)
+            {
+                string serverHost = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+                return string.IsNullOrEmpty(serverHost) ? "localhost" : serverHost;
+            }
             switch (m_CurrentSelectServer)
             {
                 case ServerEnum.AWS           : return "203.0.113.10";

@@ -56,14 +56,14 @@ namespace Game.Tests
 			Assert.Equal(LanguageParser.GetText("LobbyShop"), TextOf("ShopLabel"));
 			Assert.NotEqual("Shop", TextOf("ShopLabel"));
 
-			Type("call UIServerSelect.SetID 1", "call UILobbyOption.HidePanel", "wait 2", "key Escape", "wait 1");
+			Type("call UIServerSelect.SetServer 0", "call UIServerSelect.SetID 1", "call UILobbyOption.HidePanel", "wait 2", "key Escape", "wait 1");
 			Assert.Equal(LanguageParser.GetText("StatusCode-19"), TextOf("CheckMsgTextComponent"));
 
 			Type("click CheckYesButtonComponent", "wait 5");
 			Assert.Equal(StageManager.StageList.None, StageManager.Instance.m_CurrentStage);
 			Assert.NotNull(Find<UITitlePanel>());
 
-			// The other ID is another player: a new one, sent to the tutorial battle.
+			// The other server and ID is another player: a new one, sent to the tutorial battle.
 			Type("call UITitlePanel.StartEvent");
 			Assert.True(RunUntil(() => StageManager.Instance.m_CurrentStage == StageManager.StageList.TeachStage));
 			Assert.Equal(0, StorageService.Instance.LoadRemoteData().tutorial_progress);

@@ -31,8 +31,13 @@ namespace Game.Tests
 			Type("wait 2", "call UITitlePanel.StartEvent");
 			Assert.True(RunUntil(() => StageManager.Instance.m_CurrentStage == StageManager.StageList.TeachStage));
 			SkipTutorial();
+			Player.Instance.m_LocalData.m_IsMusicOn = false;
+			Player.Instance.SavePlayerLocalSaveData();
 
 			Restart();
+			// The title opens after the loading screen, and the saved Music Off mutes its music.
+			Assert.Empty(Engine.Exceptions);
+			Assert.True(Find<UIStartPage>().GetComponentInChildren<AudioSource>(true).mute);
 			Type("call UITitlePanel.StartEvent");
 
 			Assert.True(RunUntil(() => StageManager.Instance.m_CurrentStage == StageManager.StageList.LobbyStage));

@@ -52,6 +52,12 @@ public class GameInitializer : MonoBehaviour
             yield return null;
         }
 
+        // StartPage 一開啟就要用 UILoading
+        while (!MonoSingleton<UIManager>.Instance.isUILoadingRdy)
+        {
+            yield return null;
+        }
+
         MonoSingleton<ResourceManager>.Instance.LoadLevelAsync("StartPage", false);
     }
 
