@@ -1,5 +1,9 @@
+using System.Collections.Generic;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
 using Assets.OO.Scripts.Network.VirtualServer.Utilities;
+using Assets.OO.Scripts.RemoteConfig;
+using Firebase.Analytics;
+using Firebase.RemoteConfig;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -102,6 +106,22 @@ namespace Game.Tests
 
 			Type("key Escape", "wait 1");
 			Assert.Equal(LanguageParser.GetText("StatusCode-19"), TextOf("CheckMsgTextComponent"));
+		}
+
+		// Job 22: a main-menu page click reaches the analytics stand-ins, and the shop shows the remote config's value.
+		[Fact]
+		public void ShopClickIsSentToAnalyticsAndTheTipShowsTheRemoteRarity()
+		{
+			EnterLobby(TutorialProgress.TutorialProgressComplete);
+			FirebaseRemoteConfig.SetDefaults(new Dictionary<string, object> { { ConfigKeys.FirstPaymentRewardRarity.ToString(), 5 } });
+			FirebaseAnalytics.LoggedEvents.Clear();
+			TapDB.Calls.Clear();
+
+			Type("click WD_HowToPlay(Clone)/closeButton", "call UIMainPage.ShopButtonPressUp 0,0 0,0 true", "wait 3");
+
+			Assert.Contains(FirebaseAnalytics.LoggedEvents, e => e.StartsWith("OnGoToPageClicked") && e.EndsWith("Shop"));
+			Assert.Contains("onEvent(MainClick, Page=Shop)", TapDB.Calls);
+			Assert.Equal("5", UIManager.Instance.m_UILobby.m_UIShopPanel.uiFirstPaymentTip.rarityText.text);
 		}
 	}
 }

@@ -1,5 +1,5 @@
-// Requests the game's Tapjoy placements. The Tapjoy content behind a placement is not here,
-// so a request is only written to the log.
+// Stands in for the Tapjoy placement content (ads): the game's placement requests are written to the log,
+// and no content is shown.
 using System;
 using Assets.OO.Scripts.TapjoyPlacement.Enumerations;
 using UnityEngine;

@@ -1,10 +1,15 @@
-// The store-open Tapjoy flow. The Tapjoy content it would show is not here, so starting it shows nothing.
+using Assets.OO.Scripts.TapjoyPlacement.Enumerations;
+
 namespace Assets.OO.Scripts.TapjoyPlacement.Flow
 {
+    /// <summary>
+    /// 商店開啟: 送出商店的 Tapjoy 版位.
+    /// </summary>
     public class StoreOpen
     {
         public void Start()
         {
+            MonoSingleton<TapjoyPlacementService>.Instance.RequestPlacement(Placement.StoreOpen);
         }
     }
 }
