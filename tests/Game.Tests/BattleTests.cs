@@ -127,6 +127,7 @@ namespace Game.Tests
 			// Two item pairs and two emerald pairs, then a pair of skulls ends the stage.
 			Assert.Equal("Bonus x 4", Result.m_BonusGetAmountText.text);
 			Assert.Equal(emerald + 2, StorageService.Instance.LoadRemoteAttData().account_emerald);
+			Assert.Empty(Engine.Exceptions);
 			ToLobbyPhase("call UIResult.NextStageClick", LobbyStage.PhaseList.SelectTeam);
 		}
 

@@ -403,7 +403,7 @@ public class EffectProcess : MonoBehaviour {
             index = (int)EffKind.PoisonB;
         }
 
-        if (m_EffectList.Count > index && m_EffectList[index].effectObj)
+        if (m_EffectList.Count > 0 && m_EffectList[index].effectObj)
         {
             m_EffectList[index].effectObj.SetActive(false);
         }
@@ -428,7 +428,7 @@ public class EffectProcess : MonoBehaviour {
     public void StopSiteBurnEffct()
     {
         int index = (int)EffKind.SiteBurn;
-        if (m_EffectList.Count > index && m_EffectList[index].effectObj)
+        if (m_EffectList.Count > 0 && m_EffectList[index].effectObj)
         {
             m_EffectList[index].effectObj.SetActive(false);
         }
