@@ -112,6 +112,7 @@ namespace Game.Tests
 			UIStageButton[] buttons = UIManager.Instance.m_UILobby.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry;
 			Assert.True(buttons[2].m_ButtonComponent.interactable);
 			Assert.False(buttons[3].m_ButtonComponent.interactable);
+			Assert.False(buttons[16].m_ButtonComponent.interactable);
 		}
 
 		[Fact]
