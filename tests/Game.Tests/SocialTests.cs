@@ -32,6 +32,7 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => Lobby.m_CurrentPhase == LobbyStage.PhaseList.Mail));
 			UIMailWindow window = UIManager.Instance.m_UILobby.m_UIMailWindow;
 			Assert.Equal(2, GiftRows(window).Length);
+			Assert.Equal(2, window.GetComponentsInChildren<UIMail>(true).Length);
 
 			GiftRows(window)[0].GetMailAttchment();
 			Assert.True(RunUntil(() => GiftRows(window).Length == 1));
