@@ -112,6 +112,7 @@ namespace Game.Tests
 			UIStageButton[] buttons = UIManager.Instance.m_UILobby.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry;
 			Assert.True(buttons[2].m_ButtonComponent.interactable);
 			Assert.False(buttons[3].m_ButtonComponent.interactable);
+			Assert.False(buttons[16].m_ButtonComponent.interactable);
 		}
 
 		[Fact]
@@ -127,6 +128,7 @@ namespace Game.Tests
 			// Two item pairs and two emerald pairs, then a pair of skulls ends the stage.
 			Assert.Equal("Bonus x 4", Result.m_BonusGetAmountText.text);
 			Assert.Equal(emerald + 2, StorageService.Instance.LoadRemoteAttData().account_emerald);
+			Assert.Empty(Engine.Exceptions);
 			ToLobbyPhase("call UIResult.NextStageClick", LobbyStage.PhaseList.SelectTeam);
 		}
 
