@@ -31,7 +31,7 @@ namespace Game.Tests
 			Lobby.ChangePhaseToMailFromMainMenu();
 			Assert.True(RunUntil(() => Lobby.m_CurrentPhase == LobbyStage.PhaseList.Mail));
 			UIMailWindow window = UIManager.Instance.m_UILobby.m_UIMailWindow;
-			Assert.Equal(2, GiftRows(window).Length);
+			Assert.True(RunUntil(() => GiftRows(window).Length == 2));
 			Assert.Equal(2, window.GetComponentsInChildren<UIMail>(true).Length);
 
 			GiftRows(window)[0].GetMailAttchment();
@@ -42,6 +42,7 @@ namespace Game.Tests
 			window.GoToMainMenu();
 
 			Assert.True(RunUntil(() => Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu));
+			Assert.False(window.rcvAllGiftBtn.gameObject.activeInHierarchy);
 			Assert.Equal(50, Player.Instance.emerald);
 			Assert.Empty(DataCenter.Instance.m_Data.m_MailDataList);
 		}
