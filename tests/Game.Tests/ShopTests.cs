@@ -179,6 +179,9 @@ namespace Game.Tests
 			tip.infoButton.onClick.Invoke();
 			Type("wait 1");
 			Assert.True(Find<UIFirstPaymentNoticeWindow>().animator.GetBool("InOut"));
+			Find<UIFirstPaymentNoticeWindow>().closeButton.onClick.Invoke();
+			Type("wait 1");
+			Assert.Null(Find<UIFirstPaymentNoticeWindow>());
 
 			Buy(1400003);
 			Restart();
