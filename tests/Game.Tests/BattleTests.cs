@@ -99,6 +99,9 @@ namespace Game.Tests
 		{
 			StartStoryStage();
 			Assert.Equal("0101", Player.Instance.m_CurrentPlayingStage);
+			Type("call UIPause.PauseGame");
+			Assert.True(Stage.IsInPause());
+			Type("call UIPause.UnPause");
 			PlayUntilOver(true);
 			Assert.True(RunUntil(() => Result.IsResultPlayEnd()));
 
@@ -143,9 +146,11 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => Result.m_RankUp.m_WindowAnimator.GetBool("InOut")));
 			Assert.Equal("+200", Result.m_VersusMoneyAddText.text);
 			Assert.Equal("2", Result.m_RankUp.m_NewRankText.text);
+			UIRankUpMessageBar coin = Result.m_RankUp.m_MessageGridTransform.GetComponentsInChildren<UIRankUpMessageBar>()[1];
+			Assert.Equal(new[] { "100", "200" }, new[] { coin.m_OldValueText.text, coin.m_NewValueText.text });
 			AttributeUnit saved = StorageService.Instance.LoadRemoteAttData();
 			Assert.Equal(new[] { 1100, 2 }, new[] { saved.account_gold, saved.battle_rank });
-			Type("call UIRankUp.CloseWindow");
+			Type("wait 2", "tap NewRankText");
 			Assert.True(RunUntil(() => Result.IsResultPlayEnd()));
 			ToLobbyPhase("call UIResult.NextStageClick", LobbyStage.PhaseList.SelectTeam);
 		}
