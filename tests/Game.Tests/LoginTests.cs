@@ -1,6 +1,8 @@
+using System.Linq;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
 using Firebase.Analytics;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -8,6 +10,12 @@ namespace Game.Tests
 	// Jobs 1 and 2: start to title, then the Start button logs in through the offline server.
 	public class LoginTests : GameTest
 	{
+		// The connection runs on other threads: the message is waited for, not a fixed time.
+		static bool Shows(string text)
+		{
+			return Engine.RootObjects.SelectMany(root => root.GetComponentsInChildren<Text>()).Any(t => t.text == text);
+		}
+
 		[Fact]
 		public void NewPlayerSeesTitleLogsInAndGoesToTutorial()
 		{
@@ -50,9 +58,9 @@ namespace Game.Tests
 			Type("wait 2");
 			TableService.Instance.GetVirtualServerResponseSettings().maintenance = true;
 
-			Type("call UITitlePanel.StartEvent", "wait 2", "screen");
+			Type("call UITitlePanel.StartEvent");
 
-			Assert.Contains(LanguageParser.GetText("StatusCode-4"), Output.ToString());
+			Assert.True(RunUntil(() => Shows(LanguageParser.GetText("StatusCode-4"))));
 			Assert.Equal(StageManager.StageList.None, StageManager.Instance.m_CurrentStage);
 		}
 
@@ -62,9 +70,9 @@ namespace Game.Tests
 			Type("wait 2");
 			TableService.Instance.GetVirtualServerResponseSettings().serverVersion = 2000000000000;
 
-			Type("call UITitlePanel.StartEvent", "wait 2", "screen");
+			Type("call UITitlePanel.StartEvent");
 
-			Assert.Contains(LanguageParser.GetText("ConnectFail03"), Output.ToString());
+			Assert.True(RunUntil(() => Shows(LanguageParser.GetText("ConnectFail03"))));
 			Assert.Equal(StageManager.StageList.None, StageManager.Instance.m_CurrentStage);
 		}
 	}
