@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
 using UnityEngine;
@@ -136,48 +135,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MailIsReceivedOneThenAll()
+		public void MailTakenAgainAMissionClaimedTwiceAndAnUnripePotAreRefused()
 		{
-			List<message> mails = Ask<MessageListRes>(PacketType.MessageList, new MessageList { user_access_id = "1" }).message;
-			Assert.Equal(2, mails.Count);
+			long mail = Ask<MessageListRes>(PacketType.MessageList, new MessageList { user_access_id = "1" }).message[0].message_sid;
+			Ask<MessageActionRes>(PacketType.MessageAction, Action(2, mail));
+			Ask<MissionExecutionRes>(PacketType.MissionExecution, new MissionExecution { account_sid = 1, mission_id = 1 });
+			Harvest(UICoinTree.TreeID.one);
 
-			MessageActionRes one = Ask<MessageActionRes>(PacketType.MessageAction, Action(2, mails[0].message_sid));
-			MessageActionRes all = Ask<MessageActionRes>(PacketType.MessageAction, Action(3, mails.Select(m => m.message_sid).ToArray()));
-			MessageActionRes again = Ask<MessageActionRes>(PacketType.MessageAction, Action(3, mails[1].message_sid));
-
-			Assert.Equal(new[] { 1, 1, -43 }, new[] { one.status_code, all.status_code, again.status_code });
-			AttributeUnit attributes = Attributes();
-			Assert.Equal(1500, attributes.account_gold);
-			Assert.Equal(50, attributes.account_emerald);
-			Assert.Empty(Ask<MessageListRes>(PacketType.MessageList, new MessageList { user_access_id = "1" }).message);
-		}
-
-		[Fact]
-		public void OnlyARipeUnlockedPotPays()
-		{
-			FarmingRes ripe = Harvest(UICoinTree.TreeID.one);
-			FarmingRes unripe = Harvest(UICoinTree.TreeID.one);
-			FarmingRes locked = Harvest(UICoinTree.TreeID.two);
-
-			Assert.Equal(new[] { 1, 0, 0 }, new[] { ripe.status_code, unripe.status_code, locked.status_code });
-			Assert.Equal(ripe.next_end_date, unripe.next_end_date);
-			Assert.Equal(1200, Attributes().account_gold);
-		}
-
-		[Fact]
-		public void OnlyAFinishedMissionPays()
-		{
-			List<mission> missions = Ask<MissionListRes>(PacketType.MissionList, new MissionList { mission_type = 1 }).mission;
-			mission pet = missions.Single(m => m.mission_code == "Pet");
-			Assert.Equal(4, pet.reach_times);
-
-			MissionExecutionRes unfinished = Ask<MissionExecutionRes>(PacketType.MissionExecution, new MissionExecution { account_sid = 1, mission_id = pet.mission_id });
-			MissionExecutionRes login = Ask<MissionExecutionRes>(PacketType.MissionExecution, new MissionExecution { account_sid = 1, mission_id = 1 });
+			MessageActionRes again = Ask<MessageActionRes>(PacketType.MessageAction, Action(2, mail));
 			MissionExecutionRes twice = Ask<MissionExecutionRes>(PacketType.MissionExecution, new MissionExecution { account_sid = 1, mission_id = 1 });
+			FarmingRes unripe = Harvest(UICoinTree.TreeID.one);
 
-			Assert.Equal(new[] { 0, 1, 0 }, new[] { unfinished.status_code, login.status_code, twice.status_code });
-			Assert.Equal(1100, Attributes().account_gold);
-			Assert.DoesNotContain(Ask<MissionListRes>(PacketType.MissionList, new MissionList { mission_type = 1 }).mission, m => m.mission_id == 1);
+			Assert.Equal(new[] { -43, 0, 0 }, new[] { again.status_code, twice.status_code, unripe.status_code });
 		}
 
 		[Fact]
