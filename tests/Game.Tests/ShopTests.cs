@@ -120,6 +120,9 @@ namespace Game.Tests
 			Buy(1400002);
 
 			Assert.Equal(LanguageParser.GetText("BuySuccess"), Loading.m_CheckMsgTextComponent.text);
+			Assert.Equal(new[] { "900", "30" }, new[] { shop.m_GoldTextComponent.text, shop.m_EmeraldTextComponent.text });
+			AttributeUnit saved = StorageService.Instance.LoadRemoteAttData();
+			Assert.Equal(new[] { 900, 30 }, new[] { saved.account_gold, saved.account_emerald });
 			Assert.Equal(2, Player.Instance.m_RemoteData.user_item.Single(i => i.item_code == Item).item_amount);
 			Assert.Equal(2, StorageService.Instance.LoadRemoteData().user_item.Single(i => i.item_code == Dice).item_amount);
 			Assert.Contains("onEvent(LabelClick, Label=Item)", TapDB.Calls);
@@ -218,23 +221,24 @@ namespace Game.Tests
 		[Fact]
 		public void GachaListsMachinesAndShowsWhatPullsGive()
 		{
-			EnterLobbyWith(emerald: 44);
+			EnterLobbyWith(emerald: 40);
 			GoTo(Lobby.ChangePhaseToGachaFromMainMenu, LobbyStage.PhaseList.Gacha);
 			UIGacha[] machines = UI.m_UIGachaPanel.m_GachaListGrid.GetComponentsInChildren<UIGacha>();
 			Assert.Equal(new[] { 100001, 200001 }, machines.Select(m => m.m_GachaData.machine_code));
 			Assert.Equal(LanguageParser.GetText("Gacha_Emerald"), machines[0].GachaNameTextComponent.text);
 			int pets = Player.Instance.m_RemoteData.user_pet.Sum(p => p.cumulative_number + 1);
 
-			machines[0].StartGacha(1);
+			machines[1].StartGacha(1);
 			Assert.Equal(LanguageParser.GetText("Capsule_once"), Loading.m_PurchaseMsgTextComponent.text);
-			Loading.m_PurchaseMsgEmeraldButtonComponent.onClick.Invoke();
+			Loading.m_PurchaseMsgGoldButtonComponent.onClick.Invoke();
 			Assert.Single(WatchShow(LobbyStage.PhaseList.Gacha));
 			UI.m_UIGachaPanel.m_GachaListGrid.GetComponentsInChildren<UIGacha>()[0].StartGacha(10);
 			Loading.m_PurchaseMsgEmeraldButtonComponent.onClick.Invoke();
 			Assert.Equal(10, WatchShow(LobbyStage.PhaseList.Gacha).Count);
 
 			Assert.Equal(pets + 11, Player.Instance.m_RemoteData.user_pet.Sum(p => p.cumulative_number + 1));
-			Assert.Equal(0, Funds.account_emerald);
+			Assert.Equal(new[] { 900, 0 }, new[] { Funds.account_gold, Funds.account_emerald });
+			Assert.Equal("900", UI.m_UIGachaPanel.m_GoldTextComponent.text);
 			Assert.Contains("onEvent(Gacha, Type=Emerald10)", TapDB.Calls);
 			UI.m_UIGachaPanel.m_GachaListGrid.GetComponentsInChildren<UIGacha>()[0].StartGacha(1);
 			Loading.m_PurchaseMsgEmeraldButtonComponent.onClick.Invoke();
@@ -262,12 +266,14 @@ namespace Game.Tests
 		[Fact]
 		public void ShopListCountsLimitedProductsAlreadyBought()
 		{
-			EnterLobbyWith();
+			EnterLobbyWith(emerald: 30);
 			SocketNetManager net = SocketNetManager.Instance;
 			Func<int> limit = () => Answer<ProductListRes>(a => net.RequestShopData(a)).product.Single(p => p.product_sid == 1400005).limit_number;
 
 			Assert.Equal(1, limit());
 			Assert.Equal(1, Answer<ProductPurchaseRes>(a => net.RequestPurchaseProduct(1400005, null, null, a)).status_code);
+			GashaponMachine gold = Answer<GashaponMachineListRes>(a => net.RequestGachaList(a)).gashapon_machine.Single(m => m.machine_code == 200001);
+			Answer<GashaponResponses>(a => net.RequestGacha(gold, 1, (machine, answer) => a(answer)));
 			Assert.Equal(0, limit());
 		}
 

@@ -24,8 +24,8 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
             Debug.Log(DebugTool.GetAllPropertyValue(request));
 
             //資料處理
-            remoteData = MonoSingleton<Player>.Instance.m_RemoteData.DeepClone();
-            remoteAttData = MonoSingleton<Player>.Instance.m_RemoteAttData.DeepClone();
+            remoteData = playerData.GetLastRemoteData();
+            remoteAttData = playerData.GetLastRemoteAttData();
 
         }
 
@@ -50,6 +50,9 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
 
                 switch (_gashaponReq.coin_type.ToCoinType())
                 {
+                    case CoinType.Gold:
+                        consumeModifier = new GoldModifier(remoteAttData);
+                        break;
                     case CoinType.Emerald:
                         consumeModifier = new EmeraldModifier(remoteAttData);
                         break;

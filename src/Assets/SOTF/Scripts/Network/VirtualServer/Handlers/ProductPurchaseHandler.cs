@@ -40,6 +40,7 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
 
         private void Process()
         {
+            ProcessPrice();
             ProcessProduct();
             ProcessPackage(productSetting.product_sid);
             ProcessFirstPaymentReward();
@@ -54,6 +55,26 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
                 .GetConfig(ConfigKeys.FirstPaymentRewardRarity).LongValue;
 
             ProcessStarGacha(rarity);
+        }
+
+        private void ProcessPrice()
+        {
+            Modifier priceModifier;
+
+            switch (productSetting.currency)
+            {
+                case Product.ProductCurrencyType.Gold:
+                    priceModifier = new GoldModifier(remoteAttData);
+                    break;
+                case Product.ProductCurrencyType.Emerald:
+                    priceModifier = new EmeraldModifier(remoteAttData);
+                    break;
+                default:
+                    return;
+            }
+
+            priceModifier.SetAmount(-(int)productSetting.price);
+            MonoSingleton<UserResourcesService>.Instance.ExcuteModifier(priceModifier);
         }
 
         private void ProcessRecord()

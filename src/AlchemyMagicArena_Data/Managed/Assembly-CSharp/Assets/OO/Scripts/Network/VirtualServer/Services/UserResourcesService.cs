@@ -7,7 +7,7 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Services
 {
     /// <summary>
     /// Carries out the changes handlers make to a player's resources.
-    /// A null modifier changes nothing (the gacha passes one for a gold pull).
+    /// A null modifier changes nothing (the gacha passes one for a free or ad pull).
     /// </summary>
     public class UserResourcesService : MonoSingleton<UserResourcesService>
     {
