@@ -145,6 +145,7 @@ namespace Game.Tests
 			Assert.Equal("2", Result.m_RankUp.m_NewRankText.text);
 			AttributeUnit saved = StorageService.Instance.LoadRemoteAttData();
 			Assert.Equal(new[] { 1100, 2 }, new[] { saved.account_gold, saved.battle_rank });
+			Assert.Equal(100, StorageService.Instance.LoadRemoteData().standing_data.total_score);
 			Type("call UIRankUp.CloseWindow");
 			Assert.True(RunUntil(() => Result.IsResultPlayEnd()));
 			ToLobbyPhase("call UIResult.NextStageClick", LobbyStage.PhaseList.SelectTeam);

@@ -82,7 +82,7 @@ namespace Game.Tests
 			StorageService.Instance.SaveRemoteData(saved);
 		}
 
-		// Frames a request as SocketNetManager does; reads the answer as TeldatiaAPIDecode.SetupPacket does.
+		// Frames a request as SocketNetManager does, then reads its answer.
 		protected static T Ask<T>(PacketType type, object request)
 		{
 			byte[] id = BitConverter.GetBytes((int)type);
@@ -91,7 +91,12 @@ namespace Game.Tests
 			byte[] size = BitConverter.GetBytes((short)data.Length);
 			Array.Reverse(size);
 			VirtualServer.Instance.ReceivePacket(size.Concat(data).ToArray());
+			return Reply<T>();
+		}
 
+		// Reads the next packet the server sent, as TeldatiaAPIDecode.SetupPacket does.
+		protected static T Reply<T>()
+		{
 			byte[] reply = SocketNetManager.Instance.m_PacketByteQueue.Dequeue();
 			Assert.Equal(reply.Length - 2, (reply[0] << 8) | reply[1]);
 			Assert.Equal(typeof(T).Name, ((PacketType)((reply[2] << 24) | (reply[3] << 16) | (reply[4] << 8) | reply[5])).ToString());

@@ -103,12 +103,14 @@ namespace Game.Tests
 			Func<string[]> rows = () => window.m_MissionGrid.GetComponentsInChildren<UIMissionBar>().Select(b => b.transform.Find("achieve").GetComponent<UnityEngine.UI.Text>().text).ToArray();
 			Assert.True(RunUntil(() => rows().Length == 3));
 			Assert.Equal(new[] { "1/1", "4/6", "0/10" }, rows());
+			Assert.Equal("1", window.playedDaysTextComponent.text);
 
 			Type("click btnForReward");
 
 			Assert.True(RunUntil(() => rows().Length == 2));
 			Assert.Equal(new[] { "4/6", "0/10" }, rows());
 			Assert.Equal(1100, Player.Instance.gold);
+			Assert.Equal("1100", UIManager.Instance.m_UILobby.m_UIMainPanel.m_GoldTextComponent.text);
 		}
 
 		[Fact]
@@ -121,8 +123,8 @@ namespace Game.Tests
 			Type("tap CoinTree1Btn", "wait 1");
 
 			Assert.NotEqual(LanguageParser.GetText("Unlockflowerpot"), UIManager.Instance.m_UILoading.m_CheckMsgTextComponent.text);
-			Assert.Equal(1200, Player.Instance.gold);
-			Assert.Equal("+200", pot.TextCoin.text);
+			Assert.Equal(1100, Player.Instance.gold);
+			Assert.Equal("+100", pot.TextCoin.text);
 			Assert.True(pot.enableTimer);
 			Assert.InRange((DataCenter.Instance.m_Data.m_FarmData[UICoinTree.TreeID.one].targetDate - DateTime.UtcNow).TotalHours, 7.9, 8.0);
 
@@ -140,6 +142,8 @@ namespace Game.Tests
 			long mail = Ask<MessageListRes>(PacketType.MessageList, new MessageList { user_access_id = "1" }).message[0].message_sid;
 			Ask<MessageActionRes>(PacketType.MessageAction, Action(2, mail));
 			Ask<MissionExecutionRes>(PacketType.MissionExecution, new MissionExecution { account_sid = 1, mission_id = 1 });
+			// The claim also sends the attributes it changed.
+			Reply<UpdateAttributeUnit>();
 			Harvest(UICoinTree.TreeID.one);
 
 			MessageActionRes again = Ask<MessageActionRes>(PacketType.MessageAction, Action(2, mail));

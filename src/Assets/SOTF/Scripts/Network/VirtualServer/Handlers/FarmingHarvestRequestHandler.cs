@@ -71,7 +71,7 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
             if ((UICoinTree.TreeType)_fruitStatus == UICoinTree.TreeType.Coin)
             {
                 modifier = new GoldModifier(remoteAttData);
-                modifier.SetAmount(settings.farmingGold);
+                modifier.SetAmount(settings.quickRankTariffs[remoteAttData.battle_rank - 1].gold_farm);
             }
             else
             {

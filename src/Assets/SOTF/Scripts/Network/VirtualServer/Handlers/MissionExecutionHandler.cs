@@ -50,6 +50,11 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
             response.mission_id = request.mission_id;
 
             virtualServer.SendPacket(response);
+
+            if (mission != null)
+            {
+                virtualServer.SendPacket(new Packet.UpdateAttributeUnit { attribute_data = remoteAttData });
+            }
         }
     }
 }

@@ -53,6 +53,7 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
 
             remoteData.standing_data.win_timers++;
             remoteAttData.battle_experience += settings.quickBattleWinExperience;
+            remoteData.standing_data.total_score = remoteAttData.battle_experience;
 
             var newTariff = settings.quickRankTariffs.FindLast(_tariff => remoteAttData.battle_experience >= _tariff.lower_limit);
 

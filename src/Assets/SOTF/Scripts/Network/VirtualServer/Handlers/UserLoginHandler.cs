@@ -1,3 +1,4 @@
+using System;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
 using Assets.OO.Scripts.Network.VirtualServer.Utilities;
 using UnityEngine;
@@ -52,6 +53,7 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Handlers
                 .GetConfig(ConfigKeys.PlayerInitialEmerald).LongValue;
             
             remoteAttData.account_emerald = playerInitialEmerald;
+            remoteAttData.create_date = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
         }
         
         private void SaveData()

@@ -24,9 +24,8 @@ namespace Assets.OO.Scripts.Network.VirtualServer.Tables
         /// <summary>How many invited friends pay the invite reward, and its emeralds per friend.</summary>
         public int invitedLimit;
         public int invitedRewardEmerald;
-        /// <summary>A coin-tree pot ripens farmingHours after its harvest and pays farmingGold (coin pot) or farmingEmerald (diamond pot).</summary>
+        /// <summary>A coin-tree pot ripens farmingHours after its harvest and pays the gold_farm of the player's rank (coin pot) or farmingEmerald (diamond pot).</summary>
         public int farmingHours;
-        public int farmingGold;
         public int farmingEmerald;
         /// <summary>The gacha machines, as GashaponMachineListRes lists them.</summary>
         public List<Packet.GashaponMachine> gashaponMachines;
