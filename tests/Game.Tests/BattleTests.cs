@@ -152,6 +152,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "100", "200" }, new[] { coin.m_OldValueText.text, coin.m_NewValueText.text });
 			AttributeUnit saved = StorageService.Instance.LoadRemoteAttData();
 			Assert.Equal(new[] { 1100, 2 }, new[] { saved.account_gold, saved.battle_rank });
+			Assert.Equal(100, StorageService.Instance.LoadRemoteData().standing_data.total_score);
 			Type("wait 2", "tap NewRankText");
 			Assert.True(RunUntil(() => Result.IsResultPlayEnd()));
 			ToLobbyPhase("call UIResult.NextStageClick", LobbyStage.PhaseList.SelectTeam);
