@@ -242,11 +242,12 @@ namespace Game.Tests
 		public void MismatchCoversBothOrbsAgainAndAPairGivesAPointBack()
 		{
 			StartStoryStage();
-			Assert.True(RunUntil(() => PlayerMayFlip, 90f));
+			// An enemy that starts may leave a single colour covered: the player's turn with two colours is waited for.
+			OrbSE[] orbs = Stage.GetOrbManager().m_OrbAry;
+			Assert.True(RunUntil(() => PlayerMayFlip && orbs.Where(o => o.CurrentState == OrbSE.OrbStateList.Covered).Select(o => o.OrbType).Distinct().Count() > 1, 180f));
 			PlayerCharacter player = Stage.GetPlayer();
 			PlayerCharacter enemy = Stage.GetEnemy();
 			player.m_CurrentActionPoint = 5;
-			OrbSE[] orbs = Stage.GetOrbManager().m_OrbAry;
 			OrbSE first = orbs.First(o => o.CurrentState == OrbSE.OrbStateList.Covered);
 			OrbSE other = orbs.First(o => o.CurrentState == OrbSE.OrbStateList.Covered && o.OrbType != first.OrbType);
 			int health = enemy.m_CurrentHealthPoint - enemy.m_NeedSubHealth;
