@@ -38,6 +38,12 @@ namespace Host
 			return true;
 		}
 
+		// The program ends: the game is left as a player leaves it on a phone, so it saves what it keeps.
+		public void End()
+		{
+			Engine.PauseApplication(true);
+		}
+
 		// Carries out one command; false when the command is "quit".
 		public bool Execute(string line)
 		{

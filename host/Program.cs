@@ -20,6 +20,7 @@ namespace Host
 				if (!loader.Execute(line))
 					break;
 			}
+			loader.End();
 			return 0;
 		}
 	}

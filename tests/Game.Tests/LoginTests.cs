@@ -40,7 +40,8 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => StageManager.Instance.m_CurrentStage == StageManager.StageList.TeachStage));
 			SkipTutorial();
 			Player.Instance.m_LocalData.m_IsMusicOn = false;
-			Player.Instance.SavePlayerLocalSaveData();
+			// Leaving the game saves what the player set, as on a phone.
+			Host.End();
 
 			Restart();
 			// The title opens after the loading screen, and the saved Music Off mutes its music.

@@ -154,12 +154,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SubscriptionPageSaysNotSubscribedAndSubscribeEndsUnpaid()
+		public void SubscriptionPageShowsWhileOpenSaysNotSubscribedAndSubscribeEndsUnpaid()
 		{
 			EnterLobbyWith();
-			GoTo(Lobby.ChangePhaseToSubsctiptionFromMainMenu, LobbyStage.PhaseList.Subscription);
 			UISubsciptionPanel page = UI.m_UISubsciptionPanel.GetComponent<UISubsciptionPanel>();
+			Assert.False(page.subcriptButton.gameObject.activeInHierarchy);
+			GoTo(Lobby.ChangePhaseToSubsctiptionFromMainMenu, LobbyStage.PhaseList.Subscription);
 			Assert.True(page.animator.GetBool("InOut"));
+			Assert.True(page.subcriptButton.gameObject.activeInHierarchy);
 			Assert.True(page.subcriptButton.interactable);
 
 			page.subcriptButton.onClick.Invoke();
@@ -168,6 +170,9 @@ namespace Game.Tests
 			Assert.False(SubscriptionService.Instance.IsSubscribed());
 			Assert.True(page.subcriptButton.interactable);
 			Assert.False(Loading.m_SmallLoadingAnimator.GetBool("InOut"));
+
+			GoTo(page.closeButton.onClick.Invoke, LobbyStage.PhaseList.MainMenu);
+			Assert.False(page.subcriptButton.gameObject.activeInHierarchy);
 		}
 
 		[Fact]

@@ -101,7 +101,8 @@ namespace Game.Tests
 		{
 			EnterLobby();
 			UIPlayerDataWindow window = UIManager.Instance.m_UILobby.m_UIPlayerDataWindow;
-			window.ShowWindow();
+			Assert.False(window.m_MissionGrid.activeInHierarchy);
+			Type("call UIPlayerDataWindow.ShowWindow");
 			Func<string[]> rows = () => window.m_MissionGrid.GetComponentsInChildren<UIMissionBar>().Select(b => b.transform.Find("achieve").GetComponent<UnityEngine.UI.Text>().text).ToArray();
 			Assert.True(RunUntil(() => rows().Length == 3));
 			Assert.Equal(new[] { "1/1", "4/6", "0/10" }, rows());
@@ -113,6 +114,9 @@ namespace Game.Tests
 			Assert.Equal(new[] { "4/6", "0/10" }, rows());
 			Assert.Equal(1100, Player.Instance.gold);
 			Assert.Equal("1100", UIManager.Instance.m_UILobby.m_UIMainPanel.m_GoldTextComponent.text);
+
+			Type("call UIPlayerDataWindow.HideWindow", "wait 1");
+			Assert.False(window.m_MissionGrid.activeInHierarchy);
 		}
 
 		[Fact]

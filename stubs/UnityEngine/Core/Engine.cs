@@ -143,6 +143,19 @@ namespace UnityEngine
 			Application.Reset();
 		}
 
+		// Sends OnApplicationPause to every live MonoBehaviour, as Unity does when the player leaves the game or comes back.
+		public static void PauseApplication(bool paused)
+		{
+			foreach (GameObject go in AllGameObjects())
+				foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+					if (!mb.m_Destroyed && mb.isActiveAndEnabled)
+					{
+						MethodInfo m = FindMethod(mb.GetType(), "OnApplicationPause");
+						if (m != null)
+							Call(mb, m, m.GetParameters().Length == 0 ? null : new object[] { paused });
+					}
+		}
+
 		static void ForStarted(List<Behaviour> behaviours, string method)
 		{
 			foreach (Behaviour b in behaviours)
@@ -358,7 +371,7 @@ namespace UnityEngine
 			Debug.LogException(e);
 		}
 
-		// A game class by its short name (any namespace), from every loaded assembly.
+		// A game class by its short name (any namespace), or its full name where two share one, from every loaded assembly.
 		internal static Type FindType(string name, Type baseType)
 		{
 			string key = baseType.Name + ":" + name;
@@ -374,7 +387,7 @@ namespace UnityEngine
 				found = AppDomain.CurrentDomain.GetAssemblies()
 					.Where(a => a == typeof(Object).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine"))
 					.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-					.Where(t => t.Name == name && !t.IsAbstract && !t.IsGenericTypeDefinition && baseType.IsAssignableFrom(t))
+					.Where(t => (t.Name == name || t.FullName == name) && !t.IsAbstract && !t.IsGenericTypeDefinition && baseType.IsAssignableFrom(t))
 					.OrderBy(t => t.Assembly == typeof(Object).Assembly)
 					.FirstOrDefault();
 				s_Types[key] = found;
