@@ -149,11 +149,7 @@ namespace UnityEngine
 			foreach (GameObject go in AllGameObjects())
 				foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
 					if (!mb.m_Destroyed && mb.isActiveAndEnabled)
-					{
-						MethodInfo m = FindMethod(mb.GetType(), "OnApplicationPause");
-						if (m != null)
-							Call(mb, m, m.GetParameters().Length == 0 ? null : new object[] { paused });
-					}
+						SendTo(mb, "OnApplicationPause", paused);
 		}
 
 		static void ForStarted(List<Behaviour> behaviours, string method)
@@ -330,11 +326,15 @@ namespace UnityEngine
 		{
 			foreach (Component c in go.m_Components.ToArray())
 				if (c is MonoBehaviour mb)
-				{
-					MethodInfo m = FindMethod(mb.GetType(), methodName);
-					if (m != null)
-						Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { arg });
-				}
+					SendTo(mb, methodName, arg);
+		}
+
+		// Calls the behaviour's method of that name, with the argument if it takes one.
+		static void SendTo(MonoBehaviour mb, string methodName, object arg)
+		{
+			MethodInfo m = FindMethod(mb.GetType(), methodName);
+			if (m != null)
+				Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { arg });
 		}
 
 		static void Call(object target, MethodInfo m, object[] args)
