@@ -37,6 +37,10 @@ namespace Game.Tests
 			Assert.Equal(Player.Instance.GetPlayerName(), TextOf("PlayerName"));
 			Assert.Equal(Player.Instance.m_RemoteAttData.account_gold.ToString(), TextOf("GoldTextComponent"));
 			Assert.Equal((Player.Instance.m_RemoteAttData.account_emerald + Player.Instance.m_RemoteAttData.official_emerald).ToString(), TextOf("EmeraldTextComponent"));
+			// The loading layer's windows are closed over the menu: none of their buttons or texts is on screen.
+			UILoading loading = UIManager.Instance.m_UILoading;
+			Assert.Empty(loading.GetComponentsInChildren<Button>());
+			Assert.DoesNotContain(loading.GetComponentsInChildren<Text>(), t => !string.IsNullOrEmpty(t.text));
 
 			Type("click WD_HowToPlay(Clone)/closeButton", "call UIMainPage.RankButtonPressUp 0,0 0,0 true", "wait 4");
 			Assert.Equal(LobbyStage.PhaseList.Rank, Lobby.m_CurrentPhase);
