@@ -116,6 +116,13 @@ namespace Game.Tests
 			Assert.True(buttons[2].m_ButtonComponent.interactable);
 			Assert.False(buttons[3].m_ButtonComponent.interactable);
 			Assert.False(buttons[16].m_ButtonComponent.interactable);
+
+			// The stage-prize window lists the world's 15 stages, the won one marked clear.
+			Type("wait 3", "call UISelectMap.OpenPrizeWindow", "wait 2");
+			UIPrizeIcon[] prizes = UIManager.Instance.m_UILobby.m_UIMapPanel.m_UIStagePrizeWindow.GetComponentsInChildren<UIPrizeIcon>();
+			Assert.Equal(15, prizes.Length);
+			Assert.Equal(new[] { "Stage 01", "x 100" }, new[] { prizes[0].m_StageNoText.text, prizes[0].m_CoinAmountText.text });
+			Assert.Equal(new[] { true, false }, new[] { prizes[0].m_ClearObj.activeSelf, prizes[1].m_ClearObj.activeSelf });
 		}
 
 		[Fact]

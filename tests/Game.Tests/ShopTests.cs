@@ -104,8 +104,8 @@ namespace Game.Tests
 			UIShopPanel shop = UI.m_UIShopPanel;
 
 			Assert.Empty(Grid(shop.m_EmeraldGridRectTransform));
-			Assert.Equal(1400002, Grid(shop.m_DiceGridRectTransform).Single().m_ProductData.m_MainProduct.product_sid);
-			Assert.Equal(1400003, Grid(shop.m_ItemGridRectTransform).Single().m_ProductData.m_MainProduct.product_sid);
+			Assert.Equal(new[] { 1400002, 1400008 }, Grid(shop.m_DiceGridRectTransform).Select(b => b.m_ProductData.m_MainProduct.product_sid));
+			Assert.Equal(new[] { 1400003, 1400009 }, Grid(shop.m_ItemGridRectTransform).Select(b => b.m_ProductData.m_MainProduct.product_sid));
 			Assert.Equal(1400004, Grid(shop.m_OrbGridRectTransform).Single().m_ProductData.m_MainProduct.product_sid);
 			Assert.Equal(1400005, Grid(shop.m_HotGridRectTransform).Single().m_ProductData.m_MainProduct.product_sid);
 			shop.SetItemToggle();

@@ -82,6 +82,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DiceWindowListsTheOwnedDiceAndTheChosenOneStaysTheTeams()
+		{
+			UserData saved = StorageService.Instance.LoadRemoteData();
+			saved.user_item.Add(new UserItem { item_code = 300002, item_type = 3, item_amount = 1 });
+			StorageService.Instance.SaveRemoteData(saved);
+			EnterLobby();
+			EnterTeamEdit();
+			UISelectItemWindow window = Panel.m_UISelectItemWindow;
+			Assert.Empty(window.GetComponentsInChildren<UISelectItemWindowItem>());
+
+			Type("call UITeamEditPanel.OpenChangeDiceWindow", "wait 1");
+			UISelectItemWindowItem[] rows = window.GetComponentsInChildren<UISelectItemWindowItem>();
+			Assert.Equal(new[] { 300001, 300002 }, rows.Select(r => r.m_UserItemData.item_code));
+			Assert.Equal(new[] { "In use", "" }, rows.Select(r => r.m_ItemDisableTextComponent.text));
+			Assert.Equal(new[] { false, true }, rows.Select(r => r.m_ItemButtonComponent.interactable));
+			Assert.Equal("∞", rows[1].m_ItemCountTextComponent.text);
+
+			Type("call UISelectItemWindowItem(Clone)#2/UISelectItemWindowItem.SelectItem", "wait 1");
+			Assert.Equal(300002, Current.dice_code);
+			Assert.Empty(window.GetComponentsInChildren<UISelectItemWindowItem>());
+			Panel.QuitEdit();
+			Assert.True(RunUntil(() => Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu));
+
+			Restart();
+			EnterLobby();
+			Assert.Equal(300002, Current.dice_code);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
 		public void CharacterInfoOpensFromTeamEditAndFromTheCollectionBook()
 		{
 			EnterLobby();
