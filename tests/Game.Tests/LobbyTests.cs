@@ -37,10 +37,13 @@ namespace Game.Tests
 			Assert.Equal(Player.Instance.GetPlayerName(), TextOf("PlayerName"));
 			Assert.Equal(Player.Instance.m_RemoteAttData.account_gold.ToString(), TextOf("GoldTextComponent"));
 			Assert.Equal((Player.Instance.m_RemoteAttData.account_emerald + Player.Instance.m_RemoteAttData.official_emerald).ToString(), TextOf("EmeraldTextComponent"));
-			// The loading layer's windows are closed over the menu: none of their buttons or texts is on screen.
-			UILoading loading = UIManager.Instance.m_UILoading;
-			Assert.Empty(loading.GetComponentsInChildren<Button>());
-			Assert.DoesNotContain(loading.GetComponentsInChildren<Text>(), t => !string.IsNullOrEmpty(t.text));
+			// The loading layer's windows and the pet and hero info windows are closed over the menu: none of their buttons or texts is on screen.
+			UILobby lobby = UIManager.Instance.m_UILobby;
+			foreach (Component closed in new Component[] { UIManager.Instance.m_UILoading, lobby.m_UIHeroRoleDataPanel, lobby.m_UIMonsterRoleDataPanel })
+			{
+				Assert.Empty(closed.GetComponentsInChildren<Button>());
+				Assert.DoesNotContain(closed.GetComponentsInChildren<Text>(), t => !string.IsNullOrEmpty(t.text));
+			}
 
 			Type("click WD_HowToPlay(Clone)/closeButton", "call UIMainPage.RankButtonPressUp 0,0 0,0 true", "wait 4");
 			Assert.Equal(LobbyStage.PhaseList.Rank, Lobby.m_CurrentPhase);

@@ -3,6 +3,7 @@ using System.Linq;
 using Assets.OO.Scripts.Network.VirtualServer.Services;
 using Packet;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -66,6 +67,7 @@ namespace Game.Tests
 				"call UIMonsterEditButton.RefreshChangeMonster", "call UISelectMonsterWindow.ChangeMonsterOK");
 
 			Assert.Equal(new[] { 200271, 200221, 200231, 200241 }, Pets(Current));
+			Assert.Empty(Panel.m_UISelectMonsterWindow.GetComponentsInChildren<Selectable>());
 			UITeamEditInfoPanel first = Panel.m_CurrentEditInfoPanel;
 			Assert.Equal("550", first.m_RoleHealthPoint.text);
 			Assert.Equal("110", first.m_RoleAtkPoint.text);

@@ -84,9 +84,15 @@ namespace UnityEngine
 				WriteObject(writer, v ?? Serialized.New(type), depth + 1);
 		}
 
-		// References to objects inside the prefab that Resources is building (null when it builds none).
+		// References to objects inside the prefab that Resources is building (null when it builds none);
+		// index is the element's place in an array or list field, -1 for the field itself.
 		[ThreadStatic]
-		internal static System.Collections.Generic.List<(object target, FieldInfo field, string path)> PrefabRefs;
+		internal static System.Collections.Generic.List<(object target, FieldInfo field, int index, string path)> PrefabRefs;
+
+		static bool IsPrefabRef(JsonElement json)
+		{
+			return PrefabRefs != null && json.ValueKind == JsonValueKind.String && json.GetString().StartsWith("#");
+		}
 
 		internal static void ReadObject(JsonElement json, object target)
 		{
@@ -100,11 +106,15 @@ namespace UnityEngine
 					if (value.ValueKind == JsonValueKind.Null && typeof(Object).IsAssignableFrom(f.FieldType))
 						Wiring.KeptNull.GetOrCreateValue(target).Add(f.Name);
 					// "#path": an object inside the prefab being built ("#" its root), resolved once the prefab is whole.
-					if (value.ValueKind == JsonValueKind.String && value.GetString().StartsWith("#") && typeof(Object).IsAssignableFrom(f.FieldType) && PrefabRefs != null)
+					if (IsPrefabRef(value) && typeof(Object).IsAssignableFrom(f.FieldType))
 					{
-						PrefabRefs.Add((target, f, value.GetString().Substring(1)));
+						PrefabRefs.Add((target, f, -1, value.GetString().Substring(1)));
 						continue;
 					}
+					if (value.ValueKind == JsonValueKind.Array)
+						for (int i = 0; i < value.GetArrayLength(); i++)
+							if (IsPrefabRef(value[i]))
+								PrefabRefs.Add((target, f, i, value[i].GetString().Substring(1)));
 					f.SetValue(target, ReadValue(value, f.FieldType, f.GetValue(target)));
 				}
 		}
@@ -120,7 +130,7 @@ namespace UnityEngine
 					if (type.IsEnum)
 						return Enum.Parse(type, json.GetString(), true);
 					if (typeof(Object).IsAssignableFrom(type))
-						return Resources.Load(json.GetString(), type);
+						return IsPrefabRef(json) ? null : Resources.Load(json.GetString(), type);
 					return existing;
 				case JsonValueKind.True:
 				case JsonValueKind.False:

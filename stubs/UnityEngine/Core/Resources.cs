@@ -1,7 +1,7 @@
 // Stands in for the Unity engine: Resources, served from the Resources folder beside the program.
 // ScriptableObject JSON names its class in "m_Script"; prefab JSON has "components"/"children" (and optional "tag",
 // "localPosition": [x, y, z], "active": false per object; a reference field given as null stays null, wiring leaves it;
-// a reference given as "#path" is the object at that path inside the prefab, "#" its root);
+// a reference given as "#path", also as an array element, is the object at that path inside the prefab, "#" its root);
 // other files are TextAssets;
 // a missing asset is a blank placeholder named after the path.
 using System;
@@ -83,14 +83,18 @@ namespace UnityEngine
 					JsonElement root = doc.RootElement;
 					if (root.TryGetProperty("components", out _) || root.TryGetProperty("children", out _))
 					{
-						List<(object, System.Reflection.FieldInfo, string)> outer = JsonUtility.PrefabRefs;
-						JsonUtility.PrefabRefs = new List<(object, System.Reflection.FieldInfo, string)>();
+						List<(object, System.Reflection.FieldInfo, int, string)> outer = JsonUtility.PrefabRefs;
+						JsonUtility.PrefabRefs = new List<(object, System.Reflection.FieldInfo, int, string)>();
 						GameObject go = BuildPrefab(root, name, null);
-						foreach ((object target, System.Reflection.FieldInfo field, string path) in JsonUtility.PrefabRefs)
+						foreach ((object target, System.Reflection.FieldInfo field, int index, string path) in JsonUtility.PrefabRefs)
 						{
 							Transform t = path == "" ? go.transform : go.transform.Find(path);
-							if (t != null)
-								field.SetValue(target, field.FieldType == typeof(GameObject) ? t.gameObject : (object)t.GetComponent(field.FieldType));
+							Type refType = index < 0 ? field.FieldType : Serialized.ElementType(field.FieldType);
+							object found = t == null ? null : refType == typeof(GameObject) ? t.gameObject : (object)t.GetComponent(refType);
+							if (found != null && index < 0)
+								field.SetValue(target, found);
+							else if (found != null)
+								((System.Collections.IList)field.GetValue(target))[index] = found;
 						}
 						JsonUtility.PrefabRefs = outer;
 						Wiring.Wire(go);
