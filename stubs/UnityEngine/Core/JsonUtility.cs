@@ -111,7 +111,7 @@ namespace UnityEngine
 						PrefabRefs.Add((target, f, -1, value.GetString().Substring(1)));
 						continue;
 					}
-					if (value.ValueKind == JsonValueKind.Array)
+					if (value.ValueKind == JsonValueKind.Array && typeof(Object).IsAssignableFrom(Serialized.ElementType(f.FieldType) ?? typeof(object)))
 						for (int i = 0; i < value.GetArrayLength(); i++)
 							if (IsPrefabRef(value[i]))
 								PrefabRefs.Add((target, f, i, value[i].GetString().Substring(1)));
