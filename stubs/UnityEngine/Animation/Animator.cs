@@ -2,8 +2,9 @@
 // one named state, counted as finished (normalizedTime >= 1) once its length has passed on scaled time.
 //
 // Controller data (optional), a file under Resources: AnimatorEvents/<controller>.json, where <controller> is the
-// name of runtimeAnimatorController, or the Animator's GameObject name when it has none. Without a file every
-// layer stays in state "Idle"; Play still enters the named state.
+// name of runtimeAnimatorController, or the Animator's GameObject name when it has none. Scene or prefab data names
+// a shared controller as Unity serializes it, "m_Controller": "Controller/<controller>" (a placeholder asset named
+// after the path). Without a file every layer stays in state "Idle"; Play still enters the named state.
 // {
 //   "default": "Idle",                    state each layer starts in (default "Idle")
 //   "states": [
@@ -96,6 +97,7 @@ namespace UnityEngine
 		static readonly Dictionary<int, string> s_Names = new Dictionary<int, string>();
 
 		Runtime m_Run = new Runtime();
+		[SerializeField]
 		RuntimeAnimatorController m_Controller;
 
 		public AnimatorCullingMode cullingMode { get; set; }
