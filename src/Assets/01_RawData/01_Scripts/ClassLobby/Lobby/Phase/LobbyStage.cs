@@ -492,12 +492,12 @@ public partial class LobbyStage : MonoBehaviour
                     if (_RespPak.single_list[i].stage_id == _RespPak.stage_list[0])
                     {
                         DateTime ddd = DateTime.MaxValue;
-                        DateTime.TryParseExact(_RespPak.single_list[i].starting_date.ToString(), "yyyyMMddHHmm", null, System.Globalization.DateTimeStyles.None, out ddd);
-                        ddd = ddd.AddHours(-8);
+                        if (DateTime.TryParseExact(_RespPak.single_list[i].starting_date.ToString(), "yyyyMMddHHmm", null, System.Globalization.DateTimeStyles.None, out ddd))
+                            ddd = ddd.AddHours(-8);
                         MonoSingleton<DataCenter>.Instance.m_SingleStageData.OpenTime = ddd;
                         ddd = DateTime.MaxValue;
-                        DateTime.TryParseExact(_RespPak.single_list[i].expiry_date.ToString(), "yyyyMMddHHmm", null, System.Globalization.DateTimeStyles.None, out ddd);
-                        ddd = ddd.AddHours(-8);
+                        if (DateTime.TryParseExact(_RespPak.single_list[i].expiry_date.ToString(), "yyyyMMddHHmm", null, System.Globalization.DateTimeStyles.None, out ddd))
+                            ddd = ddd.AddHours(-8);
                         MonoSingleton<DataCenter>.Instance.m_SingleStageData.FinishTime = ddd;
                         break;
                     }
@@ -551,6 +551,12 @@ public partial class LobbyStage : MonoBehaviour
 
                 m_NextPhase = PhaseList.BrowseMapLoad;
                 ChangePhase(PhaseList.MainMenuEnd, true, true);
+            }
+            else
+            {
+                waitSyncMapData.Clear();
+                m_UILoading.HideSmallLoading();
+                m_UILoading.ShowMsg(LanguageParser.GetText("ConnectFail01"), false, null, null);
             }
         }
     }
