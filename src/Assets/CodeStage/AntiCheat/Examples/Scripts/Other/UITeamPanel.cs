@@ -476,6 +476,17 @@ public class UITeamPanel : MonoBehaviour
     {
         m_CurrentEditTeam.captain = _heroID;
         m_UITeamBoatList.m_CurrentDisplayTeamBoat.ChangeCharacter( 0, IDConverter.GetStringID( _heroID ) );
+
+        RefreshDiceGridButtonStates();
+        RefreshTotalHP();
+        RefreshMonsterGridButtonStates();
+        StartCoroutine( RebuildMonsterGridNextFrame() );
+    }
+
+    private IEnumerator RebuildMonsterGridNextFrame()
+    {
+        yield return null;
+        yield return RefreshMonsterGridButton();
     }
 
     public void ChangeCharacter( int _CharacterIndex, string _CharacterID )
