@@ -269,7 +269,7 @@ public partial class LobbyStage : MonoBehaviour
             Packet.TakeFriendClaimRewardResponses _TakeFriendClaimRewardResponses;
             try { _TakeFriendClaimRewardResponses = _RespPakObj as Packet.TakeFriendClaimRewardResponses; }
             catch { _TakeFriendClaimRewardResponses = new Packet.TakeFriendClaimRewardResponses(); _TakeFriendClaimRewardResponses.status_code = 0; }
-            if (_TakeFriendClaimRewardResponses.status_code == 1)
+            if (_TakeFriendClaimRewardResponses != null && _TakeFriendClaimRewardResponses.status_code == 1)
             {
                 m_DataCenter.TakeFriendClaimRewardResponsesCache = _TakeFriendClaimRewardResponses;
                 m_NextPhase = PhaseList.CommunityLoad;
@@ -513,6 +513,11 @@ public partial class LobbyStage : MonoBehaviour
     {
         m_SocketNetManager.RequestGachaList(_resp =>
         {
+            if (_resp.status_code != 1)
+            {
+                m_UILoading.ShowMsg(LanguageParser.GetText("ConnectFail01"), false, null, null);
+                return;
+            }
             m_DataCenter.m_GachaDataList = _resp.gashapon_machine;
             m_NextPhase = PhaseList.GachaLoad;
             ChangePhase(PhaseList.BrowseMapEnd, true, true);
