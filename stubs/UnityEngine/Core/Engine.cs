@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -31,6 +32,20 @@ namespace UnityEngine
 		// Every live root GameObject, in all scenes including DontDestroyOnLoad.
 		public static GameObject[] RootObjects { get { return s_Roots.ToArray(); } }
 
+		// Unity's main thread runs under its own SynchronizationContext: work posted to it runs in the next frame.
+		sealed class MainThreadContext : SynchronizationContext
+		{
+			public readonly List<Action> Posted = new List<Action>();
+
+			public override void Post(SendOrPostCallback callback, object state)
+			{
+				lock (Posted)
+					Posted.Add(() => callback(state));
+			}
+		}
+
+		static readonly MainThreadContext s_MainThreadContext = new MainThreadContext();
+
 		class InvokeEntry
 		{
 			public MonoBehaviour Owner;
@@ -42,6 +57,7 @@ namespace UnityEngine
 		// Runs one frame of virtual time.
 		public static void Frame()
 		{
+			SynchronizationContext.SetSynchronizationContext(s_MainThreadContext);
 			Time.Advance();
 			List<Behaviour> behaviours = new List<Behaviour>();
 			foreach (GameObject go in AllGameObjects())
@@ -61,6 +77,14 @@ namespace UnityEngine
 					if (c is Rigidbody body)
 						Guard(body.Fall);
 			ForStarted(behaviours, "Update");
+			Action[] posted;
+			lock (s_MainThreadContext.Posted)
+			{
+				posted = s_MainThreadContext.Posted.ToArray();
+				s_MainThreadContext.Posted.Clear();
+			}
+			foreach (Action action in posted)
+				Guard(action);
 
 			float now = Time.time;
 			foreach (InvokeEntry e in s_Invokes.ToArray())
@@ -135,6 +159,8 @@ namespace UnityEngine
 			s_PendingDestroy.Clear();
 			s_DelayedDestroy.Clear();
 			s_AsyncOperations.Clear();
+			lock (s_MainThreadContext.Posted)
+				s_MainThreadContext.Posted.Clear();
 			LoadedScenes.Clear();
 			ActiveSceneName = "";
 			Exceptions.Clear();

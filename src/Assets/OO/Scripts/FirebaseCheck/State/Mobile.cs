@@ -25,7 +25,7 @@ namespace Assets.OO.Scripts.FirebaseCheck.State
                 {
                     Debug.LogError("Could not resolve all Firebase dependencies: " + task.Result);
                 }
-            }, TaskContinuationOptions.ExecuteSynchronously);
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
     }
 }
