@@ -1170,7 +1170,7 @@ public void PlayResultBoardUI (bool isVersus)
                 }
             }
 
-            m_isResultPlaying = true;
+            m_isResultPlaying = false;
             m_BonusMoneyText.text = _gold.ToString();
             m_BonusDiamondText.text = _emerald.ToString();
             m_BonusRankText.text = _rank.ToString();
