@@ -246,6 +246,7 @@ public class UIStartPage : MonoBehaviour {
         MonoSingleton<SocketNetManager>.Instance.AddTimeoutInfo(PacketType.AskServerPathRespons, () =>
         {
             waiting = false;
+            StopCoroutine("CheckVersion");
             MonoSingleton<ResourceManager>.Instance.LoadLevelAsync("StartPage", false);
         }, null, 20);
 
