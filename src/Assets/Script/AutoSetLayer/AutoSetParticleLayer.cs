@@ -50,6 +50,7 @@ public class AutoSetParticleLayer : MonoBehaviour {
 				particleRenderer.sortingLayerName = "Default"; 
 				particleRenderer.sortingOrder = canvasCompnt.sortingOrder + 1;
 				alreadySetted = true;
+				return;
 			}
 
 		} while(m_currentTf != null);
