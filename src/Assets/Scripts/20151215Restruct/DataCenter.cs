@@ -372,13 +372,18 @@ public class DataCenter : MonoSingleton<DataCenter>
         }
 
 		MissionListRes.resultEvent += RefreshMissionData;
-		Packet.FarmingFieldUnlockResponses.resultEvent += m_Data.m_FarmData.UpdateTree;
+		Packet.FarmingFieldUnlockResponses.resultEvent += OnFarmingFieldUnlock;
     }
 
 	void OnDisable()
 	{
 		MissionListRes.resultEvent -= RefreshMissionData;
-		Packet.FarmingFieldUnlockResponses.resultEvent -= m_Data.m_FarmData.UpdateTree;
+		Packet.FarmingFieldUnlockResponses.resultEvent -= OnFarmingFieldUnlock;
+	}
+
+	private void OnFarmingFieldUnlock(Packet.FarmingFieldUnlockResponses res)
+	{
+		m_Data.m_FarmData.UpdateTree(res);
 	}
 
 	void OnApplicationPause()
@@ -410,8 +415,18 @@ public class DataCenter : MonoSingleton<DataCenter>
         {
             BinaryFormatter bf = new BinaryFormatter();
             Stream stream = File.OpenRead(path);
-			m_DataCache = (Data)bf.Deserialize(stream);
-            stream.Close();
+			try
+			{
+				m_DataCache = (Data)bf.Deserialize(stream);
+			}
+			catch (Exception e)
+			{
+				Debug.LogWarning(e.Message);
+			}
+			finally
+			{
+				stream.Close();
+			}
         }
     }
 
