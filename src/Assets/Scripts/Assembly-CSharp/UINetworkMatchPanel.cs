@@ -59,6 +59,11 @@ public class UINetworkMatchPanel : MonoBehaviour
 		else
 		{
             m_TitleText.text = LanguageParser.GetText("Multiplayer");
+            m_ModeLogoObj.SetActive(true);
+            m_PayCoinObj.SetActive(true);
+            m_QucikMatchButtonObj.SetActive(true);
+            m_BonusButtonObj.SetActive(false);
+            m_WinStatusPanelObj.SetActive(true);
 
             m_WinTimesText.text = MonoSingleton<Player>.Instance.m_VersusWinTimes.ToString();
             m_BonusBaseTimesText.text = "/" + MonoSingleton<Player>.Instance.m_BonusWinBaseTimes.ToString();
