@@ -293,7 +293,7 @@ public class Character : MonoBehaviour
     {
         foreach (var item in m_LastSkillAry)
         {
-            if (item.GetType() == typeof(SkillLandmine))
+            if (item && item.GetType() == typeof(SkillLandmine))
             {
                 item.Reset();
             }
