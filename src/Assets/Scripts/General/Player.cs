@@ -82,6 +82,7 @@ public class Player : MonoSingleton<Player>
         }
         set
         {
+            m_RemoteAttData.account_emerald = value - m_RemoteAttData.official_emerald;
             if (MonoSingleton<UIManager>.Instance.m_UILobby != null) //如果目前是在大廳場景
             {
                 MonoSingleton<UIManager>.Instance.m_UILobby.m_UIMainPanel.SetDiamond(value);
@@ -138,10 +139,10 @@ public class Player : MonoSingleton<Player>
                 team _newTeam = new team();
                 _newTeam.captain = _role.role_code;
 
-                _newTeam.pet_list.Add(m_RemoteData.user_pet.Find(x => x.pet_code == IDConverter.GetNumericID(_loadedIniData.IniTeamList[0].m_CharacterIDAry[1])));
-                _newTeam.pet_list.Add(m_RemoteData.user_pet.Find(x => x.pet_code == IDConverter.GetNumericID(_loadedIniData.IniTeamList[0].m_CharacterIDAry[2])));
-                _newTeam.pet_list.Add(m_RemoteData.user_pet.Find(x => x.pet_code == IDConverter.GetNumericID(_loadedIniData.IniTeamList[0].m_CharacterIDAry[3])));
-                _newTeam.pet_list.Add(m_RemoteData.user_pet.Find(x => x.pet_code == IDConverter.GetNumericID(_loadedIniData.IniTeamList[0].m_CharacterIDAry[4])));
+                _newTeam.pet_list.Add(m_RemoteData.user_pet.Find(x => x.pet_code == IDConverter.GetNumericID(_loadedIniData.IniTeamList[0].m_CharacterIDAry[1])) ?? new UserPet { pet_code = IDConverter.GetNumericID(_loadedIniData.IniTeamList[0].m_CharacterIDAry[1]) });
+                _newTeam.pet_list.Add(m_RemoteData.user_pet.Find(x => x.pet_code == IDConverter.GetNumericID(_loadedIniData.IniTeamList[0].m_CharacterIDAry[2])) ?? new UserPet { pet_code = IDConverter.GetNumericID(_loadedIniData.IniTeamList[0].m_CharacterIDAry[2]) });
+                _newTeam.pet_list.Add(m_RemoteData.user_pet.Find(x => x.pet_code == IDConverter.GetNumericID(_loadedIniData.IniTeamList[0].m_CharacterIDAry[3])) ?? new UserPet { pet_code = IDConverter.GetNumericID(_loadedIniData.IniTeamList[0].m_CharacterIDAry[3]) });
+                _newTeam.pet_list.Add(m_RemoteData.user_pet.Find(x => x.pet_code == IDConverter.GetNumericID(_loadedIniData.IniTeamList[0].m_CharacterIDAry[4])) ?? new UserPet { pet_code = IDConverter.GetNumericID(_loadedIniData.IniTeamList[0].m_CharacterIDAry[4]) });
                 _newTeam.item_code = string.IsNullOrEmpty(_loadedIniData.IniTeamList[0].m_ItemID) ? 0 : IDConverter.GetNumericID(_loadedIniData.IniTeamList[0].m_ItemID);
                 _newTeam.bead_code = IDConverter.GetNumericID(_loadedIniData.IniTeamList[0].m_OrbID);
                 _newTeam.dice_code = 300000 + _role.role_code / 100 % 10 * 1000 + 1;
