@@ -115,7 +115,7 @@ public class SkillShakeUpOrbs : SkillBase
                 StageManager.Instance.m_EffectProcess.PlayEffect(item, transform.position);
         }
 
-        foreach (var orb in _orbList)
+        foreach (var orb in new List<OrbSE>(_orbList))
         {
             if (data.orbList == null || !data.orbList.Contains(orb))
             {
