@@ -29,7 +29,7 @@ public class RankStage : MonoBehaviour
         m_DataCenter = DataCenter.Instance;
         m_SocketNetManager = SocketNetManager.Instance;
 
-        IsFirstTime = false;
+        IsFirstTime = true;
     }
 
 
@@ -50,6 +50,7 @@ public class RankStage : MonoBehaviour
             {
                 m_UIChangePageAnimator.SetTrigger("In_Ranking");
                 m_SceneChangePageAnimator.SetTrigger("In_Rank");
+                IsFirstTime = false;
             }
         }
     }
