@@ -316,6 +316,7 @@ public partial class UIManager : MonoSingleton<UIManager>
             }
         }
 
+        waiting = true;
         LoadUI(uiID, () => { waiting = false; });
         while (waiting)
         {
