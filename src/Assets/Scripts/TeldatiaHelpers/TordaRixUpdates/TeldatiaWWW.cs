@@ -119,7 +119,8 @@ public class TeldatiaWWW
             int sp = m_WWW.text.IndexOf(iPropertyName);
             int assign = m_WWW.text.IndexOf("=", sp);
             int dot = m_WWW.text.IndexOf("\n", assign);
-            return m_WWW.text.Substring(assign + 1, dot - assign);
+            if (dot < 0) dot = m_WWW.text.Length;
+            return m_WWW.text.Substring(assign + 1, dot - assign - 1);
         }
         return "";
     }
