@@ -353,8 +353,9 @@ public class TordaRixUpdates
             TordaRixUpdatesData.Instance.Init();
         };
 
-        CheckSoftUpdatesServer checkServer = new CheckSoftUpdatesServer(null);
-        new RequestNodeInfo(updateEnd);
+        CheckSoftUpdatesServer checkServer = new CheckSoftUpdatesServer(
+            new RequestNodeInfo(updateEnd)
+        );
         checkServer.OnUpdateFinish += 
             (object[] iParmas) =>
             {
