@@ -202,7 +202,7 @@ public class RoleActionProcess : MonoBehaviour {
 
             if (player.m_isEnemy)
             {
-                int hero = player.m_OwnedCharacter.Length;
+                int hero = 5;
                 AnimatorStateInfo stateInfo = MonoSingleton<ModelManager>.Instance.m_CharacterModelList[hero].GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0);
                 if (stateInfo.IsName("AttackReady"))
                     MonoSingleton<ModelManager>.Instance.m_CharacterModelList[hero].GetComponentInChildren<Animator>().SetTrigger("Summon");
