@@ -111,6 +111,20 @@ namespace Game.Tests
 			Assert.False(UIManager.Instance.m_UILoading.IsShowCheckWindow);
 			Assert.Equal(LobbyStage.PhaseList.MainMenu, Lobby.m_CurrentPhase);
 
+			// Escape closes a shown message and runs its action once.
+			UILoading loading = UIManager.Instance.m_UILoading;
+			int closed = 0;
+			loading.ShowMsg(LanguageParser.GetText("ConnectFail01"), false, () => closed++, null);
+			Type("wait 2", "key Escape", "wait 1");
+			Assert.Equal(1, closed);
+			// A message closed while it still opens closes on the next try.
+			loading.ShowMsg(LanguageParser.GetText("ConnectFail01"), false, null, null);
+			loading.CloseMsgWindow();
+			Type("wait 2");
+			loading.CloseMsgWindow();
+			Type("wait 1");
+			Assert.False(loading.IsShowMsgWindow);
+
 			Type("key Escape", "wait 1");
 			Assert.Equal(LanguageParser.GetText("StatusCode-19"), TextOf("CheckMsgTextComponent"));
 		}

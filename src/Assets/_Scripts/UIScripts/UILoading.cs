@@ -219,6 +219,7 @@ public class UILoading : MonoBehaviour
                     if (m_MsgCheckedAction != null)
                     {
                         m_MsgCheckedAction();
+                        m_MsgCheckedAction = null;
                     }
                     HideMsg();
                 }
@@ -462,10 +463,10 @@ public class UILoading : MonoBehaviour
     public void HideMsg()
     {
         if (_showMsg == false) return;
-        CloseUI(UIMask.Msg);
-        _showMsg = false;
         if (m_MsgAnimatorComponent.GetCurrentAnimatorStateInfo(0).normalizedTime > 1 && !m_MsgAnimatorComponent.IsInTransition(0))
         {
+            CloseUI(UIMask.Msg);
+            _showMsg = false;
             if (!m_MsgAnimatorComponent.GetCurrentAnimatorStateInfo(0).IsName("Idle"))
                 m_MsgAnimatorComponent.SetTrigger("Page_Out");
 
