@@ -42,6 +42,7 @@ public class UIFilterWindow : MonoBehaviour
         {
             m_TypeToggleAry[0].isOn = true;
         }
+        m_isInStart = false;
     }
 
     public void SwitchSortType(int NumericSortType)
