@@ -660,7 +660,7 @@ public class BattleStage : MonoBehaviour
             if (!m_isTurnOrb && m_SubHealth >= 0)
             {
                 m_EnemyCharacter.m_CurrentActionPoint -= m_EnemyCharacter.m_SaveActionPoint;
-                m_EnemyCharacter.m_CurrentHealthPoint = Mathf.Max(0, m_EnemyCharacter.m_CurrentHealthPoint - m_SubHealth);
+                m_PlayerCharacter.m_CurrentHealthPoint = Mathf.Max(0, m_PlayerCharacter.m_CurrentHealthPoint - m_SubHealth);
                 m_SubHealth = -1;
                 CheckGameOver();
                 m_isTurnOrb = true;
