@@ -1954,6 +1954,7 @@ public class TeachStage : MonoBehaviour
             m_BattleEventProc.ReleaseAllEvent();
             if (m_isReturnStartPage == true)
             {
+                m_StageData.SetCurrentPhase(StagePhaseList.Idle);
                 MonoSingleton<DataTable>.Instance.Release();
                 m_AudioManager.Release();
                 MonoSingleton<SocketNetManager>.Instance.DisconnectFromServer();
