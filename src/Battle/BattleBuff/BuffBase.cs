@@ -144,6 +144,8 @@ public class BuffBase : MonoBehaviour
     {
         Deactive(skill);
         _dataDict.Remove(skill);
+        if (_setting != null && _setting.skill == skill && _dataDict.Count > 0)
+            _setting = _dataDict.Values.Last();
         DelayEnableCheck();
     }
 
