@@ -121,7 +121,7 @@ public class UISelectTeamPanel : MonoBehaviour
         }
 
         // 如果隊伍元件已經被清除
-        if (m_TeamPanelGrid.transform.childCount == 0)
+        if (m_UITeamList.Count == 0)
         {
             LoadItemResource();
         }
@@ -507,7 +507,7 @@ public class UISelectTeamPanel : MonoBehaviour
             return;
         }
 
-        int _index = Mathf.RoundToInt(_Position.x * (m_TeamPanelGrid.transform.childCount - 1));
+        int _index = Mathf.Min(Mathf.RoundToInt(_Position.x * (m_TeamPanelGrid.transform.childCount - 1)), m_Player.m_LocalData.m_OwnedTeam.Count - 1);
 
         if (_index >= 0)
         {
