@@ -15,7 +15,10 @@ public class UICharacter : MonoBehaviour
 
 	private void Start()
 	{
-		m_CharacterImage = GameObject.Find("Image").GetComponent<Image>();
+		if (m_CharacterImage == null)
+		{
+			m_CharacterImage = base.gameObject.GetComponentInChildren<Image>();
+		}
 		m_UICharacterBox = base.gameObject.GetComponentInParent<UICharacterBox>();
 	}
 
