@@ -264,6 +264,11 @@ public class UITeamEditPanel : MonoBehaviour
     void LoadTeamInfoPanel()
     {
         m_CharacterParamDic.Clear();
+        for (int i = 0; i < m_UITeamEditInfoList.Count; i++)
+        {
+            Destroy(m_UITeamEditInfoList[i].gameObject);
+        }
+        m_UITeamEditInfoList.Clear();
         foreach (var tTeam in m_Player.m_LocalData.m_OwnedTeam)
         {
             UITeamEditInfoPanelList tPanelList = Instantiate<GameObject>(m_TeamMonsterPrefab).GetComponent<UITeamEditInfoPanelList>();
@@ -481,8 +486,8 @@ public class UITeamEditPanel : MonoBehaviour
         {
             return;
         }
-        int tMoveIndex = Mathf.RoundToInt(_Position.x * (m_InfoPanelGrid.transform.childCount - 1));
-        if (tMoveIndex >= 0)
+        int tMoveIndex = Mathf.RoundToInt(_Position.x * (m_Player.m_LocalData.m_OwnedTeam.Count - 1));
+        if (tMoveIndex >= 0 && tMoveIndex < m_Player.m_LocalData.m_OwnedTeam.Count)
         {
             SetCurrentTeam(m_Player.m_LocalData.m_OwnedTeam[tMoveIndex]);
         }
