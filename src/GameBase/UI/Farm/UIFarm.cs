@@ -292,6 +292,7 @@ public class UIFarm : MonoBehaviour
     /// </summary>
     public void TriggerRewardUI(Action finishEvent)
     {
+        _rewardUIFinishEvent = finishEvent;
         _rewardAnimator.Play("In", 0);
 
         Invoke("TriggerRewardCloseBtn", 0.1f);
