@@ -44,7 +44,7 @@ public class GridItemOnCenter : MonoBehaviour, IBeginDragHandler, IEndDragHandle
         {
             for (int j = 0; j < _grid.transform.childCount; j++)
             {
-                if (_grid.activeSelf)
+                if (_grid.transform.GetChild(j).gameObject.activeSelf)
                 {
                     _gridItems.Add(_grid.transform.GetChild(j) as RectTransform);
                 }
