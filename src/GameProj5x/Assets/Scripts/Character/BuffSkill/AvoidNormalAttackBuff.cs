@@ -3,7 +3,7 @@ using System;
 
 public class AvoidNormalAttackBuff : BuffBase
 {
-    private int _randomValue;
+    private int _randomValue = -1;
     private System.Random _rand = null;
     private int randValue
     {
@@ -64,6 +64,9 @@ public class AvoidNormalAttackBuff : BuffBase
             Debug.Log("警告 ! 物理迴避技能沒有設定迴避機率 !");
             return;
         }
+
+        if (_randomValue < 0)
+            _randomValue = randValue;
 
         if (_randomValue < _setting.affectValues[0])
             dmg = 0;
