@@ -51,6 +51,9 @@ public class IDConverter
     /// </summary>
     public static int GetNumericID(string _StringID)
     {
+        if (String.IsNullOrEmpty(_StringID))
+            return 0;
+
         switch (_StringID[0])
         {
             case 'H':   
