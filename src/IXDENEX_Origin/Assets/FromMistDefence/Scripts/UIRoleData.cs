@@ -427,6 +427,10 @@ public class UIRoleData : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         {
             return;
         }
+        if (m_CharacterParam.m_Rarity >= MonoSingleton<DataTable>.Instance.GetOZGameSetting().rarityBuffLevelSetting.Length)
+        {
+            return;
+        }
         OZGameSetting.BuffLevel _buffLevel = MonoSingleton<DataTable>.Instance.GetOZGameSetting().rarityBuffLevelSetting[m_CharacterParam.m_Rarity];
         int _level = _buffLevel.GetCurrentBuffLevelAlt(MonsterUserData.cumulative_number + 1);
 
