@@ -213,6 +213,9 @@ public partial class LobbyStage : MonoBehaviour {
 
             SyncFundAndProp();
         }
+        else {
+            Invoke("RequestGachaTimeoutAction", 1f);
+        }
     }
 
     private void SyncFundAndProp() {
@@ -399,6 +402,9 @@ public partial class LobbyStage : MonoBehaviour {
                     CancelInvoke("RequestRankTimeoutAction");
                     if (StatusCode.SUCCESS == (StatusCode)res.status_code) {
                         ChangePhaseToRankFromMainMenu();
+                    }
+                    else {
+                        RequestRankTimeoutAction();
                     }
                 }
             }, null);
