@@ -57,6 +57,8 @@ public class UISelectMap : MonoBehaviour
 
     private GameObject m_MapObj = null;
 
+    private string m_StageSettingWorldID = null;
+
     void Awake()
     {
         m_Player = MonoSingleton<Player>.Instance;
@@ -284,12 +286,14 @@ public class UISelectMap : MonoBehaviour
 
     private void CheckStageSetting()
     {
-        if(m_StageSetting != null)
+        if(m_StageSetting != null && m_StageSettingWorldID == m_WorldID)
         {
             return;
         }
 
         m_StageSetting = StageSetting.Load(m_WorldID);
+        m_StageSettingWorldID = m_WorldID;
+        m_UIStagePrizeWindow.m_StageSetting = m_StageSetting;
     }
 
     public void MoveScrollDummy()
