@@ -59,6 +59,7 @@ public class RequestNodeAssets : TordaRixUpdatesTask
 
                             downloadQueue.Dequeue();
                             this.EndAndNextTask();
+                            return;
                         }
                         else
                         {
