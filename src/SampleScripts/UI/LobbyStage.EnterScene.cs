@@ -130,7 +130,7 @@ public partial class LobbyStage : MonoBehaviour
 		m_UILobby.m_UITeamEditPanel.GoToNextTeam ();
 		yield return new WaitForSeconds (1f);
 
-		string _BindHeroID = MonoSingleton<DataCenter>.Instance.GetCharacterParam (MonoSingleton<Player>.Instance.m_TutorialGachaCharacter).m_BindHeroID;
+		string _BindHeroID = MonoSingleton<DataCenter>.Instance.GetCharacterParam (MonoSingleton<Player>.Instance.m_TutorialGachaCharacter)?.m_BindHeroID;
 		if (_BindHeroID == "Common" || _BindHeroID == IDConverter.GetStringID (MonoSingleton<Player>.Instance.m_LocalData.m_CurrentTeam.captain)) {
 			m_UILobby.m_UITeachPanel.m_CoverObject.transform.position = m_UILobby.m_UITeamEditPanel.m_LeftArrowObject.transform.position;
 			m_UILobby.m_UITeachPanel.m_CoverObject.GetComponent<RectTransform> ().localScale = Vector2.one;
