@@ -356,7 +356,14 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
     private void GetHostEntryReaction(IAsyncResult _result)                //HostName 解析回調
     {
         getHostEntryResult  = _result;
-        resultHostEntry     = Dns.EndGetHostEntry(_result);
+        try
+        {
+            resultHostEntry = Dns.EndGetHostEntry(_result);
+        }
+        catch (Exception)
+        {
+            resultHostEntry = null;
+        }
         getHostEntryFlag    = true;
     }
 
@@ -375,7 +382,7 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
 
     private void GetHostEntryAction()    //等待連線回應
     {
-        if (getHostEntryResult.IsCompleted)
+        if (getHostEntryResult.IsCompleted && resultHostEntry != null)
         {
             SocketClient _a = new SocketClient(resultHostEntry.AddressList[0].ToString(),m_ServerPort.ToString());
             m_Socket = new FakeSocket();
@@ -405,7 +412,13 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
     private void ConnectReaction(IAsyncResult _result)                //連線回調
     {
         connectResult = _result;
-        m_Socket.EndConnect(_result);
+        try
+        {
+            m_Socket.EndConnect(_result);
+        }
+        catch (Exception)
+        {
+        }
         connectFlag = true;
     }
 
@@ -1499,7 +1512,7 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
         SyncFundAndHero(1);
         if (timeout > 0)
         {
-            AddTimeoutInfo(PacketType.ReplyUserRoleData,eventTimeout ,null, timeout);
+            AddTimeoutInfo(PacketType.ReplyUserRoleData, null, eventTimeout, timeout);
         }
     }
     private void SyncFundAndHero(int _DataStart)
@@ -1569,7 +1582,7 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
         SyncFundAndMonster(1);
         if (timeout > 0)
         {
-            AddTimeoutInfo(PacketType.ReplyUserPetData, eventTimeout, null, timeout);
+            AddTimeoutInfo(PacketType.ReplyUserPetData, null, eventTimeout, timeout);
         }
     }
     private void SyncFundAndMonster(int _DataStart)
@@ -1653,7 +1666,7 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
         SyncFundAndProp(1);
         if (timeout > 0)
         {
-            AddTimeoutInfo(PacketType.ReplyUserItemData, eventTimeout, null, timeout);
+            AddTimeoutInfo(PacketType.ReplyUserItemData, null, eventTimeout, timeout);
         }
     }
 
