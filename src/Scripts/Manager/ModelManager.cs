@@ -25,6 +25,10 @@ public class ModelManager : MonoSingleton<ModelManager>
     {
         TgtLoadModelCount++;
         LoadModelPrefab(_Player, _Team, _Order, _ModelName);
+        if (finishEvent != null)
+        {
+            finishEvent();
+        }
     }
 
     private void LoadModelPrefab(int player, int team, int order, string modelName)
