@@ -23,7 +23,7 @@ public class TeldatiaPackage
 
                 total += currentBytes.Length;
 
-                if (isStringParameter[i])
+                if (isStringParameter != null && isStringParameter[i])
                 {
                     byte[] length = TeldatiaTools.FromShort((short)currentBytes.Length);
                     fullDatas.Add(length);
