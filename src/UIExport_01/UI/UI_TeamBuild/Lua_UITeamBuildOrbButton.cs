@@ -28,6 +28,8 @@ public class UITeamBuildOrbButton : MonoBehaviour,
 
     public UITeamBuildOrbDragButton m_OrbOnDragButtonPrefab;
 
+    PointerEventData                m_PressEventData;
+
     public void Initial()
     {
         System.Object loadData = MonoSingleton<ResourceManager>.Instance.LoadAsset( "UI/Orb/Icon_" + IDConverter.GetStringID( m_OrbData.item_code ) );
@@ -51,6 +53,17 @@ public class UITeamBuildOrbButton : MonoBehaviour,
         this.m_UICamera = MonoSingleton<UIManager>.Instance.m_UILobby.m_UICamera;
     }
 
+    void Update()
+    {
+        if (m_PressEventData != null && m_PressEventData.dragging)
+        {
+            Vector2 moved = m_PressEventData.position - m_PressEventData.pressPosition;
+            if (Mathf.Abs(moved.x) < Mathf.Abs(moved.y) && m_ButtonComponent.interactable)
+                BegainDrag();
+            m_PressEventData = null;
+        }
+    }
+
     public void ShowOrbInfo()
     {
         Debug.Log("顯示道具資訊?");
@@ -59,18 +72,15 @@ public class UITeamBuildOrbButton : MonoBehaviour,
     //+ IPointerDownHandler
     public void OnPointerDown(PointerEventData _EventData)
     {
+        m_PressEventData = _EventData;
     }
     //- IPointerDownHandler
 
     //+ IPointerUpHandler
     public void OnPointerUp(PointerEventData _EventData)
     {
-        if (_EventData.dragging && Mathf.Abs(_EventData.delta.x) < Mathf.Abs(_EventData.delta.y))
-        {
-            if (m_ButtonComponent.interactable)
-                BegainDrag();
-        }
-        else if (!_EventData.dragging)
+        m_PressEventData = null;
+        if (!_EventData.dragging)
         {
             ShowOrbInfo();
         }
