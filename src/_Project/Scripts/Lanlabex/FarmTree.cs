@@ -269,7 +269,7 @@ public class FarmTree : MonoBehaviour
         {
             Destroy(_currentPet);
         }
-        _currentPet = GameObject.Find(modelName);
+        _currentPet = GameObject.Find("/" + modelName);
         _currentPet.transform.SetParent(petSeat.transform);
         _currentPet.transform.localPosition = Vector3.zero;
         _currentPet.transform.localScale = Vector3.one;
