@@ -68,9 +68,11 @@ public class PageListController : MonoBehaviour
             formerPos = pos;
             return;
         }
+        Vector2 lastPos = formerPos;
+        formerPos = pos;
         if(pos.y < 0.1f)
         {
-            if (formerPos.y - pos.y > 0f)
+            if (lastPos.y - pos.y > 0f)
             {
                 if (isShowingUp)
                 {
@@ -83,7 +85,7 @@ public class PageListController : MonoBehaviour
         }
         else
         {
-            if (formerPos.y - pos.y < 0f)
+            if (lastPos.y - pos.y < 0f)
             {
                 if (!isShowingUp)
                 {
