@@ -1297,18 +1297,13 @@ public class StageData : MonoBehaviour {
             }
         }
 
-        for ( int i = 0; i < amount; i++ )
+        for ( int i = 0; i < amount && normalOrbs.Count > 0; i++ )
         {
-            for ( int j = 0; j < normalOrbs.Count; j++ )
-            {
-                Random.seed = System.Guid.NewGuid().GetHashCode();
-                if ( Random.Range( 0, 100 ) <= 50 )
-                {
-                    normalOrbs[j].m_LandmineState = landmineState;
-                    normalOrbs[j].m_LandmineHP = health;
-                    break;
-                }
-            }
+            Random.seed = System.Guid.NewGuid().GetHashCode();
+            int j = Random.Range( 0, normalOrbs.Count );
+            normalOrbs[j].m_LandmineState = landmineState;
+            normalOrbs[j].m_LandmineHP = health;
+            normalOrbs.RemoveAt( j );
         }
 
     }
