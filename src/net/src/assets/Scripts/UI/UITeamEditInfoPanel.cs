@@ -121,7 +121,7 @@ public class UITeamEditInfoPanel : MonoBehaviour, IPointerDownHandler, IEventSys
     public void ShowCharacterInfo()
     {
         m_isOpenRoleInfo = true;
-        MonoSingleton<UIManager>.Instance.m_UILobby.m_UIMonsterRoleDataPanel.OpenPage(MonoSingleton<Player>.Instance.m_LocalData.m_CurrentTeam.pet_list[m_PetIndex], null);
+        MonoSingleton<UIManager>.Instance.m_UILobby.m_UIMonsterRoleDataPanel.OpenPage(m_PresentTeam.pet_list[m_PetIndex], null);
         MonoSingleton<AudioManager>.Instance.PlayFlowSE(15);
     }
 
