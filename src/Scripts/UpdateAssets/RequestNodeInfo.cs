@@ -2,20 +2,20 @@ using System.Collections;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
-public class RequestNodeInfo : TordaRixUpdatesTask
+public class RequestNodeInfo : SoftUpdatesTask
 {
-    public RequestNodeInfo(TordaRixUpdatesTask iNextTask) : base(iNextTask)
+    public RequestNodeInfo(SoftUpdatesTask iNextTask) : base(iNextTask)
     {}
 
     protected override void Work()
     {
-        if(!string.IsNullOrEmpty(TordaRixUpdatesData.Instance.Error))
+        if(!string.IsNullOrEmpty(SoftUpdatesData.Instance.Error))
         {
             this.Stop();
             return;
         }
 
-        TeldatiaWWW httpHelper = TordaRixUpdatesConfig.Instance.PostRequestNodeMd5AndFileUrlRoot(TordaRixUpdatesData.Instance.NodeId, TordaRixUpdatesData.Instance.NodeType);
+        TeldatiaWWW httpHelper = SoftUpdatesConfig.Instance.PostRequestNodeMd5AndFileUrlRoot(SoftUpdatesData.Instance.NodeId, SoftUpdatesData.Instance.NodeType);
         httpHelper.Send(() =>
         {
             string error = string.Empty;
@@ -30,16 +30,16 @@ public class RequestNodeInfo : TordaRixUpdatesTask
 
                 Hashtable htb = MiniJSON.jsonDecode(httpHelper.text) as Hashtable;
 
-                TordaRixUpdatesData.Instance.NodeMd5 = htb[TordaRixUpdatesConfig.Instance.JSON_NODE_MD5] as string;
-                TordaRixUpdatesData.Instance.NodeUrlRoot = htb[TordaRixUpdatesConfig.Instance.JSON_NODE_URL_ROOT] as string;
-                TordaRixUpdatesData.Instance.FileUrlRoot = htb[TordaRixUpdatesConfig.Instance.JSON_FILE_URL_ROOT] as string;
+                SoftUpdatesData.Instance.NodeMd5 = htb[SoftUpdatesConfig.Instance.JSON_NODE_MD5] as string;
+                SoftUpdatesData.Instance.NodeUrlRoot = htb[SoftUpdatesConfig.Instance.JSON_NODE_URL_ROOT] as string;
+                SoftUpdatesData.Instance.FileUrlRoot = htb[SoftUpdatesConfig.Instance.JSON_FILE_URL_ROOT] as string;
 
-                foreach(Match m in new Regex(@"(?<file>[^/]+.txt)", RegexOptions.IgnoreCase).Matches(TordaRixUpdatesData.Instance.NodeUrlRoot))
+                foreach(Match m in new Regex(@"(?<file>[^/]+.txt)", RegexOptions.IgnoreCase).Matches(SoftUpdatesData.Instance.NodeUrlRoot))
                 {
-                    TordaRixUpdatesData.Instance.NodeListFileName = m.Value;
+                    SoftUpdatesData.Instance.NodeListFileName = m.Value;
                 }
 
-                if(TordaRixUpdatesData.Instance.NodeMd5 == string.Empty || TordaRixUpdatesData.Instance.NodeUrlRoot == string.Empty || TordaRixUpdatesData.Instance.FileUrlRoot == string.Empty)
+                if(SoftUpdatesData.Instance.NodeMd5 == string.Empty || SoftUpdatesData.Instance.NodeUrlRoot == string.Empty || SoftUpdatesData.Instance.FileUrlRoot == string.Empty)
                 {
                     error = this.FormatNodeMd5Msg("Response of request NodeMd5(NodeID:{0},{1}) is illegal.");
                 }
@@ -47,11 +47,11 @@ public class RequestNodeInfo : TordaRixUpdatesTask
 
             if (error != string.Empty)
             {
-                TordaRixUpdatesData.Instance.AddError(error, TordaRixUpdatesData.ErrorCode.RequestNodeMD5Fail);
+                SoftUpdatesData.Instance.AddError(error, SoftUpdatesData.ErrorCode.RequestNodeMD5Fail);
                 Debug.LogWarning(error);
 
-                TordaRixUpdatesData.Instance.NodeMd5 = string.Empty;
-                TordaRixUpdatesData.Instance.FileUrlRoot = string.Empty;
+                SoftUpdatesData.Instance.NodeMd5 = string.Empty;
+                SoftUpdatesData.Instance.FileUrlRoot = string.Empty;
             }
 
             this.NextTask();
@@ -60,6 +60,6 @@ public class RequestNodeInfo : TordaRixUpdatesTask
 
     private string FormatNodeMd5Msg(string iMessage)
     {
-        return string.Format(iMessage, TordaRixUpdatesData.Instance.NodeId, TordaRixUpdatesData.Instance.NodeType);
+        return string.Format(iMessage, SoftUpdatesData.Instance.NodeId, SoftUpdatesData.Instance.NodeType);
     }
 }

@@ -5,16 +5,16 @@ using System.IO;
 /// <summary>
 /// 確認更新伺服器已設定
 /// </summary>
-public class CheckSoftUpdatesServer : TordaRixUpdatesTask
+public class CheckSoftUpdatesServer : SoftUpdatesTask
 {
-    public CheckSoftUpdatesServer(TordaRixUpdatesTask iNextTask) : base(iNextTask)
+    public CheckSoftUpdatesServer(SoftUpdatesTask iNextTask) : base(iNextTask)
     {}
 
     protected override void Work()
     {
-        if (string.IsNullOrEmpty(TordaRixUpdatesConfig.Instance.JSON_NODE_MD5_URL_ROOT))
+        if (string.IsNullOrEmpty(SoftUpdatesConfig.Instance.JSON_NODE_MD5_URL_ROOT))
         {
-            TordaRixUpdatesData.Instance.AddError("The soft updates server is not set.", TordaRixUpdatesData.ErrorCode.CheckServerFail);
+            SoftUpdatesData.Instance.AddError("The soft updates server is not set.", SoftUpdatesData.ErrorCode.CheckServerFail);
             this.Stop();
             return;
         }
@@ -25,15 +25,15 @@ public class CheckSoftUpdatesServer : TordaRixUpdatesTask
 /// <summary>
 /// 比對伺服器與本機記錄的節點 md5, 決定是否需要更新
 /// </summary>
-public class CompareNodeMd5 : TordaRixUpdatesTask
+public class CompareNodeMd5 : SoftUpdatesTask
 {
-    public CompareNodeMd5(TordaRixUpdatesTask iNextTask) : base(iNextTask)
+    public CompareNodeMd5(SoftUpdatesTask iNextTask) : base(iNextTask)
     {}
 
     protected override void Work()
     {
         if (this.StopOnError()) return;
-        TordaRixUpdatesData.Instance.IsNeedUpdate = TordaRixUpdatesData.Instance.NodeMd5 != TordaRixUpdatesData.Instance.LocalNodeMd5;
+        SoftUpdatesData.Instance.IsNeedUpdate = SoftUpdatesData.Instance.NodeMd5 != SoftUpdatesData.Instance.LocalNodeMd5;
         this.NextTask();
     }
 }
@@ -41,17 +41,17 @@ public class CompareNodeMd5 : TordaRixUpdatesTask
 /// <summary>
 /// 讀取本機的檔案清單
 /// </summary>
-public class LoadLocalNodeList : TordaRixUpdatesTask
+public class LoadLocalNodeList : SoftUpdatesTask
 {
-    public LoadLocalNodeList(TordaRixUpdatesTask iNextTask) : base(iNextTask)
+    public LoadLocalNodeList(SoftUpdatesTask iNextTask) : base(iNextTask)
     {}
 
     protected override void Work()
     {
         if (this.StopOnError()) return;
-        string path = TordaRixUpdatesConfig.Instance.MergeLocalListPath("0");
+        string path = SoftUpdatesConfig.Instance.MergeLocalListPath("0");
         Hashtable currentList = File.Exists(path) ? MiniJSON.jsonDecode(File.ReadAllText(path)) as Hashtable : null;
-        TordaRixUpdatesData.Instance.CurrentList = currentList ?? new Hashtable();
+        SoftUpdatesData.Instance.CurrentList = currentList ?? new Hashtable();
         this.NextTask();
     }
 }
@@ -59,16 +59,16 @@ public class LoadLocalNodeList : TordaRixUpdatesTask
 /// <summary>
 /// 比對伺服器與本機的檔案清單, 列出要下載的檔案
 /// </summary>
-public class CompareFileMd5 : TordaRixUpdatesTask
+public class CompareFileMd5 : SoftUpdatesTask
 {
-    public CompareFileMd5(TordaRixUpdatesTask iNextTask) : base(iNextTask)
+    public CompareFileMd5(SoftUpdatesTask iNextTask) : base(iNextTask)
     {}
 
     protected override void Work()
     {
         if (this.StopOnError()) return;
-        Hashtable destList = TordaRixUpdatesData.Instance.DestList;
-        Hashtable currentList = TordaRixUpdatesData.Instance.CurrentList;
+        Hashtable destList = SoftUpdatesData.Instance.DestList;
+        Hashtable currentList = SoftUpdatesData.Instance.CurrentList;
         if (destList != null)
         {
             Dictionary<string, uint> downloadList = new Dictionary<string, uint>();
@@ -79,7 +79,7 @@ public class CompareFileMd5 : TordaRixUpdatesTask
                     downloadList.Add((string)item.Key, (item.Value is ArrayList) ? (uint)(double)((item.Value as ArrayList)[0]) : 0);
                 }
             }
-            TordaRixUpdatesData.Instance.DownloadList = downloadList;
+            SoftUpdatesData.Instance.DownloadList = downloadList;
         }
         this.NextTask();
     }
@@ -88,16 +88,16 @@ public class CompareFileMd5 : TordaRixUpdatesTask
 /// <summary>
 /// 刪除伺服器清單中已沒有的本機檔案
 /// </summary>
-public class DeleteNodeAssets : TordaRixUpdatesTask
+public class DeleteNodeAssets : SoftUpdatesTask
 {
-    public DeleteNodeAssets(TordaRixUpdatesTask iNextTask) : base(iNextTask)
+    public DeleteNodeAssets(SoftUpdatesTask iNextTask) : base(iNextTask)
     {}
 
     protected override void Work()
     {
         if (this.StopOnError()) return;
-        Hashtable destList = TordaRixUpdatesData.Instance.DestList;
-        Hashtable currentList = TordaRixUpdatesData.Instance.CurrentList;
+        Hashtable destList = SoftUpdatesData.Instance.DestList;
+        Hashtable currentList = SoftUpdatesData.Instance.CurrentList;
         if (destList != null)
         {
             SoftUpdatesWriter writer = new SoftUpdatesWriter();
@@ -105,7 +105,7 @@ public class DeleteNodeAssets : TordaRixUpdatesTask
             {
                 if (!destList.ContainsKey(fileName))
                 {
-                    writer.DeleteFile(TordaRixUpdatesConfig.MergeLocalFilePath(fileName));
+                    writer.DeleteFile(SoftUpdatesConfig.MergeLocalFilePath(fileName));
                     currentList.Remove(fileName);
                 }
             }
@@ -117,22 +117,22 @@ public class DeleteNodeAssets : TordaRixUpdatesTask
 /// <summary>
 /// 統計要下載的檔案大小與數量
 /// </summary>
-public class CheckDownloadSize : TordaRixUpdatesTask
+public class CheckDownloadSize : SoftUpdatesTask
 {
-    public CheckDownloadSize(TordaRixUpdatesTask iNextTask) : base(iNextTask)
+    public CheckDownloadSize(SoftUpdatesTask iNextTask) : base(iNextTask)
     {}
 
     protected override void Work()
     {
         if (this.StopOnError()) return;
         uint totalSize = 0;
-        Dictionary<string, uint> downloadList = TordaRixUpdatesData.Instance.DownloadList ?? new Dictionary<string, uint>();
+        Dictionary<string, uint> downloadList = SoftUpdatesData.Instance.DownloadList ?? new Dictionary<string, uint>();
         foreach (uint size in downloadList.Values)
         {
             totalSize += size;
         }
-        TordaRixUpdatesData.Instance.ProgressInfo.TotalSize = totalSize;
-        TordaRixUpdatesData.Instance.ProgressInfo.TotalCount = downloadList.Count;
+        SoftUpdatesData.Instance.ProgressInfo.TotalSize = totalSize;
+        SoftUpdatesData.Instance.ProgressInfo.TotalCount = downloadList.Count;
         this.NextTask();
     }
 }

@@ -88,10 +88,10 @@ public class LoadingPage : MonoBehaviour
             yield break;
         }
 
-        TordaRixUpdatesModule asuGetSize = gameObject.GetComponent<TordaRixUpdatesModule>();
+        SoftUpdatesModule asuGetSize = gameObject.GetComponent<SoftUpdatesModule>();
         if (asuGetSize == null)
         {
-            asuGetSize = gameObject.AddComponent<TordaRixUpdatesModule>();
+            asuGetSize = gameObject.AddComponent<SoftUpdatesModule>();
         }
 
         bool waitingDownloadSize = true;
@@ -110,7 +110,7 @@ public class LoadingPage : MonoBehaviour
 
         waitingDownloadSize = true;
         MonoSingleton<UIManager>.Instance.m_UILoading.HideSmallLoading();
-        float totalSize = (1e-6f * (float)(TordaRixUpdatesData.Instance.ProgressInfo.TotalSize));
+        float totalSize = (1e-6f * (float)(SoftUpdatesData.Instance.ProgressInfo.TotalSize));
         bool askDownload = false;
         if (totalSize > 0)
         {
@@ -152,14 +152,14 @@ public class LoadingPage : MonoBehaviour
 
     }
 
-    public void CheckStatus(int nodeID, Action<List<TordaRixUpdatesData.ErrorCode>> finishEvent)
+    public void CheckStatus(int nodeID, Action<List<SoftUpdatesData.ErrorCode>> finishEvent)
     {
         StartCoroutine(CheckPatchAndDownload(nodeID, finishEvent));
     }
 
     private bool _uiOpened = false;
 
-    private IEnumerator CheckPatchAndDownload(int nodeID, Action<List<TordaRixUpdatesData.ErrorCode>> finishEvent)
+    private IEnumerator CheckPatchAndDownload(int nodeID, Action<List<SoftUpdatesData.ErrorCode>> finishEvent)
     {
         if (_uiOpened)
         {
@@ -171,7 +171,7 @@ public class LoadingPage : MonoBehaviour
         
         if (finishEvent != null)
         {
-            finishEvent(TordaRixUpdatesData.Instance == null ? null : TordaRixUpdatesData.Instance.errorCodeList);
+            finishEvent(SoftUpdatesData.Instance == null ? null : SoftUpdatesData.Instance.errorCodeList);
         }
     }
 }

@@ -3,41 +3,41 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-public class RequestAndWriteNodeAssets : TordaRixUpdatesTask
+public class RequestAndWriteNodeAssets : SoftUpdatesTask
 {
     private bool isCheckTimeOut = false;
     private string tempFileName = string.Empty;
     private float tempProgress = 0;
 
-    public RequestAndWriteNodeAssets(TordaRixUpdatesTask iNextTask) : base(iNextTask)
+    public RequestAndWriteNodeAssets(SoftUpdatesTask iNextTask) : base(iNextTask)
     {}
 
     protected override void Work()
     {
-        if(!string.IsNullOrEmpty(TordaRixUpdatesData.Instance.Error))
+        if(!string.IsNullOrEmpty(SoftUpdatesData.Instance.Error))
         {
             this.Stop();
             return;
         }
 
-        if(TordaRixUpdatesData.Instance.DownloadList != null)
+        if(SoftUpdatesData.Instance.DownloadList != null)
         {
             string error = string.Empty;
             Queue<string> downloadQueue = new Queue<string>();
-            Dictionary<string, uint> downloadList = TordaRixUpdatesData.Instance.DownloadList;
+            Dictionary<string, uint> downloadList = SoftUpdatesData.Instance.DownloadList;
             SoftUpdatesWriter writer = new SoftUpdatesWriter();
 
-            Debug.Log("File Path: " + TordaRixUpdatesConfig.MergeLocalFilePath(string.Empty));
+            Debug.Log("File Path: " + SoftUpdatesConfig.MergeLocalFilePath(string.Empty));
 
             uint totalNodeSize = 0;
-            foreach (DictionaryEntry item in TordaRixUpdatesData.Instance.DestList)
+            foreach (DictionaryEntry item in SoftUpdatesData.Instance.DestList)
             {
                 uint size = ((item.Value is ArrayList) ? (uint)(double)((item.Value as ArrayList)[0]) : 0);
                 totalNodeSize += size;
             }
 
             uint totalFileSize = 0;
-            foreach (KeyValuePair<string, uint> item in TordaRixUpdatesData.Instance.DownloadList)
+            foreach (KeyValuePair<string, uint> item in SoftUpdatesData.Instance.DownloadList)
             {
                 downloadQueue.Enqueue(item.Key);
                 totalFileSize += item.Value;
@@ -45,7 +45,7 @@ public class RequestAndWriteNodeAssets : TordaRixUpdatesTask
 
             if(downloadQueue.Count > 0)
             {
-                TeldatiaWWW httpHlper = TordaRixUpdatesConfig.Instance.PostRequestNodeAsset(downloadQueue.Peek());
+                TeldatiaWWW httpHlper = SoftUpdatesConfig.Instance.PostRequestNodeAsset(downloadQueue.Peek());
                 int tempResendTime = 0;
                 System.Action response = null;
                 response = () =>
@@ -53,24 +53,24 @@ public class RequestAndWriteNodeAssets : TordaRixUpdatesTask
                     if(httpHlper.bytes != null)
                     {
                         tempResendTime = 0;
-                        TordaRixUpdatesData.Instance.ProgressInfo.CurrentCount ++;
-                        TordaRixUpdatesData.Instance.ProgressInfo.DestSize += downloadList[downloadQueue.Peek()];
+                        SoftUpdatesData.Instance.ProgressInfo.CurrentCount ++;
+                        SoftUpdatesData.Instance.ProgressInfo.DestSize += downloadList[downloadQueue.Peek()];
 
                         try
                         {
-                            string localPath = TordaRixUpdatesConfig.MergeLocalFilePath(downloadQueue.Peek());
+                            string localPath = SoftUpdatesConfig.MergeLocalFilePath(downloadQueue.Peek());
                             if(!IsInsideLocalFolder(localPath))
                             {
                                 throw new IOException("File path is outside the local folder.");
                             }
                             writer.WriteToFile(localPath, httpHlper.bytes);
-                            writer.WriteToFile(TordaRixUpdatesConfig.Instance.MergeLocalListPath("0"), MiniJSON.jsonEncode(UpdateCurrentList(downloadQueue.Peek())));
+                            writer.WriteToFile(SoftUpdatesConfig.Instance.MergeLocalListPath("0"), MiniJSON.jsonEncode(UpdateCurrentList(downloadQueue.Peek())));
                         }
                         catch
                         {
                             error = string.Format("Write the file fail. File name:{0}", downloadQueue.Peek());
 
-                            TordaRixUpdatesData.Instance.AddError(error,TordaRixUpdatesData.ErrorCode.WriteDataToStorageFail);
+                            SoftUpdatesData.Instance.AddError(error,SoftUpdatesData.ErrorCode.WriteDataToStorageFail);
                             Debug.LogWarning(error);
 
                             this.EndAndNextTask();
@@ -81,10 +81,10 @@ public class RequestAndWriteNodeAssets : TordaRixUpdatesTask
                     }
                     else
                     {
-                        if(tempResendTime >= TordaRixUpdatesData.Instance.ResendTime)
+                        if(tempResendTime >= SoftUpdatesData.Instance.ResendTime)
                         {
-                            error = string.Format("Request Asset {0}({1}) fail.", downloadQueue.Peek(), TordaRixUpdatesData.Instance.NodeType);
-                            TordaRixUpdatesData.Instance.AddError(error, TordaRixUpdatesData.ErrorCode.RequestFileFail);
+                            error = string.Format("Request Asset {0}({1}) fail.", downloadQueue.Peek(), SoftUpdatesData.Instance.NodeType);
+                            SoftUpdatesData.Instance.AddError(error, SoftUpdatesData.ErrorCode.RequestFileFail);
 
                             Debug.LogWarning(error);
 
@@ -100,19 +100,19 @@ public class RequestAndWriteNodeAssets : TordaRixUpdatesTask
 
                     }
 
-                    TordaRixUpdatesData.Instance.ProgressInfo.FileName = string.Empty;
-                    TordaRixUpdatesData.Instance.ProgressInfo.FileSize = 0;
-                    TordaRixUpdatesData.Instance.ProgressInfo.FileHttpHelper = null;
+                    SoftUpdatesData.Instance.ProgressInfo.FileName = string.Empty;
+                    SoftUpdatesData.Instance.ProgressInfo.FileSize = 0;
+                    SoftUpdatesData.Instance.ProgressInfo.FileHttpHelper = null;
 
                     if(downloadQueue.Count > 0)
                     {
                         httpHlper = null;
-                        httpHlper = TordaRixUpdatesConfig.Instance.PostRequestNodeAsset(downloadQueue.Peek());
+                        httpHlper = SoftUpdatesConfig.Instance.PostRequestNodeAsset(downloadQueue.Peek());
                         httpHlper.Send(response);
 
-                        TordaRixUpdatesData.Instance.ProgressInfo.FileSize = downloadList[downloadQueue.Peek()];
-                        TordaRixUpdatesData.Instance.ProgressInfo.FileHttpHelper = httpHlper;
-                        TordaRixUpdatesData.Instance.ProgressInfo.FileName = downloadQueue.Peek().Substring(downloadQueue.Peek().LastIndexOf('/') + 1);
+                        SoftUpdatesData.Instance.ProgressInfo.FileSize = downloadList[downloadQueue.Peek()];
+                        SoftUpdatesData.Instance.ProgressInfo.FileHttpHelper = httpHlper;
+                        SoftUpdatesData.Instance.ProgressInfo.FileName = downloadQueue.Peek().Substring(downloadQueue.Peek().LastIndexOf('/') + 1);
                     }
                     else
                     {
@@ -123,15 +123,15 @@ public class RequestAndWriteNodeAssets : TordaRixUpdatesTask
 
                 httpHlper.Send(response);
 
-                TordaRixUpdatesData.Instance.ProgressInfo.FileSize = downloadList[downloadQueue.Peek()];
-                TordaRixUpdatesData.Instance.ProgressInfo.FileHttpHelper = httpHlper;
-                TordaRixUpdatesData.Instance.ProgressInfo.FileName = downloadQueue.Peek().Substring(downloadQueue.Peek().LastIndexOf('/') + 1);
+                SoftUpdatesData.Instance.ProgressInfo.FileSize = downloadList[downloadQueue.Peek()];
+                SoftUpdatesData.Instance.ProgressInfo.FileHttpHelper = httpHlper;
+                SoftUpdatesData.Instance.ProgressInfo.FileName = downloadQueue.Peek().Substring(downloadQueue.Peek().LastIndexOf('/') + 1);
 
-                TordaRixUpdatesData.Instance.ProgressInfo.TotalSize = totalFileSize;
-                TordaRixUpdatesData.Instance.ProgressInfo.TotalCount = TordaRixUpdatesData.Instance.DownloadList.Count;
-                TordaRixUpdatesData.Instance.ProgressInfo.NodeTotalSize = totalNodeSize;
-                TordaRixUpdatesData.Instance.ProgressInfo.NodeTotalCount = TordaRixUpdatesData.Instance.DestList.Count;
-                TordaRixUpdatesData.Instance.ProgressInfo.Speed = Time.time;
+                SoftUpdatesData.Instance.ProgressInfo.TotalSize = totalFileSize;
+                SoftUpdatesData.Instance.ProgressInfo.TotalCount = SoftUpdatesData.Instance.DownloadList.Count;
+                SoftUpdatesData.Instance.ProgressInfo.NodeTotalSize = totalNodeSize;
+                SoftUpdatesData.Instance.ProgressInfo.NodeTotalCount = SoftUpdatesData.Instance.DestList.Count;
+                SoftUpdatesData.Instance.ProgressInfo.Speed = Time.time;
 
                 this.isCheckTimeOut = true;
 
@@ -152,39 +152,39 @@ public class RequestAndWriteNodeAssets : TordaRixUpdatesTask
     {
         while(isCheckTimeOut)
         {
-            Debug.Log("isCheckTimeOut:" + TordaRixUpdatesData.Instance.Timeout);
-            Debug.Log(string.Format("{0}, {1}", tempFileName, TordaRixUpdatesData.Instance.ProgressInfo.FileName));
-            Debug.Log(string.Format("{0}, {1}", tempProgress, TordaRixUpdatesData.Instance.ProgressInfo.FileProgress));
+            Debug.Log("isCheckTimeOut:" + SoftUpdatesData.Instance.Timeout);
+            Debug.Log(string.Format("{0}, {1}", tempFileName, SoftUpdatesData.Instance.ProgressInfo.FileName));
+            Debug.Log(string.Format("{0}, {1}", tempProgress, SoftUpdatesData.Instance.ProgressInfo.FileProgress));
             try
             {
-                if(tempFileName == TordaRixUpdatesData.Instance.ProgressInfo.FileName && tempProgress == TordaRixUpdatesData.Instance.ProgressInfo.FileProgress)
+                if(tempFileName == SoftUpdatesData.Instance.ProgressInfo.FileName && tempProgress == SoftUpdatesData.Instance.ProgressInfo.FileProgress)
                 {
-                    TordaRixUpdatesData.Instance.ProgressInfo.FileHttpHelper.Dispose();
+                    SoftUpdatesData.Instance.ProgressInfo.FileHttpHelper.Dispose();
                 }
                 else
                 {
-                    tempFileName = TordaRixUpdatesData.Instance.ProgressInfo.FileName;
-                    tempProgress = TordaRixUpdatesData.Instance.ProgressInfo.FileProgress;
+                    tempFileName = SoftUpdatesData.Instance.ProgressInfo.FileName;
+                    tempProgress = SoftUpdatesData.Instance.ProgressInfo.FileProgress;
                 }
             }
             catch(System.SystemException ex)
             {
                 Debug.LogWarning(ex);
             }
-            yield return new WaitForSeconds(TordaRixUpdatesData.Instance.Timeout);
+            yield return new WaitForSeconds(SoftUpdatesData.Instance.Timeout);
         }
         Debug.LogWarning("CheckTimeOut() End");
     }
 
     private Hashtable UpdateCurrentList(string iFileName)
     {
-        if(TordaRixUpdatesData.Instance.CurrentList == null)
+        if(SoftUpdatesData.Instance.CurrentList == null)
         {
-            TordaRixUpdatesData.Instance.CurrentList = new Hashtable();
+            SoftUpdatesData.Instance.CurrentList = new Hashtable();
         }
 
-        Hashtable currentList = TordaRixUpdatesData.Instance.CurrentList;
-        Hashtable destList = TordaRixUpdatesData.Instance.DestList;
+        Hashtable currentList = SoftUpdatesData.Instance.CurrentList;
+        Hashtable destList = SoftUpdatesData.Instance.DestList;
 
         if(currentList.ContainsKey(iFileName))
         {
@@ -200,7 +200,7 @@ public class RequestAndWriteNodeAssets : TordaRixUpdatesTask
 
     private static bool IsInsideLocalFolder(string iPath)
     {
-        string root = TordaRixUpdatesConfig.MergeLocalFilePath(string.Empty);
+        string root = SoftUpdatesConfig.MergeLocalFilePath(string.Empty);
         root = Path.GetFullPath(string.IsNullOrEmpty(root) ? "." : root);
         if(!root.EndsWith(Path.DirectorySeparatorChar.ToString()) && !root.EndsWith(Path.AltDirectorySeparatorChar.ToString()))
         {
@@ -213,7 +213,7 @@ public class RequestAndWriteNodeAssets : TordaRixUpdatesTask
     private void EndAndNextTask()
     {
         this.isCheckTimeOut = false;
-        TordaRixUpdatesData.Instance.ProgressInfo.Speed = 0f;
+        SoftUpdatesData.Instance.ProgressInfo.Speed = 0f;
         this.NextTask();
     }
 }

@@ -2,32 +2,32 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class RequestNodeAssets : TordaRixUpdatesTask
+public class RequestNodeAssets : SoftUpdatesTask
 {
     private bool isCheckTimeOut = false;
     private string tempFileName = string.Empty;
     private float tempProgress = 0;
 
-    public RequestNodeAssets(TordaRixUpdatesTask iNextTask) : base(iNextTask)
+    public RequestNodeAssets(SoftUpdatesTask iNextTask) : base(iNextTask)
     {}
 
     protected override void Work()
     {
-        if(!string.IsNullOrEmpty(TordaRixUpdatesData.Instance.Error))
+        if(!string.IsNullOrEmpty(SoftUpdatesData.Instance.Error))
         {
             this.Stop();
             return;
         }
 
-        if(TordaRixUpdatesData.Instance.DownloadList != null)
+        if(SoftUpdatesData.Instance.DownloadList != null)
         {
             string error = string.Empty;
             Queue<string> downloadQueue = new Queue<string>();
-            Dictionary<string, uint> downloadList = TordaRixUpdatesData.Instance.DownloadList;
+            Dictionary<string, uint> downloadList = SoftUpdatesData.Instance.DownloadList;
             SoftUpdatesWriter writer = new SoftUpdatesWriter();
 
             uint totalSize = 0;
-            foreach (KeyValuePair<string, uint> item in TordaRixUpdatesData.Instance.DownloadList)
+            foreach (KeyValuePair<string, uint> item in SoftUpdatesData.Instance.DownloadList)
             {
                 downloadQueue.Enqueue(item.Key);
                 totalSize += item.Value;
@@ -35,7 +35,7 @@ public class RequestNodeAssets : TordaRixUpdatesTask
 
             if(downloadQueue.Count > 0)
             {
-                TeldatiaWWW httpHlper = TordaRixUpdatesConfig.Instance.PostRequestNodeAsset(downloadQueue.Peek());
+                TeldatiaWWW httpHlper = SoftUpdatesConfig.Instance.PostRequestNodeAsset(downloadQueue.Peek());
                 int tempResendTime = 0;
                 System.Action response = null;
                 response = () =>
@@ -43,17 +43,17 @@ public class RequestNodeAssets : TordaRixUpdatesTask
                     if(httpHlper.bytes != null)
                     {
                         tempResendTime = 0;
-                        TordaRixUpdatesData.Instance.ProgressInfo.CurrentCount ++;
-                        TordaRixUpdatesData.Instance.ProgressInfo.DestSize += downloadList[downloadQueue.Peek()];
+                        SoftUpdatesData.Instance.ProgressInfo.CurrentCount ++;
+                        SoftUpdatesData.Instance.ProgressInfo.DestSize += downloadList[downloadQueue.Peek()];
 
                         downloadQueue.Dequeue();
                     }
                     else
                     {
-                        if(tempResendTime >= TordaRixUpdatesData.Instance.ResendTime)
+                        if(tempResendTime >= SoftUpdatesData.Instance.ResendTime)
                         {
-                            error = string.Format("Request Asset {0}({1}) fail.", downloadQueue.Peek(), TordaRixUpdatesData.Instance.NodeType);
-                            TordaRixUpdatesData.Instance.AddError(error, TordaRixUpdatesData.ErrorCode.RequestFileFail);
+                            error = string.Format("Request Asset {0}({1}) fail.", downloadQueue.Peek(), SoftUpdatesData.Instance.NodeType);
+                            SoftUpdatesData.Instance.AddError(error, SoftUpdatesData.ErrorCode.RequestFileFail);
 
                             Debug.LogWarning(error);
 
@@ -68,19 +68,19 @@ public class RequestNodeAssets : TordaRixUpdatesTask
 
                     }
 
-                    TordaRixUpdatesData.Instance.ProgressInfo.FileName = string.Empty;
+                    SoftUpdatesData.Instance.ProgressInfo.FileName = string.Empty;
 
-                    TordaRixUpdatesData.Instance.ProgressInfo.FileSize = 0;
-                    TordaRixUpdatesData.Instance.ProgressInfo.FileHttpHelper = null;
+                    SoftUpdatesData.Instance.ProgressInfo.FileSize = 0;
+                    SoftUpdatesData.Instance.ProgressInfo.FileHttpHelper = null;
 
                     if(downloadQueue.Count > 0)
                     {
-                        httpHlper = TordaRixUpdatesConfig.Instance.PostRequestNodeAsset(downloadQueue.Peek());
+                        httpHlper = SoftUpdatesConfig.Instance.PostRequestNodeAsset(downloadQueue.Peek());
                         httpHlper.Send(response);
 
-                        TordaRixUpdatesData.Instance.ProgressInfo.FileSize = downloadList[downloadQueue.Peek()];
-                        TordaRixUpdatesData.Instance.ProgressInfo.FileHttpHelper = httpHlper;
-                        TordaRixUpdatesData.Instance.ProgressInfo.FileName = downloadQueue.Peek().Substring(downloadQueue.Peek().LastIndexOf('/') + 1);
+                        SoftUpdatesData.Instance.ProgressInfo.FileSize = downloadList[downloadQueue.Peek()];
+                        SoftUpdatesData.Instance.ProgressInfo.FileHttpHelper = httpHlper;
+                        SoftUpdatesData.Instance.ProgressInfo.FileName = downloadQueue.Peek().Substring(downloadQueue.Peek().LastIndexOf('/') + 1);
                     }
                     else
                     {
@@ -90,14 +90,14 @@ public class RequestNodeAssets : TordaRixUpdatesTask
 
                 httpHlper.Send(response);
 
-                TordaRixUpdatesData.Instance.ProgressInfo.FileSize = downloadList[downloadQueue.Peek()];
-                TordaRixUpdatesData.Instance.ProgressInfo.FileHttpHelper = httpHlper;
-                TordaRixUpdatesData.Instance.ProgressInfo.FileName = downloadQueue.Peek().Substring(downloadQueue.Peek().LastIndexOf('/') + 1);
-                TordaRixUpdatesData.Instance.ProgressInfo.TotalSize = totalSize;
-                TordaRixUpdatesData.Instance.ProgressInfo.TotalCount = TordaRixUpdatesData.Instance.DownloadList.Count;
-                TordaRixUpdatesData.Instance.ProgressInfo.NodeTotalSize = totalSize;
-                TordaRixUpdatesData.Instance.ProgressInfo.NodeTotalCount = TordaRixUpdatesData.Instance.DownloadList.Count;
-                TordaRixUpdatesData.Instance.ProgressInfo.Speed = Time.time;
+                SoftUpdatesData.Instance.ProgressInfo.FileSize = downloadList[downloadQueue.Peek()];
+                SoftUpdatesData.Instance.ProgressInfo.FileHttpHelper = httpHlper;
+                SoftUpdatesData.Instance.ProgressInfo.FileName = downloadQueue.Peek().Substring(downloadQueue.Peek().LastIndexOf('/') + 1);
+                SoftUpdatesData.Instance.ProgressInfo.TotalSize = totalSize;
+                SoftUpdatesData.Instance.ProgressInfo.TotalCount = SoftUpdatesData.Instance.DownloadList.Count;
+                SoftUpdatesData.Instance.ProgressInfo.NodeTotalSize = totalSize;
+                SoftUpdatesData.Instance.ProgressInfo.NodeTotalCount = SoftUpdatesData.Instance.DownloadList.Count;
+                SoftUpdatesData.Instance.ProgressInfo.Speed = Time.time;
 
                 this.isCheckTimeOut = true;
 
@@ -120,28 +120,28 @@ public class RequestNodeAssets : TordaRixUpdatesTask
         {
             try
             {
-                if(tempFileName == TordaRixUpdatesData.Instance.ProgressInfo.FileName && tempProgress == TordaRixUpdatesData.Instance.ProgressInfo.FileProgress)
+                if(tempFileName == SoftUpdatesData.Instance.ProgressInfo.FileName && tempProgress == SoftUpdatesData.Instance.ProgressInfo.FileProgress)
                 {
-                    TordaRixUpdatesData.Instance.ProgressInfo.FileHttpHelper.Dispose();
+                    SoftUpdatesData.Instance.ProgressInfo.FileHttpHelper.Dispose();
                 }
                 else
                 {
-                    tempFileName = TordaRixUpdatesData.Instance.ProgressInfo.FileName;
-                    tempProgress = TordaRixUpdatesData.Instance.ProgressInfo.FileProgress;
+                    tempFileName = SoftUpdatesData.Instance.ProgressInfo.FileName;
+                    tempProgress = SoftUpdatesData.Instance.ProgressInfo.FileProgress;
                 }
             }
             catch(System.SystemException ex)
             {
                 Debug.LogWarning(ex);
             }
-            yield return new WaitForSeconds(TordaRixUpdatesData.Instance.Timeout);
+            yield return new WaitForSeconds(SoftUpdatesData.Instance.Timeout);
         }
     }
 
     private void EndAndNextTask()
     {
         this.isCheckTimeOut = false;
-        TordaRixUpdatesData.Instance.ProgressInfo.Speed = 0f;
+        SoftUpdatesData.Instance.ProgressInfo.Speed = 0f;
         this.NextTask();
     }
 }

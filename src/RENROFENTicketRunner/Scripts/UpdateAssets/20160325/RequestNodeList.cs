@@ -1,38 +1,38 @@
 using System.Collections;
 using UnityEngine;
 
-public class RequestNodeList : TordaRixUpdatesTask
+public class RequestNodeList : SoftUpdatesTask
 {
-    public RequestNodeList(TordaRixUpdatesTask iNextTask) : base(iNextTask)
+    public RequestNodeList(SoftUpdatesTask iNextTask) : base(iNextTask)
     {}
 
     protected override void Work()
     {
-        if(!string.IsNullOrEmpty(TordaRixUpdatesData.Instance.Error))
+        if(!string.IsNullOrEmpty(SoftUpdatesData.Instance.Error))
         {
             this.Stop();
             return;
         }
 
-        if(TordaRixUpdatesData.Instance.NodeMd5 != string.Empty && TordaRixUpdatesData.Instance.IsNeedUpdate)
+        if(SoftUpdatesData.Instance.NodeMd5 != string.Empty && SoftUpdatesData.Instance.IsNeedUpdate)
         {
-            TeldatiaWWW httpHelper = TordaRixUpdatesConfig.Instance.PostRequestNodeList();
+            TeldatiaWWW httpHelper = SoftUpdatesConfig.Instance.PostRequestNodeList();
             System.Action response = () =>
             {
                 string error = string.Empty;
 
                 if(httpHelper.text == string.Empty)
                 {
-                    error = string.Format("Request the NodeList(NodeID:{0},{1}) fail.", TordaRixUpdatesData.Instance.NodeId, TordaRixUpdatesData.Instance.NodeType);
+                    error = string.Format("Request the NodeList(NodeID:{0},{1}) fail.", SoftUpdatesData.Instance.NodeId, SoftUpdatesData.Instance.NodeType);
                 }
                 else
                 {
-                    TordaRixUpdatesData.Instance.DestList = MiniJSON.jsonDecode(httpHelper.text) as Hashtable;
+                    SoftUpdatesData.Instance.DestList = MiniJSON.jsonDecode(httpHelper.text) as Hashtable;
                 }
 
                 if (error != string.Empty)
                 {
-                    TordaRixUpdatesData.Instance.AddError(error, TordaRixUpdatesData.ErrorCode.RequestNodeListFail);
+                    SoftUpdatesData.Instance.AddError(error, SoftUpdatesData.ErrorCode.RequestNodeListFail);
                     Debug.LogWarning(error);
                 }
 

@@ -9,7 +9,7 @@ using Assets.OO.Scripts.Analytics.Models.Enumerations;
 using Assets.OO.Scripts.RemoteConfig;
 using UnityEngine;
 using UnityEngine.UI;
-using static TordaRixUpdatesData;
+using static SoftUpdatesData;
 
 public class UIStartPage : MonoBehaviour {
 	[SerializeField] private Animator _pageAnimator = null;

@@ -4,12 +4,12 @@ using UnityEngine;
 /// <summary>
 /// 掛在 UI 上呼叫資源更新的元件.
 /// </summary>
-public class TordaRixUpdatesModule : MonoBehaviour
+public class SoftUpdatesModule : MonoBehaviour
 {
     public void CheckDownloadSize(string iNodeId, NodeType iNodeType, Action<bool> iFinishEvent)
     {
         TeldatiaThread.InitTeldatiaThread();
-        TordaRixUpdates.CreateInstance(Application.identifier);
-        TordaRixUpdates.Instance.CheckDownloadSize(iNodeId, iNodeType, iFinishEvent);
+        SoftUpdates.CreateInstance(Application.identifier);
+        SoftUpdates.Instance.CheckDownloadSize(iNodeId, iNodeType, iFinishEvent);
     }
 }

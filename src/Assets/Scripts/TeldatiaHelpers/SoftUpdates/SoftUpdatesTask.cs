@@ -3,17 +3,17 @@ using System;
 /// <summary>
 /// 更新流程中的一個工作, 做完交給下一個; 中止時由第一個工作通知結束.
 /// </summary>
-public abstract class TordaRixUpdatesTask
+public abstract class SoftUpdatesTask
 {
-    private readonly TordaRixUpdatesTask m_NextTask;
-    private TordaRixUpdatesTask m_PreviousTask;
+    private readonly SoftUpdatesTask m_NextTask;
+    private SoftUpdatesTask m_PreviousTask;
 
     /// <summary>
     /// 沒有下一個工作而結束, 或整串工作被中止時 (只在第一個工作上) 觸發
     /// </summary>
     public event Action<object[]> OnUpdateFinish;
 
-    protected TordaRixUpdatesTask(TordaRixUpdatesTask iNextTask)
+    protected SoftUpdatesTask(SoftUpdatesTask iNextTask)
     {
         m_NextTask = iNextTask;
         if (iNextTask != null)
@@ -47,7 +47,7 @@ public abstract class TordaRixUpdatesTask
     /// <returns>已中止</returns>
     protected bool StopOnError()
     {
-        if (string.IsNullOrEmpty(TordaRixUpdatesData.Instance.Error))
+        if (string.IsNullOrEmpty(SoftUpdatesData.Instance.Error))
         {
             return false;
         }
@@ -57,12 +57,12 @@ public abstract class TordaRixUpdatesTask
 
     protected void Stop()
     {
-        TordaRixUpdatesTask firstTask = this;
+        SoftUpdatesTask firstTask = this;
         while (firstTask.m_PreviousTask != null)
         {
             firstTask = firstTask.m_PreviousTask;
         }
-        firstTask.Finish(new object[] { TordaRixUpdatesData.Instance.Error });
+        firstTask.Finish(new object[] { SoftUpdatesData.Instance.Error });
     }
 
     private void Finish(object[] iParams)

@@ -30,7 +30,7 @@ public class ProgressData
 /// <summary>
 /// 一次節點更新的狀態: 節點資訊, 清單比對結果, 進度與錯誤.
 /// </summary>
-public class TordaRixUpdatesData
+public class SoftUpdatesData
 {
     public enum ErrorCode
     {
@@ -42,17 +42,17 @@ public class TordaRixUpdatesData
         WriteDataToStorageFail
     }
 
-    static TordaRixUpdatesData instance = null;
+    static SoftUpdatesData instance = null;
 
     public static void CreateInstance(string iAppId)
     {
         if (instance == null)
         {
-            instance = new TordaRixUpdatesData(iAppId);
+            instance = new SoftUpdatesData(iAppId);
         }
     }
 
-    public static TordaRixUpdatesData Instance { get { return instance; } }
+    public static SoftUpdatesData Instance { get { return instance; } }
 
     readonly string m_AppId;
 
@@ -79,7 +79,7 @@ public class TordaRixUpdatesData
     public string Error = string.Empty;
     public List<ErrorCode> errorCodeList = new List<ErrorCode>();
 
-    TordaRixUpdatesData(string iAppId)
+    SoftUpdatesData(string iAppId)
     {
         m_AppId = iAppId;
     }

@@ -3,10 +3,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-public class TordaRixUpdatesConfig
+public class SoftUpdatesConfig
 {
 
-    static TordaRixUpdatesConfig instance = null;
+    static SoftUpdatesConfig instance = null;
     public static readonly string DEVICE_STORAGE_PATH = Application.persistentDataPath;
     
 	public static string PATH_ASSET = DEVICE_STORAGE_PATH + "/Teldatia/SoftUpdates/Assets";
@@ -19,11 +19,11 @@ public class TordaRixUpdatesConfig
     {
         if (instance == null)
         {
-            instance = new TordaRixUpdatesConfig();
+            instance = new SoftUpdatesConfig();
         }
     }
 
-    public static TordaRixUpdatesConfig Instance { get { return instance; } }
+    public static SoftUpdatesConfig Instance { get { return instance; } }
 
     public static void DestroyInstance()
     {
@@ -44,7 +44,7 @@ public class TordaRixUpdatesConfig
 
     readonly string JSON_LIST_NAME = string.Empty;
     readonly string JSON_LIST_EXTENSION = string.Empty;
-    public TordaRixUpdatesConfig()
+    public SoftUpdatesConfig()
     {
         try
         {
@@ -109,14 +109,14 @@ public class TordaRixUpdatesConfig
 
     public TeldatiaWWW PostRequestNodeList()
     {
-        string _url = TordaRixUpdatesData.Instance.NodeUrlRoot;
+        string _url = SoftUpdatesData.Instance.NodeUrlRoot;
         Debug.Log("PostRequestNodeList _url : " + _url);
         return new TeldatiaWWW(_url);
     }
 
     public TeldatiaWWW PostRequestNodeAsset(string iFileSubPath)
     {
-        string _url = TordaRixUpdatesData.Instance.FileUrlRoot + iFileSubPath;
+        string _url = SoftUpdatesData.Instance.FileUrlRoot + iFileSubPath;
         Debug.Log("PostRequestNodeAsset _url : " + _url);
 		return new TeldatiaWWW (_url);
     }

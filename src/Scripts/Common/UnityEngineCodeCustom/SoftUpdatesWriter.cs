@@ -148,7 +148,7 @@ public class SoftUpdatesWriter
         if (iDestPath.Split('/').Length != 0)
             iDestPath = iDestPath.Remove(iDestPath.LastIndexOf('/'));
 
-        if (TordaRixUpdatesConfig.MergeLocalFilePath(string.Empty).Equals(iDestPath + "/"))
+        if (SoftUpdatesConfig.MergeLocalFilePath(string.Empty).Equals(iDestPath + "/"))
             return;
 
         var iDirectories = Directory.GetDirectories(iDestPath);

@@ -2,19 +2,19 @@ using UnityEngine;
 using System;
 using System.Security.Cryptography;
 
-public class TordaRixUpdates
+public class SoftUpdates
 {
-    private static TordaRixUpdates instance = null;
+    private static SoftUpdates instance = null;
 
     public static void CreateInstance(string iAppId)
     {
         if (instance == null)
         {
-            instance = new TordaRixUpdates(iAppId);
+            instance = new SoftUpdates(iAppId);
         }
     }
 
-    public static TordaRixUpdates Instance { get { return instance; } }
+    public static SoftUpdates Instance { get { return instance; } }
 
     public static void DestroyInstance()
     {
@@ -30,12 +30,12 @@ public class TordaRixUpdates
     bool _isSuccess;
     public bool IsSuccess { get { return _isSuccess; } }
 
-    public ProgressData ProgressInfo { get { return TordaRixUpdatesData.Instance.ProgressInfo; } }
+    public ProgressData ProgressInfo { get { return SoftUpdatesData.Instance.ProgressInfo; } }
 
-    TordaRixUpdates(string iAppId)
+    SoftUpdates(string iAppId)
     {
-        TordaRixUpdatesConfig.CreateInstance();
-        TordaRixUpdatesData.CreateInstance(iAppId);
+        SoftUpdatesConfig.CreateInstance();
+        SoftUpdatesData.CreateInstance(iAppId);
     }
     
     //不做任何更新操作，仅做比对
@@ -48,13 +48,13 @@ public class TordaRixUpdates
         }
 
         _isWorking = true;
-        TordaRixUpdatesData.Instance.Init(iNodeId, iNodeType, iResendTime, iTimeout);
+        SoftUpdatesData.Instance.Init(iNodeId, iNodeType, iResendTime, iTimeout);
 
-        TordaRixUpdatesTask updateEnd = new UpdateEnd(null);
+        SoftUpdatesTask updateEnd = new UpdateEnd(null);
         updateEnd.OnUpdateFinish += (object[] iParmas) =>
         {
-            bool _isNeedUpdate = TordaRixUpdatesData.Instance.IsNeedUpdate;
-            TordaRixUpdatesData.Instance.Init();
+            bool _isNeedUpdate = SoftUpdatesData.Instance.IsNeedUpdate;
+            SoftUpdatesData.Instance.Init();
 
             _isWorking = false;
             if (iFinishCallBack != null) iFinishCallBack(_isNeedUpdate);
@@ -88,23 +88,23 @@ public class TordaRixUpdates
         }
 
         _isWorking = true;
-        TordaRixUpdatesData.Instance.Init(nodeName, nodeType, resendTime, timeout);
+        SoftUpdatesData.Instance.Init(nodeName, nodeType, resendTime, timeout);
 
-        TordaRixUpdatesTask updateEnd = new UpdateEnd(null);
+        SoftUpdatesTask updateEnd = new UpdateEnd(null);
         updateEnd.OnUpdateFinish += (object[] iParmas) =>
         {
-            if (string.IsNullOrEmpty(TordaRixUpdatesData.Instance.Error))
+            if (string.IsNullOrEmpty(SoftUpdatesData.Instance.Error))
             {
                 _isSuccess = true;
-                Debug.Log(string.Format("SoftUpdates success! NodeID: {0}({1})", TordaRixUpdatesData.Instance.NodeId, TordaRixUpdatesData.Instance.NodeType));
+                Debug.Log(string.Format("SoftUpdates success! NodeID: {0}({1})", SoftUpdatesData.Instance.NodeId, SoftUpdatesData.Instance.NodeType));
             }
             else
             {
                 _isSuccess = false;
-                Debug.Log(string.Format("SoftUpdates fail! NodeID: {0}({1}), error: \n{2}", TordaRixUpdatesData.Instance.NodeId, TordaRixUpdatesData.Instance.NodeType, TordaRixUpdatesData.Instance.Error));
+                Debug.Log(string.Format("SoftUpdates fail! NodeID: {0}({1}), error: \n{2}", SoftUpdatesData.Instance.NodeId, SoftUpdatesData.Instance.NodeType, SoftUpdatesData.Instance.Error));
             }
 
-            TordaRixUpdatesData.Instance.Init();
+            SoftUpdatesData.Instance.Init();
 
             _isWorking = false;
             if (finishEvent != null) finishEvent(_isSuccess);
@@ -160,20 +160,20 @@ public class TordaRixUpdates
         }
 
         _isWorking = true;
-        TordaRixUpdatesData.Instance.Init(nodeName, nodeType, resendTime, timeout);
+        SoftUpdatesData.Instance.Init(nodeName, nodeType, resendTime, timeout);
 
-        TordaRixUpdatesTask updateEnd = new UpdateEnd(null);
+        SoftUpdatesTask updateEnd = new UpdateEnd(null);
         updateEnd.OnUpdateFinish += (object[] iParmas) =>
         {
-            if (string.IsNullOrEmpty(TordaRixUpdatesData.Instance.Error))
+            if (string.IsNullOrEmpty(SoftUpdatesData.Instance.Error))
             {
                 _isSuccess = true;
-                Debug.Log(string.Format("SoftUpdates success! NodeID: {0}({1})", TordaRixUpdatesData.Instance.NodeId, TordaRixUpdatesData.Instance.NodeType));
+                Debug.Log(string.Format("SoftUpdates success! NodeID: {0}({1})", SoftUpdatesData.Instance.NodeId, SoftUpdatesData.Instance.NodeType));
             }
             else
             {
                 _isSuccess = false;
-                Debug.Log(string.Format("SoftUpdates fail! NodeID: {0}({1}), error: \n{2}", TordaRixUpdatesData.Instance.NodeId, TordaRixUpdatesData.Instance.NodeType, TordaRixUpdatesData.Instance.Error));
+                Debug.Log(string.Format("SoftUpdates fail! NodeID: {0}({1}), error: \n{2}", SoftUpdatesData.Instance.NodeId, SoftUpdatesData.Instance.NodeType, SoftUpdatesData.Instance.Error));
             }
 
             _isWorking = false;
@@ -339,18 +339,18 @@ public class TordaRixUpdates
         }
 
         _isWorking = true;
-        TordaRixUpdatesData.Instance.Init(iNodeId, iNodeType, iResendTime, iTimeout);
+        SoftUpdatesData.Instance.Init(iNodeId, iNodeType, iResendTime, iTimeout);
 
-        TordaRixUpdatesTask updateEnd = new UpdateEnd(null);
+        SoftUpdatesTask updateEnd = new UpdateEnd(null);
         updateEnd.OnUpdateFinish += (object[] iParmas) =>
         {
             _isWorking = false;
-            TeldatiaWWW _httpHelper = TordaRixUpdatesConfig.Instance.PostRequestNodeAsset(iFileSubPath);
+            TeldatiaWWW _httpHelper = SoftUpdatesConfig.Instance.PostRequestNodeAsset(iFileSubPath);
             _httpHelper.Send(() =>
             {
                 iGetAttpHelper(_httpHelper);
             });
-            TordaRixUpdatesData.Instance.Init();
+            SoftUpdatesData.Instance.Init();
         };
 
         CheckSoftUpdatesServer checkServer = new CheckSoftUpdatesServer(
@@ -366,13 +366,13 @@ public class TordaRixUpdates
 
     void LoadAssetLocal(string iFileSubPath, Action<TeldatiaWWW> finishEvent)
     {
-        TeldatiaWWW _httpHelper = TordaRixUpdatesConfig.Instance.PostLoadLocalNodeAsset(iFileSubPath);
+        TeldatiaWWW _httpHelper = SoftUpdatesConfig.Instance.PostLoadLocalNodeAsset(iFileSubPath);
         _httpHelper.Send(() => { finishEvent(_httpHelper); });
     }
 
     void LoadUpdateList(string nodeID, Action<TeldatiaWWW> finishEvent)
     {
-        TeldatiaWWW _httpHelper = TordaRixUpdatesConfig.Instance.PostLoadLocalNodeList(nodeID);
+        TeldatiaWWW _httpHelper = SoftUpdatesConfig.Instance.PostLoadLocalNodeList(nodeID);
         _httpHelper.Send(() => { finishEvent(_httpHelper); });
     }
 }
