@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Jobs 6-9: a story stage battle, the bonus egg stage, a versus quick battle against an AI team, items in battle;
+	// A story stage battle, the bonus egg stage, a versus quick battle against an AI team, items in battle;
 	// then the battle rules they rest on.
 	public class BattleTests : GameTest
 	{

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Jobs 3 and 4: the lobby's main menu and its pages, the lobby tutorials, options and the way back to the title.
+	// The lobby's main menu and its pages, the lobby tutorials, options and the way back to the title.
 	public class LobbyTests : GameTest
 	{
 
@@ -129,7 +129,7 @@ namespace Game.Tests
 			Assert.Equal(LanguageParser.GetText("StatusCode-19"), TextOf("CheckMsgTextComponent"));
 		}
 
-		// Job 22: a main-menu page click reaches the analytics stand-ins, and the shop shows the remote config's value.
+		// A main-menu page click reaches the analytics stand-ins, and the shop shows the remote config's value.
 		[Fact]
 		public void ShopClickIsSentToAnalyticsAndTheTipShowsTheRemoteRarity()
 		{

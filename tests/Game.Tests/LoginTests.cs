@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Jobs 1 and 2: start to title, then the Start button logs in through the offline server.
+	// Start to title, then the Start button logs in through the offline server.
 	public class LoginTests : GameTest
 	{
 		// The connection runs on other threads: the message is waited for, not a fixed time.

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Jobs 10-14: the shop, buying with money, the subscription page, the first-payment pop-ups, the gacha.
+	// The shop, buying with money, the subscription page, the first-payment pop-ups, the gacha.
 	public class ShopTests : GameTest
 	{
 		const int Dice = 300001, Item = 404001;

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Jobs 15-17, 20, 21: mail, leaderboard, community, missions, coin tree.
+	// Mail, leaderboard, community, missions, coin tree.
 	public class SocialTests : GameTest
 	{
 		public SocialTests()

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Jobs 6 and 8 on the offline server's side: what story stages and versus quick battles refuse.
+	// What the offline server refuses of story stages and versus quick battles.
 	public class StoryServerTests : GameTest
 	{
 		const int Stage2 = 1101002;

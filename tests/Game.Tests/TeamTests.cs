@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Jobs 18 and 19: team edit; character info, collection book and quick guide.
+	// Team edit; character info, collection book and quick guide.
 	public class TeamTests : GameTest
 	{
 		// A player past the tutorial with two heroes (Leo 100601, Mia 100201), the four starting pets in both teams,

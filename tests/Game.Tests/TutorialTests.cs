@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Job 5: a new player's tutorial battle, and the battle rules it rests on.
+	// A new player's tutorial battle, and the battle rules it rests on.
 	public class TutorialTests : GameTest
 	{
 		static StageData Stage => StageManager.Instance.m_StageData;
