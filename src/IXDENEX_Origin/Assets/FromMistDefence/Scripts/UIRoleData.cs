@@ -427,11 +427,11 @@ public class UIRoleData : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         {
             return;
         }
-        if (m_CharacterParam.m_Rarity >= MonoSingleton<DataTable>.Instance.GetOZGameSetting().rarityBuffLevelSetting.Length)
+        OZGameSetting.BuffLevel _buffLevel = MonoSingleton<DataTable>.Instance.GetOZGameSetting().GetBuff(m_CharacterParam.m_Rarity);
+        if (_buffLevel == null)
         {
             return;
         }
-        OZGameSetting.BuffLevel _buffLevel = MonoSingleton<DataTable>.Instance.GetOZGameSetting().rarityBuffLevelSetting[m_CharacterParam.m_Rarity];
         int _level = _buffLevel.GetCurrentBuffLevelAlt(MonsterUserData.cumulative_number + 1);
 
         for (int i = 0; i < buffInfoAry.Length ; i++)
