@@ -66,6 +66,7 @@ public class UISelectMap : MonoBehaviour
         m_LobbySceneRoot = MonoSingleton<SceneManager>.Instance.m_LobbySceneRoot;
         m_LobbyStage = MonoSingleton<StageManager>.Instance.m_LobbyStage;
         m_StageSetting = StageSetting.Load(m_WorldID);
+        m_StageSettingWorldID = m_WorldID;
     }
     private void OnEnable()
     {
