@@ -25,6 +25,7 @@ public class SkillGrabBounseCoin : SkillBase
             return;
         }
 
+        m_ActivePlayer.m_BounseGold++;
         StageManager.Instance.m_EffectProcess.PlayItemMsgWithTag("SkillGrabCoin", m_ActivePlayer, 1.0f);
         foreach (EffectContain obj in FXPrefab) {
             if (obj.effectObj) {
@@ -43,7 +44,6 @@ public class SkillGrabBounseCoin : SkillBase
             return;
         }
 
-        m_ActivePlayer.m_BounseGold++;
         TriggerEffect(data.orbList[0]);
     }
 

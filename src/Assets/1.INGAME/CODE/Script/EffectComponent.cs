@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class EffectComponetnt : MonoBehaviour {
+public class EffectComponent : MonoBehaviour {
     public bool onceEffect = true;
 
     public GameObject effectPrefab;

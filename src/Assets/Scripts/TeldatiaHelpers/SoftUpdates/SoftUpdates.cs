@@ -335,6 +335,7 @@ public class SoftUpdates
         if (_isWorking)
         {
             Debug.LogWarning("LoadAsset is handle, can't jump the queue.");
+            iGetAttpHelper(new TeldatiaWWW(iFileSubPath));
             return;
         }
 
